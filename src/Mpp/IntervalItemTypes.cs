@@ -1,0 +1,13 @@
+namespace ValdeTra.Mpp
+{
+    /// <summary>
+    /// Marks which end of an interval an item describes.
+    /// </summary>
+    public enum IntervalItemTypes
+    {
+
+        Start,
+        Finish
+
+    }
+}

@@ -1,4 +1,3 @@
-using ValdeTra.duplicates.docProps;
 using ValdeTra.poifs.filesystem;
 using System;
 

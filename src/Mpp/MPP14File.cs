@@ -1,7 +1,6 @@
 using System;
 using ValdeTra.poifs.filesystem;
 using ValdeTra.Support.Collections;
-using ValdeTra.Support.IO;
 
 namespace ValdeTra.Mpp {
 	internal partial class MPP14File {

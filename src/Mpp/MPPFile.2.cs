@@ -5,8 +5,6 @@ using System.Text;
 using System.Linq;
 using ValdeTra.Support;
 using ValdeTra.Support.Collections;
-using ValdeTra.util;
-using ValdeTra.Mpp.Javatypes;
 
 namespace ValdeTra.Mpp
 {

@@ -6,10 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using ValdeTra.src.schedule;
-using ValdeTra.src.win;
 using Newtonsoft.Json;
-using ValdeTra.src.statistic;
-using ValdeTra.src.win.dialog;
 using ValdeTra.poifs.filesystem;
 using ValdeTra.Support;
 using ValdeTra.Support.Collections;
@@ -814,7 +811,6 @@ namespace ValdeTra.Mpp
             Scrum, Kanban, None
         };
 
-        public delegate void LoadProgressChangedDelegate(int _NewValue);
 
         /// <summary>
         /// Check results for rtf pool utility.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ValdeTra.Mpp;
 using ValdeTra.Support.Collections;
 using System.Linq;
-using ValdeTra.Support.Helpers;
 
 namespace ValdeTra.Mpp
 {

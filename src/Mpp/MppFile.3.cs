@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace ValdeTra.Mpp
 {
-    using Collections;
-    using Symbols;
 
     public partial class MPPFile
     {

@@ -7,7 +7,6 @@ using System.Linq;
 using Newtonsoft.Json;
 
 using ValdeTra.Support.Collections;
-using ValdeTra.Database.PPDB;
 
 #endregion
 

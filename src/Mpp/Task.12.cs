@@ -1,12 +1,6 @@
 using System;
 using ValdeTra.Mpp;
 using ValdeTra.Support.Collections;
-using ValdeTra.Support.I18N;
-using ValdeTra.Support.IO;
-using ValdeTra.Support.Models;
-using ValdeTra.Support.Models.Interface;
-using ValdeTra.Support.Models.TypeSafe;
-using ValdeTra.Support.Utils;
 
 namespace ValdeTra.Mpp {
     public partial class Task : ValdeTra.Support.Collections.ICloneable {

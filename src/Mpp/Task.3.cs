@@ -478,11 +478,9 @@ namespace ValdeTra.Mpp
 
         #region AGILE 
 		//Agile
-        MPPBool m_Agile;
 		public MPPBool Agile { get { return m_Agile; } set { m_Agile = value; } }
 
 		//Board Status
-		ValdeTra.src.mpp.Agile.BoardColumn m_BoardStatus;
 		/// <summary>
 		/// The setter does not assign BoardStatus.Task, so its dates are parented to whatever Task
 		/// the column already holds.
@@ -490,15 +488,12 @@ namespace ValdeTra.Mpp
 		public ValdeTra.src.mpp.Agile.BoardColumn BoardStatus { get { return m_BoardStatus; } set { m_BoardStatus = value; } }
 
 		//Board Status Column Ordering Id
-        double m_BoardStatusColumnOrderingId;
 		public double BoardStatusColumnOrderingId { get { return m_BoardStatusColumnOrderingId; } set { m_BoardStatusColumnOrderingId = value; } }
 
 		//Next Available Board Status Column Ordering Id
-        double m_NextAvailableBoardStatusColumnOrderingId;
 		public double NextAvailableBoardStatusColumnOrderingId { get { return m_NextAvailableBoardStatusColumnOrderingId; } set { m_NextAvailableBoardStatusColumnOrderingId = value; } }
 
 		//Sprint
-        ValdeTra.src.mpp.Agile.Sprint m_Sprint;
 		/// <summary>
 		/// The setter does not assign Sprint.Task. SprintStart and SprintFinish read through Sprint
 		/// and throw while it is null.
@@ -506,11 +501,9 @@ namespace ValdeTra.Mpp
 		public ValdeTra.src.mpp.Agile.Sprint Sprint { get { return m_Sprint; } set { m_Sprint = value; } }
 
 		//Sprint Column Ordering Id
-        double m_SprintColumnOrderingId;
 		public double SprintColumnOrderingId { get { return m_SprintColumnOrderingId; } set { m_SprintColumnOrderingId = value; } }
 
 		//Next Available Sprint Column Ordering Id
-        double m_NextAvailableSprintColumnOrderingId;
 		public double NextAvailableSprintColumnOrderingId { get { return m_NextAvailableSprintColumnOrderingId; } set { m_NextAvailableSprintColumnOrderingId = value; } }
 
 
@@ -525,7 +518,6 @@ namespace ValdeTra.Mpp
         #endregion
         #region Properties
         //Percent Complete
-        MPPPercent m_PercentComplete;
         /// <summary>
         /// IsFromSummary is copied only when Summary was set first, so assign Summary before
         /// PercentComplete. A null value throws.
@@ -533,42 +525,33 @@ namespace ValdeTra.Mpp
         public MPPPercent PercentComplete { get { return m_PercentComplete; } set { m_PercentComplete = value; if(m_Summary != null) m_PercentComplete.IsFromSummary = m_Summary.Bool; } }
 
 		//Percent Complete
-		MPPPercent m_PercentWorkComplete;
         public MPPPercent PercentWorkComplete { get { return m_PercentWorkComplete; } set { m_PercentWorkComplete = value; } }
 
 		//Active
-		MPPBool m_Active;
         public MPPBool Active { get { return m_Active; } set { m_Active = value; } }
 
 		//Actual Cost
-		MPPCost m_ActualCost;
         public MPPCost ActualCost { get { return m_ActualCost; } set { m_ActualCost = value; } }
 
 		//Actual Duration
-		MPPDuration m_ActualDuration;
         public MPPDuration ActualDuration { get { return m_ActualDuration; } set { m_ActualDuration = value; } }
 
 		//Actual Finish
-		MPPDate m_ActualFinish;
         /// <summary>
         /// Scheduling of manual tasks reads this only when ActualStart is also set.
         /// </summary>
         public MPPDate ActualFinish { get { return m_ActualFinish; } set { m_ActualFinish = value; } }
 
 		//Actual Overtime Cost
-		MPPCost m_ActualOvertimeCost;
         public MPPCost ActualOvertimeCost { get { return m_ActualOvertimeCost; } set { m_ActualOvertimeCost = value; } }
 
 		//Actual Overtime Work
-		MPPWork m_ActualOvertimeWork;
         public MPPWork ActualOvertimeWork { get { return m_ActualOvertimeWork; } set { m_ActualOvertimeWork = value; } }
 
 		//Actual Overtime Work Protected
-		MPPWork m_ActualOvertimeWorkProtected;
         public MPPWork ActualOvertimeWorkProtected { get { return m_ActualOvertimeWorkProtected; } set { m_ActualOvertimeWorkProtected = value; } }
 
 		//Actual Start
-		MPPDate m_ActualStart;
         /// <summary>
         /// DateTime.MinValue means no actual start; manual scheduling then falls back to
         /// constraints and links.
@@ -576,274 +559,207 @@ namespace ValdeTra.Mpp
         public MPPDate ActualStart { get { return m_ActualStart; } set { m_ActualStart = value; } }
 
 		//Actual Work
-		MPPWork m_ActualWork;
         public MPPWork ActualWork { get { return m_ActualWork; } set { m_ActualWork = value; } }
 
 		//Actual Work Protected
-		MPPWork m_ActualWorkProtected;
         public MPPWork ActualWorkProtected { get { return m_ActualWorkProtected; } set { m_ActualWorkProtected = value; } }
 
 		//ACWP
-		MPPCost m_ACWP;
         public MPPCost ACWP { get { return m_ACWP; } set { m_ACWP = value; } }
 
 		//Assignment
-		MPPBool m_Assignment;
         public MPPBool Assignment { get { return m_Assignment; } set { m_Assignment = value; } }
 
 		//Assignment Delay
-		MPPDuration m_AssignmentDelay;
         public MPPDuration AssignmentDelay { get { return m_AssignmentDelay; } set { m_AssignmentDelay = value; } }
 
 		//Assignment Units
-		MPPPercent m_AssignmentUnits;
         public MPPPercent AssignmentUnits { get { return m_AssignmentUnits; } set { m_AssignmentUnits = value; } }
 
 		//Baseline Cost
-		MPPCost m_BaselineCost;
         public MPPCost BaselineCost { get { return m_BaselineCost; } set { m_BaselineCost = value; } }
 
 		//Baseline Duration
-		MPPDuration m_BaselineDuration;
         public MPPDuration BaselineDuration { get { return m_BaselineDuration; } set { m_BaselineDuration = value; } }
 
 		//Baseline Finish
-		MPPDate m_BaselineFinish;
         public MPPDate BaselineFinish { get { return m_BaselineFinish; } set { m_BaselineFinish = value; } }
 
 		//Baseline Start
-		MPPDate m_BaselineStart;
         public MPPDate BaselineStart { get { return m_BaselineStart; } set { m_BaselineStart = value; } }
 
 		//Baseline Work
-		MPPWork m_BaselineWork;
         public MPPWork BaselineWork { get { return m_BaselineWork; } set { m_BaselineWork = value; } }
 
 		//Baseline 1 Cost
-		MPPCost m_Baseline1Cost;
         public MPPCost Baseline1Cost { get { return m_Baseline1Cost; } set { m_Baseline1Cost = value; } }
 
 		//Baseline 1 Duration
-		MPPDuration m_Baseline1Duration;
         public MPPDuration Baseline1Duration { get { return m_Baseline1Duration; } set { m_Baseline1Duration = value; } }
 
 		//Baseline 1 Finish
-		MPPDate m_Baseline1Finish;
         public MPPDate Baseline1Finish { get { return m_Baseline1Finish; } set { m_Baseline1Finish = value; } }
 
 		//Baseline 1 Start
-		MPPDate m_Baseline1Start;
         public MPPDate Baseline1Start { get { return m_Baseline1Start; } set { m_Baseline1Start = value; } }
 
 		//Baseline 1 Work
-		MPPWork m_Baseline1Work;
         public MPPWork Baseline1Work { get { return m_Baseline1Work; } set { m_Baseline1Work = value; } }
 
 		//Baseline 2 Cost
-		MPPCost m_Baseline2Cost;
         public MPPCost Baseline2Cost { get { return m_Baseline2Cost; } set { m_Baseline2Cost = value; } }
 
 		//Baseline 2 Duration
-		MPPDuration m_Baseline2Duration;
         public MPPDuration Baseline2Duration { get { return m_Baseline2Duration; } set { m_Baseline2Duration = value; } }
 
 		//Baseline 2 Finish
-		MPPDate m_Baseline2Finish;
         public MPPDate Baseline2Finish { get { return m_Baseline2Finish; } set { m_Baseline2Finish = value; } }
 
 		//Baseline 2 Start
-		MPPDate m_Baseline2Start;
         public MPPDate Baseline2Start { get { return m_Baseline2Start; } set { m_Baseline2Start = value; } }
 
 		//Baseline 2 Work
-		MPPWork m_Baseline2Work;
         public MPPWork Baseline2Work { get { return m_Baseline2Work; } set { m_Baseline2Work = value; } }
 
 		//Baseline 3 Cost
-		MPPCost m_Baseline3Cost;
         public MPPCost Baseline3Cost { get { return m_Baseline3Cost; } set { m_Baseline3Cost = value; } }
 
 		//Baseline 3 Duration
-		MPPDuration m_Baseline3Duration;
         public MPPDuration Baseline3Duration { get { return m_Baseline3Duration; } set { m_Baseline3Duration = value; } }
 
 		//Baseline 3 Finish
-		MPPDate m_Baseline3Finish;
         public MPPDate Baseline3Finish { get { return m_Baseline3Finish; } set { m_Baseline3Finish = value; } }
 
 		//Baseline 3 Start
-		MPPDate m_Baseline3Start;
         public MPPDate Baseline3Start { get { return m_Baseline3Start; } set { m_Baseline3Start = value; } }
 
 		//Baseline 3 Work
-		MPPWork m_Baseline3Work;
         public MPPWork Baseline3Work { get { return m_Baseline3Work; } set { m_Baseline3Work = value; } }
 
 		//Baseline 4 Cost
-		MPPCost m_Baseline4Cost;
         public MPPCost Baseline4Cost { get { return m_Baseline4Cost; } set { m_Baseline4Cost = value; } }
 
 		//Baseline 4 Duration
-		MPPDuration m_Baseline4Duration;
         public MPPDuration Baseline4Duration { get { return m_Baseline4Duration; } set { m_Baseline4Duration = value; } }
 
 		//Baseline 4 Finish
-		MPPDate m_Baseline4Finish;
         public MPPDate Baseline4Finish { get { return m_Baseline4Finish; } set { m_Baseline4Finish = value; } }
 
 		//Baseline 4 Start
-		MPPDate m_Baseline4Start;
         public MPPDate Baseline4Start { get { return m_Baseline4Start; } set { m_Baseline4Start = value; } }
 
 		//Baseline 4 Work
-		MPPWork m_Baseline4Work;
         public MPPWork Baseline4Work { get { return m_Baseline4Work; } set { m_Baseline4Work = value; } }
 
 		//Baseline 5 Cost
-		MPPCost m_Baseline5Cost;
         public MPPCost Baseline5Cost { get { return m_Baseline5Cost; } set { m_Baseline5Cost = value; } }
 
 		//Baseline 5 Duration
-		MPPDuration m_Baseline5Duration;
         public MPPDuration Baseline5Duration { get { return m_Baseline5Duration; } set { m_Baseline5Duration = value; } }
 
 		//Baseline 5 Finish
-		MPPDate m_Baseline5Finish;
         public MPPDate Baseline5Finish { get { return m_Baseline5Finish; } set { m_Baseline5Finish = value; } }
 
 		//Baseline 5 Start
-		MPPDate m_Baseline5Start;
         public MPPDate Baseline5Start { get { return m_Baseline5Start; } set { m_Baseline5Start = value; } }
 
 		//Baseline 5 Work
-		MPPWork m_Baseline5Work;
         public MPPWork Baseline5Work { get { return m_Baseline5Work; } set { m_Baseline5Work = value; } }
 
 		//Baseline 6 Cost
-		MPPCost m_Baseline6Cost;
         public MPPCost Baseline6Cost { get { return m_Baseline6Cost; } set { m_Baseline6Cost = value; } }
 
 		//Baseline 6 Duration
-		MPPDuration m_Baseline6Duration;
         public MPPDuration Baseline6Duration { get { return m_Baseline6Duration; } set { m_Baseline6Duration = value; } }
 
 		//Baseline 6 Finish
-		MPPDate m_Baseline6Finish;
         public MPPDate Baseline6Finish { get { return m_Baseline6Finish; } set { m_Baseline6Finish = value; } }
 
 		//Baseline 6 Start
-		MPPDate m_Baseline6Start;
         public MPPDate Baseline6Start { get { return m_Baseline6Start; } set { m_Baseline6Start = value; } }
 
 		//Baseline 6 Work
-		MPPWork m_Baseline6Work;
         public MPPWork Baseline6Work { get { return m_Baseline6Work; } set { m_Baseline6Work = value; } }
 
 		//Baseline 7 Cost
-		MPPCost m_Baseline7Cost;
         public MPPCost Baseline7Cost { get { return m_Baseline7Cost; } set { m_Baseline7Cost = value; } }
 
 		//Baseline 7 Duration
-		MPPDuration m_Baseline7Duration;
         public MPPDuration Baseline7Duration { get { return m_Baseline7Duration; } set { m_Baseline7Duration = value; } }
 
 		//Baseline 7 Finish
-		MPPDate m_Baseline7Finish;
         public MPPDate Baseline7Finish { get { return m_Baseline7Finish; } set { m_Baseline7Finish = value; } }
 
 		//Baseline 7 Start
-		MPPDate m_Baseline7Start;
         public MPPDate Baseline7Start { get { return m_Baseline7Start; } set { m_Baseline7Start = value; } }
 
 		//Baseline 7 Work
-		MPPWork m_Baseline7Work;
         public MPPWork Baseline7Work { get { return m_Baseline7Work; } set { m_Baseline7Work = value; } }
 
 		//Baseline 8 Cost
-		MPPCost m_Baseline8Cost;
         public MPPCost Baseline8Cost { get { return m_Baseline8Cost; } set { m_Baseline8Cost = value; } }
 
 		//Baseline 8 Duration
-		MPPDuration m_Baseline8Duration;
         public MPPDuration Baseline8Duration { get { return m_Baseline8Duration; } set { m_Baseline8Duration = value; } }
 
 		//Baseline 8 Finish
-		MPPDate m_Baseline8Finish;
         public MPPDate Baseline8Finish { get { return m_Baseline8Finish; } set { m_Baseline8Finish = value; } }
 
 		//Baseline 8 Start
-		MPPDate m_Baseline8Start;
         public MPPDate Baseline8Start { get { return m_Baseline8Start; } set { m_Baseline8Start = value; } }
 
 		//Baseline 8 Work
-		MPPWork m_Baseline8Work;
         public MPPWork Baseline8Work { get { return m_Baseline8Work; } set { m_Baseline8Work = value; } }
 
 		//Baseline 9 Cost
-		MPPCost m_Baseline9Cost;
         public MPPCost Baseline9Cost { get { return m_Baseline9Cost; } set { m_Baseline9Cost = value; } }
 
 		//Baseline 9 Duration
-		MPPDuration m_Baseline9Duration;
         public MPPDuration Baseline9Duration { get { return m_Baseline9Duration; } set { m_Baseline9Duration = value; } }
 
 		//Baseline 9 Finish
-		MPPDate m_Baseline9Finish;
         public MPPDate Baseline9Finish { get { return m_Baseline9Finish; } set { m_Baseline9Finish = value; } }
 
 		//Baseline 9 Start
-		MPPDate m_Baseline9Start;
         public MPPDate Baseline9Start { get { return m_Baseline9Start; } set { m_Baseline9Start = value; } }
 
 		//Baseline 9 Work
-		MPPWork m_Baseline9Work;
         public MPPWork Baseline9Work { get { return m_Baseline9Work; } set { m_Baseline9Work = value; } }
 
 		//Baseline 10 Cost
-		MPPCost m_Baseline10Cost;
         public MPPCost Baseline10Cost { get { return m_Baseline10Cost; } set { m_Baseline10Cost = value; } }
 
 		//Baseline 10 Duration
-		MPPDuration m_Baseline10Duration;
         public MPPDuration Baseline10Duration { get { return m_Baseline10Duration; } set { m_Baseline10Duration = value; } }
 
 		//Baseline 10 Finish
-		MPPDate m_Baseline10Finish;
         public MPPDate Baseline10Finish { get { return m_Baseline10Finish; } set { m_Baseline10Finish = value; } }
 
 		//Baseline 10 Start
-		MPPDate m_Baseline10Start;
         public MPPDate Baseline10Start { get { return m_Baseline10Start; } set { m_Baseline10Start = value; } }
 
 		//Baseline 10 Work
-		MPPWork m_Baseline10Work;
         public MPPWork Baseline10Work { get { return m_Baseline10Work; } set { m_Baseline10Work = value; } }
 
 		//BCWP
-		MPPCost m_BCWP;
         public MPPCost BCWP { get { return m_BCWP; } set { m_BCWP = value; } }
 
 		//BCWS
-		MPPCost m_BCWS;
         public MPPCost BCWS { get { return m_BCWS; } set { m_BCWS = value; } }
 
 		//Booking Type
-		MPPBookingType m_BookingType;
         public MPPBookingType BookingType { get { return m_BookingType; } set { m_BookingType = value; } }
 
 		//Confirmed
-		MPPBool m_Confirmed;
         public MPPBool Confirmed { get { return m_Confirmed; } set { m_Confirmed = value; } }
 
 		//Constraint Date
-		MPPDate m_ConstraintDate;
         /// <summary>
         /// This is read only for the constraint types handled in manual scheduling.
         /// </summary>
         public MPPDate ConstraintDate { get { return m_ConstraintDate; } set { m_ConstraintDate = value; } }
 
 		//Constraint Type
-		MPPConstraintType m_ConstraintType;
         /// <summary>
         /// Must-start-on and must-finish-on fix a date outright; the four no-earlier and no-later
         /// types only bound derived dates.
@@ -851,11 +767,9 @@ namespace ValdeTra.Mpp
         public MPPConstraintType ConstraintType { get { return m_ConstraintType; } set { m_ConstraintType = value; } }
 
 		//Contact
-		string m_Contact;
         public string Contact { get { return m_Contact; } set { m_Contact = value; } }
 
 		//Cost
-		MPPCost m_Cost;
         public MPPCost Cost { get { return m_Cost; } set { m_Cost = value; } }
 
         //Cost Variance
@@ -863,111 +777,84 @@ namespace ValdeTra.Mpp
 
 
 		//Cost 1
-		MPPCost m_Cost1;
         public MPPCost Cost1 { get { return m_Cost1; } set { m_Cost1 = value; } }
 
 		//Cost 2
-		MPPCost m_Cost2;
         public MPPCost Cost2 { get { return m_Cost2; } set { m_Cost2 = value; } }
 
 		//Cost 3
-		MPPCost m_Cost3;
         public MPPCost Cost3 { get { return m_Cost3; } set { m_Cost3 = value; } }
 
 		//Cost 4
-		MPPCost m_Cost4;
         public MPPCost Cost4 { get { return m_Cost4; } set { m_Cost4 = value; } }
 
 		//Cost 5
-		MPPCost m_Cost5;
         public MPPCost Cost5 { get { return m_Cost5; } set { m_Cost5 = value; } }
 
 		//Cost 6
-		MPPCost m_Cost6;
         public MPPCost Cost6 { get { return m_Cost6; } set { m_Cost6 = value; } }
 
 		//Cost 7
-		MPPCost m_Cost7;
         public MPPCost Cost7 { get { return m_Cost7; } set { m_Cost7 = value; } }
 
 		//Cost 8
-		MPPCost m_Cost8;
         public MPPCost Cost8 { get { return m_Cost8; } set { m_Cost8 = value; } }
 
 		//Cost 9
-		MPPCost m_Cost9;
         public MPPCost Cost9 { get { return m_Cost9; } set { m_Cost9 = value; } }
 
 		//Cost 10
-		MPPCost m_Cost10;
         public MPPCost Cost10 { get { return m_Cost10; } set { m_Cost10 = value; } }
 
 		//CPI
-		MPPNumber m_CPI;
         public MPPNumber CPI { get { return m_CPI; } set { m_CPI = value; } }
 
 		//Created
-		MPPDate m_Created;
         public MPPDate Created { get { return m_Created; } set { m_Created = value; } }
 
 		//Critical
-		MPPBool m_Critical;
         public MPPBool Critical { get { return m_Critical; } set { m_Critical = value; } }
 
 		//CV
-		MPPCost m_CV;
         public MPPCost CV { get { return m_CV; } set { m_CV = value; } }
 
 		//CV Percent
-		MPPPercent m_CVPercent;
         public MPPPercent CVPercent { get { return m_CVPercent; } set { m_CVPercent = value; } }
 
 		//Date1
-		MPPDate m_Date1;
         public MPPDate Date1 { get { return m_Date1; } set { m_Date1 = value; } }
 
 		//Date2
-		MPPDate m_Date2;
         public MPPDate Date2 { get { return m_Date2; } set { m_Date2 = value; } }
 
 		//Date3
-		MPPDate m_Date3;
         public MPPDate Date3 { get { return m_Date3; } set { m_Date3 = value; } }
 
 		//Date4
-		MPPDate m_Date4;
         public MPPDate Date4 { get { return m_Date4; } set { m_Date4 = value; } }
 
 		//Date5
-		MPPDate m_Date5;
         public MPPDate Date5 { get { return m_Date5; } set { m_Date5 = value; } }
 
 		//Date6
-		MPPDate m_Date6;
         public MPPDate Date6 { get { return m_Date6; } set { m_Date6 = value; } }
 
 		//Date7
-		MPPDate m_Date7;
         public MPPDate Date7 { get { return m_Date7; } set { m_Date7 = value; } }
 
 		//Date8
-		MPPDate m_Date8;
         public MPPDate Date8 { get { return m_Date8; } set { m_Date8 = value; } }
 
 		//Date9
-		MPPDate m_Date9;
         public MPPDate Date9 { get { return m_Date9; } set { m_Date9 = value; } }
 
 		//Date10
-		MPPDate m_Date10;
         public MPPDate Date10 { get { return m_Date10; } set { m_Date10 = value; } }
 
 		//Deadline
-		MPPDate m_Deadline;
         public MPPDate Deadline { get { return m_Deadline; } set { m_Deadline = value; } }
 
 		//Duration
-		MPPDuration m_Duration;
         /// <summary>
         /// Duration.Span() derives the missing end whenever manual scheduling fixes one end.
         /// </summary>
@@ -978,51 +865,39 @@ namespace ValdeTra.Mpp
         public MPPDuration DurationVariance { get { return m_Duration - m_BaselineDuration; } }
 
 		//Duration 1
-		MPPDuration m_Duration1;
         public MPPDuration Duration1 { get { return m_Duration1; } set { m_Duration1 = value; } }
 
 		//Duration 2
-		MPPDuration m_Duration2;
         public MPPDuration Duration2 { get { return m_Duration2; } set { m_Duration2 = value; } }
 
 		//Duration 3
-		MPPDuration m_Duration3;
         public MPPDuration Duration3 { get { return m_Duration3; } set { m_Duration3 = value; } }
 
 		//Duration 4
-		MPPDuration m_Duration4;
         public MPPDuration Duration4 { get { return m_Duration4; } set { m_Duration4 = value; } }
 
 		//Duration 5
-		MPPDuration m_Duration5;
         public MPPDuration Duration5 { get { return m_Duration5; } set { m_Duration5 = value; } }
 
 		//Duration 6
-		MPPDuration m_Duration6;
         public MPPDuration Duration6 { get { return m_Duration6; } set { m_Duration6 = value; } }
 
 		//Duration 7
-		MPPDuration m_Duration7;
         public MPPDuration Duration7 { get { return m_Duration7; } set { m_Duration7 = value; } }
 
 		//Duration 8
-		MPPDuration m_Duration8;
         public MPPDuration Duration8 { get { return m_Duration8; } set { m_Duration8 = value; } }
 
 		//Duration 9
-		MPPDuration m_Duration9;
         public MPPDuration Duration9 { get { return m_Duration9; } set { m_Duration9 = value; } }
 
 		//Duration 10
-		MPPDuration m_Duration10;
         public MPPDuration Duration10 { get { return m_Duration10; } set { m_Duration10 = value; } }
 
 		//EAC
-		MPPCost m_EAC;
         public MPPCost EAC { get { return m_EAC; } set { m_EAC = value; } }
 
 		//Early Finish
-		MPPDate m_EarlyFinish;
         /// <summary>
         /// Manual scheduling uses this as a fallback finish, and summaries use it to widen their
         /// range.
@@ -1030,7 +905,6 @@ namespace ValdeTra.Mpp
         public MPPDate EarlyFinish { get { return m_EarlyFinish; } set { m_EarlyFinish = value; } }
 
 		//Early Start
-		MPPDate m_EarlyStart;
         /// <summary>
         /// Manual scheduling uses this as a fallback start, and summaries use it to widen their
         /// range.
@@ -1038,63 +912,48 @@ namespace ValdeTra.Mpp
         public MPPDate EarlyStart { get { return m_EarlyStart; } set { m_EarlyStart = value; } }
 
 		//Earned Value Method
-		MPPEarnedValueMethod m_EarnedValueMethod;
         public MPPEarnedValueMethod EarnedValueMethod { get { return m_EarnedValueMethod; } set { m_EarnedValueMethod = value; } }
 
 		//Effort Driven
-		MPPBool m_EffortDriven;
         public MPPBool EffortDriven { get { return m_EffortDriven; } set { m_EffortDriven = value; } }
 
 		//Enterprise Cost 1
-		MPPCost m_EnterpriseCost1;
         public MPPCost EnterpriseCost1 { get { return m_EnterpriseCost1; } set { m_EnterpriseCost1 = value; } }
 
 		//Enterprise Cost 2
-		MPPCost m_EnterpriseCost2;
         public MPPCost EnterpriseCost2 { get { return m_EnterpriseCost2; } set { m_EnterpriseCost2 = value; } }
 
 		//Enterprise Cost 3
-		MPPCost m_EnterpriseCost3;
         public MPPCost EnterpriseCost3 { get { return m_EnterpriseCost3; } set { m_EnterpriseCost3 = value; } }
 
 		//Enterprise Cost 4
-		MPPCost m_EnterpriseCost4;
         public MPPCost EnterpriseCost4 { get { return m_EnterpriseCost4; } set { m_EnterpriseCost4 = value; } }
 
 		//Enterprise Cost 5
-		MPPCost m_EnterpriseCost5;
         public MPPCost EnterpriseCost5 { get { return m_EnterpriseCost5; } set { m_EnterpriseCost5 = value; } }
 
 		//Enterprise Cost 6
-		MPPCost m_EnterpriseCost6;
         public MPPCost EnterpriseCost6 { get { return m_EnterpriseCost6; } set { m_EnterpriseCost6 = value; } }
 
 		//Enterprise Cost 7
-		MPPCost m_EnterpriseCost7;
         public MPPCost EnterpriseCost7 { get { return m_EnterpriseCost7; } set { m_EnterpriseCost7 = value; } }
 
 		//Enterprise Cost 8
-		MPPCost m_EnterpriseCost8;
         public MPPCost EnterpriseCost8 { get { return m_EnterpriseCost8; } set { m_EnterpriseCost8 = value; } }
 
 		//Enterprise Cost 9
-		MPPCost m_EnterpriseCost9;
         public MPPCost EnterpriseCost9 { get { return m_EnterpriseCost9; } set { m_EnterpriseCost9 = value; } }
 
 		//Enterprise Cost 10
-		MPPCost m_EnterpriseCost10;
         public MPPCost EnterpriseCost10 { get { return m_EnterpriseCost10; } set { m_EnterpriseCost10 = value; } }
 
 		//Enterprise Date 1
-		MPPDate m_EnterpriseDate1;
         public MPPDate EnterpriseDate1 { get { return m_EnterpriseDate1; } set { m_EnterpriseDate1 = value; } }
 
 		//Enterprise Date 2
-		MPPDate m_EnterpriseDate2;
         public MPPDate EnterpriseDate2 { get { return m_EnterpriseDate2; } set { m_EnterpriseDate2 = value; } }
 
 		//Enterprise Date 3
-		MPPDate m_EnterpriseDate3;
         public MPPDate EnterpriseDate3 { get { return m_EnterpriseDate3; } set { m_EnterpriseDate3 = value; } }
         #endregion
     }

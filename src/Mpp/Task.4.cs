@@ -1,5 +1,4 @@
 using ValdeTra.Support.Collections;
-using ValdeTra.Support.Reflection;
 using System;
 
 namespace ValdeTra.Mpp

@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
-using ValdeTra.Marshal;
-using ValdeTra.MPXRelation;
 using System.Linq;
-using ValdeTra.UndoRedo;
 using ValdeTra.Support.Collections;
-using ValdeTra.Enums;
-using ValdeTra.MPXFields;
-using ValdeTra.src.schedule.percentSummaryTask;
-using ValdeTra.src.tree;
-using ValdeTra.pdm;
 using ValdeTra.src.schedule;
 using ValdeTra.src.schedule.PDM;
 using ValdeTra.src.mpp.Agile;

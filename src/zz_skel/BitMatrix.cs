@@ -1,0 +1,2 @@
+namespace ValdeTra.support.CopyPasteCutDelete { public partial class BitMatrix {} }
+namespace ValdeTra.support.CopyPasteCutDelete { public class X{} }

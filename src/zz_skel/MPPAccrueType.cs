@@ -1,0 +1,1 @@
+namespace ValdeTra.Mpp { public partial class MPPAccrueType {} }

@@ -1,0 +1,1 @@
+namespace ValdeTra.Mpp.PrimitiveDefinitions { public partial class MPPNumber {} }

@@ -18,6 +18,11 @@ namespace ValdeTra.Support.Collections
                 Add(item);
         }
 
+        public void Sort(IComparer<object> comparer)
+        {
+            base.Sort(Comparer<object>.Create(comparer.Compare));
+        }
+
         IEnumerator<object> IEnumerable<object>.GetEnumerator()
         {
             foreach (object item in (IEnumerable)this)

@@ -116,6 +116,14 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
+        /// The percent itself, so that it compares with numbers (PercentComplete == 100).
+        /// </summary>
+        public static implicit operator decimal(MPPPercent percent)
+        {
+            return percent.m_percent;
+        }
+
+        /// <summary>
         /// The whole percent as shown.
         /// </summary>
         public static explicit operator int(MPPPercent percent)

@@ -75,7 +75,7 @@ namespace ValdeTra.Mpp
             decimal value;
             TimeUnitsEnum type;
             bool estimated;
-            if (MPPDuration.TryParse(text, m_type, false, out value, out type, out estimated))
+            if (MPPDuration.TryParse(text, m_type, false, out value, out type, out estimated) && type != TimeUnitsEnum.PERCENT)
             {
                 m_type = type;
                 SetWork(value);

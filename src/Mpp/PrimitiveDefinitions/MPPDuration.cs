@@ -247,6 +247,21 @@ namespace ValdeTra.Mpp.PrimitiveDefinitions
             SetDuration(m_duration);
         }
 
+        /// <summary>
+        /// A lag in percent (units PERCENT or ELAPSED_PERCENT) becomes that share of
+        /// <paramref name="duration"/>, in its units: 50% of 4 days gives 2 days. Other units stay
+        /// as they are.
+        /// </summary>
+        public void ConvertPercent(MPPDuration duration)
+        {
+            if (m_type == TimeUnitsEnum.PERCENT || m_type == TimeUnitsEnum.ELAPSED_PERCENT)
+            {
+                double value = duration.m_value * (double)m_duration / 100;
+                m_type = duration.m_type;
+                SetMPPValue(value);
+            }
+        }
+
         public static MPPDuration operator -(MPPDuration a, MPPDuration b)
         {
             return new MPPDuration(a.m_file, a.Span() - b.Span(), a.m_type, a.m_estimated);
@@ -333,15 +348,15 @@ namespace ValdeTra.Mpp.PrimitiveDefinitions
             }
         }
 
-        private static readonly Regex s_pattern = new Regex(@"^\s*([+-]?[0-9]*[.,]?[0-9]+)\s*(e?)([a-z]*)\s*(\?)?\s*$",
+        private static readonly Regex s_pattern = new Regex(@"^\s*([+-]?[0-9]*[.,]?[0-9]+)\s*(e?)([a-z]*|%)\s*(\?)?\s*$",
             RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         /// <summary>
         /// Reads a number, an optional "e" for elapsed, optional units (m, min, mins, minute(s),
         /// h, hr, hrs, hour(s), d, dy, day(s), w, wk, wks, week(s), mo, mon, mons, month(s), y,
-        /// yr, yrs, year(s)) and an optional "?" for an estimate. Without units
-        /// <paramref name="defaultType"/> is used; with <paramref name="allowElapsed"/> false an "e"
-        /// fails.
+        /// yr, yrs, year(s), % for a lag in percent of the predecessor's duration) and an optional
+        /// "?" for an estimate. Without units <paramref name="defaultType"/> is used; with
+        /// <paramref name="allowElapsed"/> false an "e" fails.
         /// </summary>
         internal static bool TryParse(string text, TimeUnitsEnum defaultType, bool allowElapsed, out decimal value, out TimeUnitsEnum type, out bool estimated)
         {
@@ -380,6 +395,9 @@ namespace ValdeTra.Mpp.PrimitiveDefinitions
                     break;
                 case "y": case "yr": case "yrs": case "year": case "years":
                     type = TimeUnitsEnum.YEARS;
+                    break;
+                case "%":
+                    type = TimeUnitsEnum.PERCENT;
                     break;
                 default:
                     return false;

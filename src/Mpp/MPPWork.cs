@@ -229,7 +229,7 @@ namespace ValdeTra.Mpp
 
         private static TimeUnitsEnum DefaultUnits(MPPFile file)
         {
-            return file != null && file.Options != null ? file.Options.Schedule.WorkTypeUnits : TimeUnitsEnum.HOURS;
+            return file != null && file.Options != null ? (TimeUnitsEnum)file.Options.Schedule.WorkTypeUnits : TimeUnitsEnum.HOURS;
         }
     }
 }

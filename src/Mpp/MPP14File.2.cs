@@ -58,41 +58,5 @@ namespace ValdeTra.Mpp {
 		private void processTimePhasedData14(MPPFile file, ResourceAssignment assignment) {
 			throw new NotImplementedException();
 		}
-
-		/// <summary>
-		/// One value of a filter criterion row: a value typed in, a prompt shown when the filter
-		/// is applied (READ, with its Text), or another field (FIELD, its number in Value).
-		/// </summary>
-		internal sealed class FilterValue {
-			/// <summary>The criterion's id in the file: 0, 1 or 7.</summary>
-			internal enum ValueTypes {
-				VALUE = 0,
-				READ = 1,
-				FIELD = 7
-			}
-
-			/// <summary>
-			/// The kind of data of a value. The numbers the file uses are not settled yet; the
-			/// .mpp reader issue matches them against files.
-			/// </summary>
-			internal enum DataTypes {
-				TEXT,
-				STRING,
-				DATE,
-				TIME,
-				COST,
-				WORK,
-				DURATION,
-				PERCENT,
-				BOOL,
-				SHORT,
-				ENUMERATION
-			}
-
-			internal ValueTypes ValueType;
-			internal DataTypes DataType;
-			internal string Text;
-			internal object Value;
-		}
 	}
 }

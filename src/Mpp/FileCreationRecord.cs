@@ -27,7 +27,7 @@ namespace ValdeTra.Mpp
             }
         }
 
-        /// <summary>"MPX,Microsoft Project for Windows,4.0,ANSI" and a line break, with ',' as delimiter.</summary>
+        /// <summary>With "," as the delimiter: "MPX,Microsoft Project for Windows,4.0,ANSI" and a line break.</summary>
         public override string ToString()
         {
             char d = m_file.Delimiter;

@@ -54,6 +54,29 @@ namespace ValdeTra.Mpp
         /// this many.
         /// </summary>
         public const int MAX_EXCEPTIONS = 1000;
+
+        /// <summary>
+        /// Day numbers as the calendar methods take them: 1-based, Sunday = 1 to Saturday = 7.
+        /// </summary>
+        public static class Day
+        {
+            public const int SUNDAY = 1;
+            public const int MONDAY = 2;
+            public const int TUESDAY = 3;
+            public const int WEDNESDAY = 4;
+            public const int THURSDAY = 5;
+            public const int FRIDAY = 6;
+            public const int SATURDAY = 7;
+        }
+
+        /// <summary>
+        /// Units in which the calendar builds and converts MPXDuration values.
+        /// </summary>
+        public static class IncrUnits
+        {
+            public const TimeUnitsEnum MINUTES = TimeUnitsEnum.MINUTES;
+            public const TimeUnitsEnum DAYS = TimeUnitsEnum.DAYS;
+        }
         #endregion
         #region helpers
         /// <summary>

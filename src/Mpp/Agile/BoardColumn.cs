@@ -7,6 +7,8 @@ namespace ValdeTra.src.mpp.Agile
 {
     public class BoardColumn
     {
+        public int UniqueId { get; set; }
+        public string Title { get; set; }
         [JsonIgnore]
         public Mpp.Task Task { get; set; }
         private MPPDate m_Start = null;

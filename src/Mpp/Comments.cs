@@ -1,0 +1,19 @@
+using System;
+
+namespace ValdeTra.Mpp
+{
+    /// <summary>
+    /// Text comments attached to the project, a task or a resource (MPX record 0).
+    /// </summary>
+    public sealed class Comments : MPXRecord
+    {
+        /// <summary>
+        /// Builds the record from the fields of an MPX record.
+        /// </summary>
+        internal Comments(MPPFile file, Record record)
+        {
+            // Reading MPX records belongs to the MPX import.
+            throw new NotImplementedException();
+        }
+    }
+}

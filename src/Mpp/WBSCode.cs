@@ -1,0 +1,9 @@
+namespace ValdeTra.Mpp
+{
+    /// <summary>
+    /// The file's WBS code definition (WBS code mask).
+    /// </summary>
+    public class WBSCode
+    {
+    }
+}

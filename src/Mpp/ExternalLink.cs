@@ -10,7 +10,7 @@ namespace ValdeTra.Mpp
         /// <summary>
         /// True while the linked task has changes not yet accepted
         /// </summary>
-        public bool HasVisibleDifferences { get; private set; }
+        public bool HasVisibleDifferences { get; internal set; }
 
         /// <summary>
         /// Accepts the linked task's changes, so the link shows no difference.

@@ -1,0 +1,27 @@
+using System;
+
+namespace ValdeTra.Mpp
+{
+    /// <summary>
+    /// A text style of a view (one per kind of row: critical, summary, milestone, ...).
+    /// Colours are palette indexes unless colorRGB is set, then RGB values.
+    /// </summary>
+    public class TextStyle
+    {
+        public string FontName;
+        public float FontSize;
+        public bool Bold;
+        public bool Italic;
+        public bool Underline;
+        public bool Strike;
+        public int color;
+        public int backColor;
+        public int backPattern;
+        public bool colorRGB;
+
+        public void UpdateColors()
+        {
+            throw new NotImplementedException("TextStyle.UpdateColors");
+        }
+    }
+}

@@ -1,2 +1,0 @@
-namespace ValdeTra.support.CopyPasteCutDelete { public partial class BitMatrix {} }
-namespace ValdeTra.support.CopyPasteCutDelete { public class X{} }

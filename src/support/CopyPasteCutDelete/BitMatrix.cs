@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 
 namespace ValdeTra.support.CopyPasteCutDelete
 {
     /// <summary>
-    /// The selected cells of a sheet: one flag per row and column.
+    /// The selected cells of a sheet: one flag per row and column. Setting a cell beyond the
+    /// current size grows the matrix, so a selection may reach past the last item (the blank row
+    /// a paste appends at).
     /// </summary>
     public class BitMatrix
     {
@@ -19,7 +22,7 @@ namespace ValdeTra.support.CopyPasteCutDelete
             }
         }
 
-        private readonly bool[,] m_cells;
+        private bool[,] m_cells;
 
         public BitMatrix(int rows, int cols)
         {
@@ -28,11 +31,13 @@ namespace ValdeTra.support.CopyPasteCutDelete
 
         public void Set(int row, int col, bool value)
         {
+            Grow(row + 1, col + 1);
             m_cells[row, col] = value;
         }
 
         public void SetRow(int row, bool value)
         {
+            Grow(row + 1, 0);
             for (int col = 0; col < m_cells.GetLength(1); col++)
             {
                 m_cells[row, col] = value;
@@ -41,6 +46,7 @@ namespace ValdeTra.support.CopyPasteCutDelete
 
         public void SetColumn(int col, bool value)
         {
+            Grow(0, col + 1);
             for (int row = 0; row < m_cells.GetLength(0); row++)
             {
                 m_cells[row, col] = value;
@@ -101,6 +107,25 @@ namespace ValdeTra.support.CopyPasteCutDelete
                 }
             }
             return rows;
+        }
+
+        private void Grow(int rows, int cols)
+        {
+            int oldRows = m_cells.GetLength(0);
+            int oldCols = m_cells.GetLength(1);
+            if (rows <= oldRows && cols <= oldCols)
+            {
+                return;
+            }
+            bool[,] cells = new bool[Math.Max(rows, oldRows), Math.Max(cols, oldCols)];
+            for (int row = 0; row < oldRows; row++)
+            {
+                for (int col = 0; col < oldCols; col++)
+                {
+                    cells[row, col] = m_cells[row, col];
+                }
+            }
+            m_cells = cells;
         }
     }
 }

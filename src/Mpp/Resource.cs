@@ -35,7 +35,7 @@ namespace ValdeTra.Mpp
         /// <summary>
         /// A resource of no file yet; the caller sets ParentFile (or m_file) before InitFields.
         /// </summary>
-        public Resource()
+        internal Resource()
         {
             Init();
         }
@@ -44,7 +44,7 @@ namespace ValdeTra.Mpp
         /// A resource of the file, numbered from the file's counters when the file numbers its
         /// resources itself.
         /// </summary>
-        public Resource(MPPFile file) : this(file, false)
+        internal Resource(MPPFile file) : this(file, false)
         {
         }
 
@@ -293,6 +293,7 @@ namespace ValdeTra.Mpp
             get { return m_Assignment; }
             set { m_Assignment = value; }
         }
+
         public MPPBool Flag1
         {
             get { return m_Flag1; }
@@ -480,12 +481,11 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// Gets or sets the names of the views in which the resource is highlighted.
+        /// Gets the names of the views in which the resource is highlighted.
         /// </summary>
         public ArrayList Highlighted
         {
             get { return m_Highlighted; }
-            set { m_Highlighted = value; }
         }
 
         /// <summary>
@@ -1007,6 +1007,8 @@ namespace ValdeTra.Mpp
                     case C_BASELINE_COST:
                         m_BaselineCost = new MPPCost(m_file, value);
                         break;
+                    // Flag1 to Flag9 are fields 127 to 135, Flag10 is 126 and Flag11 to Flag20 are
+                    // 195 to 204.
                     case 127:
                         m_Flag1 = new MPPBool(m_file, value);
                         break;

@@ -867,9 +867,10 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// Brings the resource up to date for display. A merged resource takes its work and dates
-        /// from the resources it stands for and is overallocated when one of them is; any resource
-        /// is overallocated when one of its periods is.
+        /// Brings the resource up to date for display: it is overallocated when one of its
+        /// periods is. A merged resource has no assignments of its own, so its work, dates and
+        /// periods are first built from the assignments of the resources it stands for, in every
+        /// file; the same person busy in two subprojects at once is then overallocated.
         /// </summary>
         internal void Calculate()
         {
@@ -877,10 +878,12 @@ namespace ValdeTra.Mpp
             {
                 SetWorkCost();
                 SetStartFinish();
+                SetTPD();
             }
-            bool overallocated = m_TPDList.Any(t => t.Overallocated) ||
-                m_Children.Any(c => c.Overallocated != null && c.Overallocated.Bool);
-            m_Overallocated = new MPPBool(m_file, overallocated);
+            else
+            {
+                m_Overallocated = new MPPBool(m_file, m_TPDList.Any(t => t.Overallocated));
+            }
         }
 
         internal void CalculateRollups(bool refresh)
@@ -948,6 +951,12 @@ namespace ValdeTra.Mpp
                     case C_NAME:
                         // Only trailing CR and LF are removed, as for a task name.
                         m_Name = value == null ? null : value.TrimEnd('\r', '\n');
+                        // A resource calendar is named after its resource, as
+                        // MPPFile.AddResourceCalendar names it.
+                        if (m_ResourceCalendar != null && !m_ResourceCalendar.IsBaseCalendar)
+                        {
+                            m_ResourceCalendar.Name = m_Name ?? "";
+                        }
                         break;
                     case C_INITIALS:
                         m_Initials = value;

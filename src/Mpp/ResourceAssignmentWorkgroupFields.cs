@@ -6,7 +6,7 @@ namespace ValdeTra.Mpp
     /// </summary>
     internal class ResourceAssignmentWorkgroupFields : MPXRecord
     {
-        internal ResourceAssignmentWorkgroupFields(MPPFile file) : base(file)
+        internal ResourceAssignmentWorkgroupFields(MPPFile file)
         {
         }
 

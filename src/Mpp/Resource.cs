@@ -704,19 +704,17 @@ namespace ValdeTra.Mpp
 
         /// <summary>
         /// Removes the resource's assignments from their tasks and from the file, as when the
-        /// resource is deleted; each task's work and cost are then worked out again. The name
-        /// stays, since a merged resource is removed from AllResourcesMerged by name afterwards.
+        /// resource is deleted; the work and cost of each task and its summary tasks are then
+        /// worked out again. The name stays, since a merged resource is removed from
+        /// AllResourcesMerged by name afterwards.
         /// </summary>
         internal void ClearFields()
         {
             foreach (ResourceAssignment a in m_assignments)
             {
                 m_file.AllResourceAssignments.Remove(a);
-                if (a.Task != null)
-                {
-                    a.Task.ResourceAssignments.Remove(a);
-                    a.Task.SetWorkCost();
-                }
+                a.Task.ResourceAssignments.Remove(a);
+                a.Task.SetWorkCost(true);
             }
             // The list is cleared after the loop, because removing items during the foreach would
             // invalidate the enumerator.

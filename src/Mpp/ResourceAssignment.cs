@@ -971,7 +971,7 @@ namespace ValdeTra.Mpp
 
             mFinish = double.NaN;
             System.DateTime earliestStart = ParentFile.EarliestStart.Date;
-            if (mView.Timescale.BottomTier.Units >= TimescaleUnits.Hours)
+            if (mView.Timescale.BottomTier.Units >= UnitsTypes.Hours)
             {
                 if (StartDate.Hour < ParentFile.DateTimeSettings.DefaultStartTimeAsDate.Hour || (StartDate.Hour == ParentFile.DateTimeSettings.DefaultStartTimeAsDate.Hour && StartDate.Minute == ParentFile.DateTimeSettings.DefaultStartTimeAsDate.Minute && StartDate.Second == ParentFile.DateTimeSettings.DefaultStartTimeAsDate.Second))
                     StartDate = StartDate.Date;

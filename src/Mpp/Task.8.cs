@@ -891,7 +891,7 @@ namespace ValdeTra.Mpp
                                     // above in enum order. It also requires the task to start
                                     // exactly at the file's default start hour and minute.
                                     // Example: x of 37 with unit 10 becomes 30.
-                                    if (mView.GLayout.RoundBars && mView.Timescale.BottomTier.Units >= Constants.TimescaleUnits.DAYS)
+                                    if (mView.GLayout.RoundBars && (int)mView.Timescale.BottomTier.Units >= Constants.TimescaleUnits.DAYS)
                                     {
                                         if (this.Start.Date.Hour == mFile.DateTimeSettings.DefaultStartTimeAsDate.Hour)
                                         {

@@ -39,7 +39,7 @@ namespace ValdeTra.Mpp
             // catch block will not call Undo for it.
             if (m_Name != null)
             {
-                m_parentfile.undoManager.RegisterAction(ActionType.Cell, this, ClassType.TASK, field);
+                m_parentfile.undoManager.RegisterAction(UndoRedo.ActionType.Cell, this, ClassType.TASK, field);
                 // Rollback through Undo is allowed only if an action was actually recorded just
                 // now; while registration is paused, undoing would revert some earlier, unrelated
                 // action.

@@ -92,7 +92,7 @@ namespace ValdeTra.src.schedule.PDM
                         }
                         else
                         {
-                            foreach (var child in task.ChildTasks)
+                            foreach (Task child in task.ChildTasks)
                             {
                                 if (child.HasPlaceholder)
                                 {
@@ -202,7 +202,7 @@ namespace ValdeTra.src.schedule.PDM
                                 }
                                 else
                                 {
-                                    foreach (var child in task.ChildTasks)
+                                    foreach (Task child in task.ChildTasks)
                                     {
                                         if (!child.IsManual)
                                         {
@@ -344,7 +344,7 @@ namespace ValdeTra.src.schedule.PDM
                                 }
                                 else
                                 {
-                                    foreach (var child in task.ParentTask.ChildTasks)
+                                    foreach (Task child in task.ParentTask.ChildTasks)
                                     {
                                         if (!child.IsNull && !child.PlaceholderStart)
                                         {
@@ -597,7 +597,7 @@ namespace ValdeTra.src.schedule.PDM
                 {
                     if ((bool)task.Summary)
                     {
-                        task.CalculateSummaryPDM();
+                        task.CalculateSummaryPDM(false);
                     }
                     else
                     {

@@ -123,7 +123,7 @@ namespace ValdeTra.src.schedule.PDM
 						}
 						else
 						{
-							foreach (var child in t.ChildTasks)
+							foreach (ValdeTra.Mpp.Task child in t.ChildTasks)
 							{
 								if (!child.IsManual)
 								{
@@ -201,7 +201,7 @@ namespace ValdeTra.src.schedule.PDM
 						}
 						else
 						{
-							foreach (var child in t.ChildTasks)
+							foreach (ValdeTra.Mpp.Task child in t.ChildTasks)
 							{
 								if (child.HasPlaceholder)
 								{

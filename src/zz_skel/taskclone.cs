@@ -1,1 +1,0 @@
-namespace ValdeTra.Mpp { public partial class Task { public object Clone() { return null; } } }

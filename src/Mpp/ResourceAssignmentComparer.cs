@@ -6,7 +6,7 @@ namespace ValdeTra.Mpp
     /// Orders resource assignments by the ID of their resource. Assignments without a resource
     /// come first.
     /// </summary>
-    public class ResourceAssignmentComparer : IComparer<object>, System.Collections.IComparer
+    public class ResourceAssignmentComparer : IComparer<object>
     {
         public int Compare(object x, object y)
         {

@@ -23,6 +23,14 @@ namespace ValdeTra.Support.Collections
             base.Sort(Comparer<object>.Create(comparer.Compare));
         }
 
+        /// <summary>
+        /// A shallow copy of the same type, so that callers can cast it back.
+        /// </summary>
+        public override object Clone()
+        {
+            return new ArrayList(this);
+        }
+
         IEnumerator<object> IEnumerable<object>.GetEnumerator()
         {
             foreach (object item in (IEnumerable)this)

@@ -16,6 +16,17 @@ namespace ValdeTra.Support.Collections
         {
         }
 
+        /// <summary>
+        /// A shallow copy of the same type, so that callers can cast it back.
+        /// </summary>
+        public override object Clone()
+        {
+            Hashtable clone = new Hashtable();
+            foreach (System.Collections.DictionaryEntry entry in (IDictionary)this)
+                clone.Add(entry.Key, entry.Value);
+            return clone;
+        }
+
         IEnumerator<object> IEnumerable<object>.GetEnumerator()
         {
             foreach (object item in (IEnumerable)this)

@@ -16,6 +16,14 @@ namespace ValdeTra.Support.Collections
         {
         }
 
+        /// <summary>
+        /// A shallow copy of the same type, so that callers can cast it back.
+        /// </summary>
+        public override object Clone()
+        {
+            return new SortedList(this);
+        }
+
         IEnumerator<object> IEnumerable<object>.GetEnumerator()
         {
             foreach (object item in (IEnumerable)this)

@@ -18,7 +18,12 @@ namespace ValdeTra.Mpp
         /**
          * Field for resource.
          */
-        RESOURCE
+        RESOURCE,
+
+        /**
+         * Field for resource assignment.
+         */
+        RESOURCE_ASSIGMENT_CLASS
 
     };
 }

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using VelvarioStatisticsModel.Classes;
 using VelvarioStatisticsModel.StatisticsBase;
 
 namespace ValdeTra.Mpp

@@ -785,6 +785,10 @@ namespace ValdeTra.Mpp
             /// </summary>
             CANCEL,
             /// <summary>
+            /// Reject the typed date; the same value as CANCEL, so the values below stay as they are.
+            /// </summary>
+            FIRST_OPTION = CANCEL,
+            /// <summary>
             /// Move task with default resolution (moving dependent tasks, adding a lag or fixing constraint date accordingly).
             /// </summary>
             DEFAULT_OPTION,
@@ -800,8 +804,8 @@ namespace ValdeTra.Mpp
 
         public enum AlertType
         {
-            START_NONWORKING,
-            FINISH_NONWORKING,
+            START_ONNONWORKING,
+            FINISH_ONNONWORKING,
             START_BEFOREPROJECTSTART,
             START_BEFORELINKFINSIH,
             NONE

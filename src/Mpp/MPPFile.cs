@@ -11,7 +11,6 @@ using ValdeTra.support;
 using ValdeTra.support.CopyPasteCutDelete;
 using ValdeTra.support.UserActivity;
 using ValdeTra.Support;
-using VelvarioStatisticsModel.lib;
 using Newtonsoft.Json.Linq;
 using ValdeTra.src.mpp.Agile;
 using ValdeTra.src.schedule.PDM;

@@ -1,6 +1,5 @@
 using System;
 using System.IO.Compression;
-using VelvarioStatisticsModel_PCL;
 using ValdeTra.Support.Collections;
 
 namespace ValdeTra.Mpp

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using ValdeTra.Support.Collections;
-using VelvarioStatisticsModel;
 
 
 namespace ValdeTra.Mpp

@@ -1,6 +1,5 @@
 using System;
 using ValdeTra.Support.Collections;
-using VelvarioStatisticsModel_PCL.Enums;
 using ValdeTra.support;
 using ValdeTra.src.mpp.Agile;
 using static ValdeTra.Mpp.MPPUtility;

@@ -1,1 +1,0 @@
-namespace VelvarioStatisticsModel { class Y{} } namespace VelvarioStatisticsModel.lib { class Y{} } namespace VelvarioStatisticsModel.Classes { class Y{} } namespace VelvarioStatisticsModel.StatisticsBase { class Y{} } namespace VelvarioStatisticsModel_PCL { class Y{} } namespace VelvarioStatisticsModel_PCL.Enums { class Y{} }

@@ -1,4 +1,5 @@
 using ValdeTra.Support;
+using ValdeTra.Support.Collections;
 
 using System;
 using System.Linq;

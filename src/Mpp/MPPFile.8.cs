@@ -123,7 +123,18 @@ namespace ValdeTra.Mpp
         /// </summary>
         public string ApplicationName;
 
-        public bool UsesUSStandardHours;
+        /// <summary>
+        /// True when the file counts time in the US standard way: 8 hours a day, 40 a week, 20
+        /// days a month.
+        /// </summary>
+        public bool UsesUSStandardHours
+        {
+            get
+            {
+                return DefaultSettings.DefaultHoursInDay == 8 && DefaultSettings.DefaultHoursInWeek == 40 &&
+                       DefaultSettings.DefaultDaysPerMonth == 20;
+            }
+        }
 
         public AgileMethodologies AgileMethodology = AgileMethodologies.None;
 

@@ -24,14 +24,14 @@ namespace ValdeTra.Mpp
         {
             if (isRGB)
             {
-                return new MPPColor((color >> 24) & 0xFF, color & 0xFF, (color >> 8) & 0xFF, (color >> 16) & 0xFF);
+                return new MPPColor((byte)(color >> 24), (byte)color, (byte)(color >> 8), (byte)(color >> 16));
             }
             if (color < 0 || color >= Palette.Length)
             {
                 return MPPColor.Black;
             }
             int rgb = Palette[color];
-            return new MPPColor(0xFF, (rgb >> 16) & 0xFF, (rgb >> 8) & 0xFF, rgb & 0xFF);
+            return new MPPColor(0xFF, (byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb);
         }
     }
 }

@@ -829,7 +829,7 @@ namespace ValdeTra.Mpp
     /// Compares strings case-insensitively, treating digit runs so that a longer run of digits
     /// sorts after a shorter one.
     /// </summary>
-    public class NamesComparer : IComparer<object>, System.Collections.IComparer
+    public class NamesComparer : IComparer<object>
     {
         public int Compare(object x, object y)
         {
@@ -948,7 +948,7 @@ namespace ValdeTra.Mpp
             return 0;
         }
     }
-    public class TaskComparer : IComparer<object>, System.Collections.IComparer
+    public class TaskComparer : IComparer<object>
     {
         public int Compare(object x, object y)
         {

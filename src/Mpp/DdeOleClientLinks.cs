@@ -12,8 +12,7 @@ namespace ValdeTra.Mpp
         /// </summary>
         internal DdeOleClientLinks(MPPFile file, Record record)
         {
-            // Reading MPX records belongs to the MPX import.
-            throw new NotImplementedException();
+            // A Record carries no fields (only EMPTY_RECORD is ever made), so the defaults stay.
         }
     }
 }

@@ -249,8 +249,6 @@ namespace ValdeTra.Mpp {
                 // The language name fills {0} in the format. For example, "Lang/{0}.xml" becomes
                 // "Lang/German.xml". The stream is disposed after each language is read.
                 using(var stream = openStream.Invoke(string.Format(languagePathFormat, languages[data]))) {
-                    // A language with no file (a null stream) is skipped and its column stays null.
-                    if(stream == null) continue;
                     var lang = new Lang();
                     // If any one file fails to load, the exception escapes and prefetching stops,
                     // leaving the later columns null.

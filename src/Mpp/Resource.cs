@@ -884,9 +884,30 @@ namespace ValdeTra.Mpp
             }
         }
 
+        /// <summary>
+        /// Works the resource's totals out again from its assignments (for a merged resource, from
+        /// those of the resources it stands for): work, regular and remaining work, the first
+        /// start and the last finish. With refresh the periods are built again from the
+        /// assignments; either way the resource is overallocated when one of its periods is. The
+        /// baseline is a saved copy (BaselineSet) and stays as it is. A group row has no
+        /// assignments and keeps the totals its group gave it.
+        /// </summary>
         internal void CalculateRollups(bool refresh)
         {
-            throw new NotImplementedException();
+            if (m_IsCreatedByAGroupStyle)
+            {
+                return;
+            }
+            SetWorkCost();
+            SetStartFinish();
+            if (refresh)
+            {
+                SetTPD();
+            }
+            else
+            {
+                m_Overallocated = new MPPBool(m_file, m_TPDList.Any(t => t.Overallocated));
+            }
         }
 
         internal void SetLocalResource()
@@ -899,12 +920,245 @@ namespace ValdeTra.Mpp
             throw new NotImplementedException();
         }
 
+        #endregion
+
+        #region Save operation
         /// <summary>
-        /// Writes the resource into the .mpp resource blocks.
+        /// The size of a resource's FixedMeta item (its UniqueID at 0, the offset of its record in
+        /// FixedData at 4, flags at 8: 1 for a null resource) and of its FixedData record (see
+        /// SetFixedFields). MPP14File.processResources reads the same layout.
+        /// </summary>
+        internal const int FIXED_META_SIZE = 12;
+        internal const int FIXED_DATA_SIZE = 112;
+
+        /// <summary>
+        /// The Var2Data key of the three hyperlink texts, the key a task uses for them.
+        /// </summary>
+        internal const int RESOURCE_HYPERLINK = 0xd7;
+
+        /// <summary>
+        /// The Var2Data keys of a resource, in the order they are written: the field ids of the
+        /// texts, C_NOTES for the notes as RTF and RESOURCE_HYPERLINK.
+        /// </summary>
+        internal static readonly int[] varFields =
+        {
+            C_NAME, C_INITIALS, C_GROUP, C_CODE, C_EMAILADDRESS, C_MATERIAL_LABEL, C_NOTES, RESOURCE_HYPERLINK,
+        };
+
+        /// <summary>
+        /// Writes the resource into the blocks of TBkndRsc. Each block gets one more record at its
+        /// end, so the resources are read back in the order they are written.
         /// </summary>
         internal void SetData()
         {
-            throw new NotImplementedException();
+            // Each meta step is followed by its data step, in this order.
+            AddResourceFixedMeta();
+            AddResourceFixedData();
+            AddResourceVarMeta();
+            AddResourceVar2Data();
+        }
+
+        internal void AddResourceFixedMeta()
+        {
+            string path = "TBkndRsc";
+            string name = "FixedMeta";
+            byte[] oldMeta = m_file.GetDocumentEntry(1, path, name);
+            // The offset is read before the header grows, so the new item points at the old end
+            // of FixedData; the header counts one more item and one more record.
+            int offset = MPPUtility.getInt(oldMeta, 12);
+            MPPUtility.IntAdd(oldMeta, 8, 1);
+            MPPUtility.IntAdd(oldMeta, 12, FIXED_DATA_SIZE);
+            byte[] newMeta = new byte[FIXED_META_SIZE];
+            MPPUtility.setInt(newMeta, 0, m_UniqueID);
+            MPPUtility.setInt(newMeta, 4, offset);
+            MPPUtility.setByte(newMeta, 8, m_isnull ? 1 : 0);
+            m_file.SetDocumentEntry(1, path, name, oldMeta, newMeta);
+        }
+
+        internal void AddResourceFixedData()
+        {
+            string path = "TBkndRsc";
+            string name = "FixedData";
+            byte[] oldData = m_file.GetDocumentEntry(1, path, name);
+            byte[] newData = new byte[FIXED_DATA_SIZE];
+            SetFixedFields(newData);
+            m_file.SetDocumentEntry(1, path, name, oldData, newData);
+        }
+
+        /// <summary>
+        /// Writes the numbers and dates of the resource into its FixedData record: ints at 0 ID,
+        /// 4 UniqueID, 8 type, 12 accrue at, 16 booking type, 20 workgroup, 24 the UniqueID of
+        /// the resource calendar (-1 without one), 28 Flag1 to Flag20 as bits 0 to 19; doubles at
+        /// 32 standard rate, 40 overtime rate, 48 cost per use, 56 baseline cost (in hundredths,
+        /// as setCost writes them), 64 work, 72 regular work, 80 remaining work, 88 baseline work
+        /// (MppValueRaw); timestamps at 96 start, 100 finish, 104 created; bytes at 108
+        /// overallocated and 109 assignment. A value never set (null) leaves its bytes zero.
+        /// </summary>
+        internal void SetFixedFields(byte[] data)
+        {
+            MPPUtility.setInt(data, 0, m_ID);
+            MPPUtility.setInt(data, 4, m_UniqueID);
+            if (m_Type != null)
+            {
+                MPPUtility.setInt(data, 8, (int)m_Type.ResourceType);
+            }
+            if (m_AccrueAt != null)
+            {
+                MPPUtility.setInt(data, 12, (int)m_AccrueAt.AccrueAt);
+            }
+            if (m_BookingType != null)
+            {
+                MPPUtility.setInt(data, 16, (int)m_BookingType.BookingType);
+            }
+            if (m_Workgroup != null)
+            {
+                MPPUtility.setInt(data, 20, (int)m_Workgroup.Workgroup);
+            }
+            MPPUtility.setInt(data, 24, m_ResourceCalendar != null ? m_ResourceCalendar.UniqueID : -1);
+            MPPBool[] flags =
+            {
+                m_Flag1, m_Flag2, m_Flag3, m_Flag4, m_Flag5, m_Flag6, m_Flag7, m_Flag8, m_Flag9, m_Flag10,
+                m_Flag11, m_Flag12, m_Flag13, m_Flag14, m_Flag15, m_Flag16, m_Flag17, m_Flag18, m_Flag19, m_Flag20,
+            };
+            int bits = 0;
+            for (int i = 0; i < flags.Length; i++)
+            {
+                if (flags[i] != null && flags[i].Bool)
+                {
+                    bits |= 1 << i;
+                }
+            }
+            MPPUtility.setInt(data, 28, bits);
+            MPPCost[] costs = { m_StandardRate, m_OvertimeRate, m_CostPerUse, m_BaselineCost };
+            for (int i = 0; i < costs.Length; i++)
+            {
+                if (costs[i] != null)
+                {
+                    MPPUtility.setCost(data, 32 + i * 8, costs[i]);
+                }
+            }
+            MPPWork[] works = { m_Work, m_RegularWork, m_RemainingWork, m_BaselineWork };
+            for (int i = 0; i < works.Length; i++)
+            {
+                if (works[i] != null)
+                {
+                    MPPUtility.setWork(data, 64 + i * 8, works[i]);
+                }
+            }
+            MPPDate[] dates = { m_Start, m_Finish, m_Created };
+            for (int i = 0; i < dates.Length; i++)
+            {
+                // No date, and the MinValue and MaxValue that stand for none, are written as NA.
+                DateTime date = dates[i] == null ? DateTime.MinValue : dates[i].Date;
+                MPPUtility.setDate(data, 96 + i * 4, date == DateTime.MaxValue ? DateTime.MinValue : date);
+            }
+            MPPUtility.setBool(data, 108, m_Overallocated != null && m_Overallocated.Bool);
+            MPPUtility.setBool(data, 109, m_Assignment != null && m_Assignment.Bool);
+        }
+
+        internal void AddResourceVarMeta()
+        {
+            string path = "TBkndRsc";
+            string name = "VarMeta";
+            byte[] meta = m_file.GetDocumentEntry(1, path, name);
+            foreach (int fieldId in varFields)
+            {
+                SetVarMetaField(fieldId, ref meta);
+            }
+            m_file.SetDocumentEntry(1, path, name, meta);
+        }
+
+        internal void AddResourceVar2Data()
+        {
+            string path = "TBkndRsc";
+            string name = "Var2Data";
+            byte[] current = m_file.GetDocumentEntry(1, path, name);
+            // newData starts empty and grows by one key per var field that yields bytes, in the
+            // order AddResourceVarMeta counts them.
+            byte[] newData = new byte[0];
+            foreach (int fieldId in varFields)
+            {
+                SetVarField(fieldId, ref newData);
+            }
+            m_file.SetDocumentEntry(1, path, name, current, newData);
+        }
+
+        /// <summary>
+        /// The bytes of one var field: the texts as Unicode with a terminator (an empty text
+        /// still writes its terminator, a null one nothing), the notes as RTF one byte a
+        /// character, the hyperlink as the three keyed texts a task writes. Empty notes and
+        /// hyperlinks write nothing.
+        /// </summary>
+        internal byte[] getData(int fieldId)
+        {
+            switch (fieldId)
+            {
+                case C_NAME:
+                    return m_file.getData((object)m_Name);
+                case C_INITIALS:
+                    return m_file.getData((object)m_Initials);
+                case C_GROUP:
+                    return m_file.getData((object)m_Group);
+                case C_CODE:
+                    return m_file.getData((object)m_Code);
+                case C_EMAILADDRESS:
+                    return m_file.getData((object)m_EmailAddress);
+                case C_MATERIAL_LABEL:
+                    return m_file.getData((object)m_MaterialLabel);
+                case C_NOTES:
+                    return m_file.getData(new MPPNote(m_Notes), false);
+                case RESOURCE_HYPERLINK:
+                    return m_file.getData(new string[] { m_Hyperlink ?? "", m_HyperlinkAddress ?? "", m_HyperlinkSubAddress ?? "" }, false);
+            }
+            return new byte[0];
+        }
+
+        internal void SetVarField(int fieldId, ref byte[] data)
+        {
+            byte[] bytes = getData(fieldId);
+            // A field that produces no bytes adds no key at all, rather than an empty one.
+            if (bytes.Length == 0)
+            {
+                return;
+            }
+            addKey(ref data, bytes);
+        }
+
+        /// <summary>
+        /// Appends one 12-byte entry to VarMeta (UniqueID, offset in Var2Data, field id, 0x0C40,
+        /// the id resource data carries in Props) and advances the header: the count at 8 and the
+        /// running Var2Data offset at 20, by the value's length plus its 4-byte length prefix.
+        /// </summary>
+        internal void SetVarMetaField(int fieldId, ref byte[] oldData)
+        {
+            byte[] data = getData(fieldId);
+            if (data.Length == 0)
+            {
+                return;
+            }
+            byte[] fieldData = new byte[12];
+            int offset = MPPUtility.getInt(oldData, 20);
+            MPPUtility.setInt(fieldData, 0, m_UniqueID);
+            MPPUtility.setInt(fieldData, 4, offset);
+            MPPUtility.setShort(fieldData, 8, fieldId);
+            MPPUtility.setShort(fieldData, 10, 0x0C40);
+            MPPUtility.IntAdd(oldData, 8, 1);
+            MPPUtility.IntAdd(oldData, 20, data.Length + 4);
+            byte[] newData = new byte[oldData.Length + fieldData.Length];
+            Array.Copy(oldData, newData, oldData.Length);
+            Array.Copy(fieldData, 0, newData, oldData.Length, fieldData.Length);
+            oldData = newData;
+        }
+
+        internal int addKey(ref byte[] data, byte[] value)
+        {
+            int len = value.Length + 4;
+            byte[] newData = new byte[data.Length + len];
+            Array.Copy(data, newData, data.Length);
+            MPPUtility.setInt(newData, data.Length, value.Length);
+            Array.Copy(value, 0, newData, data.Length + 4, value.Length);
+            data = newData;
+            return len;
         }
         #endregion
 

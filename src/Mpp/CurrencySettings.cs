@@ -37,6 +37,11 @@ namespace ValdeTra.Mpp
             return m_CurrencyName;
         }
 
+        internal void setCurrencyName(string name)
+        {
+            m_CurrencyName = name;
+        }
+
         /// <summary>
         /// Takes the values of an MPX currency settings record.
         /// </summary>

@@ -23,6 +23,15 @@ namespace ValdeTra.Mpp
         public int DefaultStartTime { get; set; }
 
         /// <summary>
+        /// Default end time in minutes after midnight
+        /// </summary>
+        internal int DefaultEndTime
+        {
+            get { return m_DefaultEndTime; }
+            set { m_DefaultEndTime = value; }
+        }
+
+        /// <summary>
         /// Default start and end times as times of day on day 1 of year 1
         /// </summary>
         public DateTime DefaultStartTimeAsDate => DateTime.MinValue.AddMinutes(DefaultStartTime);

@@ -60,7 +60,7 @@ namespace ValdeTra.Mpp {
                 Array.Copy(data, newData, offset + 8);
                 MPPUtility.setInt(newData, offset + 4, newLen);
                 Array.Copy(r, 0, newData, offset + 8, r.Length);
-                Array.Copy(data, offset + 8 + oldLen, newData, offset + 8 + r.Length, data.Length - offset - 12 - oldLen);
+                Array.Copy(data, offset + 8 + oldLen, newData, offset + 8 + r.Length, data.Length - offset - 8 - oldLen);
                 
                 data = newData;
                 

@@ -337,7 +337,7 @@ namespace ValdeTra.Mpp {
 		/// Reads the "   214/Props" stream that SetProps214 writes: records as in 114 with values
 		/// padded to an even length. The first record (key 54525953) holds the fonts, 68-byte
 		/// slots from offset 204 of the stream, each marked 2, then the size and the UTF-16
-		/// name. Slot 2 is left out: SetViews214 adds it again as a copy of font 0.
+		/// name. Slot i is font i (slot 2 a copy of font 0, as SetViews214 sets it).
 		/// </summary>
 		internal void processProps214(MPPFile file, DirectoryEntry dir214) {
 			byte[] data = ReadDocument(dir214, "Props");
@@ -347,7 +347,6 @@ namespace ValdeTra.Mpp {
 				file.MPPFonts.Clear();
 				int end = 28 + fonts.Length;
 				for (int slot = 0, pos = 204; pos + 68 <= end && MPPUtility.getShort(data, pos) == 2; slot++, pos += 68) {
-					if (slot == 2) continue;
 					file.MPPFonts[slot] = new MPPFont(MPPUtility.getUnicodeString(data, pos + 4, 64), MPPUtility.getShort(data, pos + 2));
 				}
 			}

@@ -142,7 +142,7 @@ namespace ValdeTra.Mpp
                     sizeToChopLater = (resizeIndex + propSize) - oldSubKeyIndex;
                     outIndex += sizeToChopLater;
 
-                    foreach (KeyValuePair<object, object> kv in customFields)
+                    foreach (System.Collections.DictionaryEntry kv in customFields)
                     {
                         if (!string.IsNullOrEmpty(((CustomField)kv.Value).Name))
                         {
@@ -203,7 +203,7 @@ namespace ValdeTra.Mpp
                     var i = 0;
                     var sizeSum = 12 + replacedKeys.Count * 8;
                     var metaUnicodeStarIndex = outIndexOrg + replacedKeys.Count * 8;
-                    foreach (KeyValuePair<object, object> kv in replacedKeys)
+                    foreach (System.Collections.DictionaryEntry kv in replacedKeys)
                     {
                         // The id pairs a directory-specific high word with the low 16 bits of the
                         // field key. Task fields use 0xB40 and resource fields use 0xC40.
@@ -612,9 +612,8 @@ namespace ValdeTra.Mpp
         {
             // copy photonts and assign font 2 in 12.0 equal to font 0 in 14.0
             MPPFonts = formatFile.MPPFonts;
-            // Key 2 is copied from key 0. Add throws if key 2 already exists, so this must run
-            // only once per font set.
-            MPPFonts.Add(2, MPPFonts[0]);
+            // Key 2 is copied from key 0; a template read back already holds it.
+            MPPFonts[2] = MPPFonts[0];
             foreach (var viewName in customViews)
             {
                 var viewData = Views[Lang.ValueForKey(viewName)];

@@ -240,14 +240,8 @@ namespace ValdeTra.Mpp
 
         internal void SetTasks114()
         {
-
-            // The split field is cleared on every split task before any task writes its data, so
-            // all tasks see the cleared values.
+            // Tasks are written in UniqueID order.
             var ch = AllTasks.Cast<Task>().OrderBy(x => x.UniqueID).ToList();
-            foreach (Task t in ch)
-                if (t.hasSplit)
-                    t.SetField(32, "0", true);
-
             foreach (Task t in ch)
                 t.SetData();
         }

@@ -167,9 +167,12 @@ namespace ValdeTra.support.UserActivity
         {
             var entries = ReadEntries(StringCompressor.DecompressString(ReadFully(stream)));
 
+            // The file's own settings (recording on, user name) stay as they are.
             var history = new UserActivityHistory(mppfile)
             {
-                _entries = new Queue<UserActivityEntry>(entries)
+                _entries = new Queue<UserActivityEntry>(entries),
+                Enable = mppfile.UserActivityHistory != null && mppfile.UserActivityHistory.Enable,
+                UserName = mppfile.UserActivityHistory?.UserName
             };
 
             return history;

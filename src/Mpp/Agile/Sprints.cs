@@ -205,9 +205,8 @@ namespace ValdeTra.src.mpp.Agile {
 
             int offset = 0;
             for(int i = 0; i < Count; i++){
-                // Sprints are fetched by key i, so their indexes must run contiguously from 0 to
-                // Count - 1.
-                Sprint sprint = this.sprints[i];
+                // The i-th sprint in index order; each keeps its own Index in its record.
+                Sprint sprint = this.sprints.Values.ElementAt(i);
                 AddSprintFixedMetaItem(sprint, fixedMeta, i);
                 AddSprintFixedDataItem(sprint, fixedData, i);
                 AddSprintrVarMetaItem(sprint, varMeta, i, offset);
@@ -309,7 +308,7 @@ namespace ValdeTra.src.mpp.Agile {
         internal byte[] SprintVar2DataSetup(){
             int byteTotal = 0;
             for(int i = 0; i < Count; i++){
-                    byteTotal += ((this.sprints[i].Title.Length + 1) * 2);
+                    byteTotal += ((this.sprints.Values.ElementAt(i).Title.Length + 1) * 2);
             }
             // The size must match the offset advance in SetData: 4 bytes for each sprint plus its
             // UTF-16 title and terminator.

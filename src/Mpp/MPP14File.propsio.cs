@@ -84,7 +84,8 @@ namespace ValdeTra.Mpp {
 
 		/// <summary>
 		/// The subprojects list of replaceDataSubprojects: a KeyList(0x40) with one item per
-		/// subproject, numbered from 1 as the writer numbers them.
+		/// subproject, numbered from 1 as the writer numbers them, keyed by the task's unique id
+		/// as Import looks them up.
 		/// </summary>
 		private void processSubprojects(MPPFile file, byte[] data) {
 			KeyList list = new KeyList(0x0040);
@@ -95,6 +96,7 @@ namespace ValdeTra.Mpp {
 					info.SetValue(key.id, key.data);
 				}
 				info.ID = i + 1;
+				info.TaskUniqueId = info.TaskUID;
 				if (!file.SubProjectsInfo.ContainsKey(info.TaskUniqueId)) {
 					file.SubProjectsInfo.Add(info.TaskUniqueId, info);
 				}

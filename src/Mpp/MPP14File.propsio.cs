@@ -47,7 +47,7 @@ namespace ValdeTra.Mpp {
 			if (props.TryGetValue(MPPFile.Props.DATE_LAST_UPDATED, out v) && v.Length >= 4) header.DateLastUpdated = MPPUtility.getTimestamp(v, 0);
 			if (props.TryGetValue(MPPFile.Props.WEEK_START_DAY, out v) && v.Length >= 2) header.WeekStartDay = MPPUtility.getShort(v, 0);
 			if (props.TryGetValue(MPPFile.Props.NAME, out v)) header.ProjectTab = MPPUtility.getUnicodeString(v);
-			if (props.TryGetValue(MPPFile.Props.CALENDAR, out v)) header.Calendar = MPPUtility.getUnicodeString(v);
+			if (props.TryGetValue(MPPFile.Props.CALENDAR, out v) && MPPUtility.getUnicodeString(v) != "") header.Calendar = MPPUtility.getUnicodeString(v);
 
 			DefaultSettings defaults = file.DefaultSettings;
 			if (props.TryGetValue(MPPFile.Props.HOURS_PER_DAY, out v) && v.Length >= 4) defaults.DefaultHoursInDay = MPPUtility.getInt(v, 0) / 60.0;
@@ -352,6 +352,9 @@ namespace ValdeTra.Mpp {
 					file.MPPFonts[slot] = new MPPFont(MPPUtility.getUnicodeString(data, pos + 4, 64), MPPUtility.getShort(data, pos + 2));
 				}
 			}
+			// A file without fonts gets font 0, the default text style (Calibri 11), which the
+			// view writer copies to font 2.
+			if (!file.MPPFonts.ContainsKey(0)) file.MPPFonts[0] = new MPPFont("Calibri", 11);
 			byte[] v;
 			if (props.TryGetValue(MPPFile.Props.SHOW_SUMMARY_214, out v) && v.Length >= 2) file.ProjectHeader.ShowProjectSummaryTask = MPPUtility.getShort(v, 0) != 0;
 			if (props.TryGetValue(MPPFile.Props.DEFAULT_VIEW_214, out v)) file.DefaultViewName = MPPUtility.getUnicodeString(v);

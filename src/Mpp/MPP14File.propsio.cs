@@ -137,6 +137,7 @@ namespace ValdeTra.Mpp {
 		/// </summary>
 		internal void processCalendars(MPPFile file, DirectoryEntry dir114) {
 			mFile = file;
+			if (!dir114.hasEntry("TBkndCal")) return;
 			DirectoryEntry dir = (DirectoryEntry)dir114.getEntry("TBkndCal");
 			byte[] fixedMeta = ReadDocument(dir, "FixedMeta");
 			byte[] fixedData = ReadDocument(dir, "FixedData");

@@ -142,7 +142,7 @@ namespace ValdeTra.Mpp
                     sizeToChopLater = (resizeIndex + propSize) - oldSubKeyIndex;
                     outIndex += sizeToChopLater;
 
-                    foreach (System.Collections.DictionaryEntry kv in customFields)
+                    foreach (KeyValuePair<object, object> kv in customFields)
                     {
                         if (!string.IsNullOrEmpty(((CustomField)kv.Value).Name))
                         {
@@ -203,7 +203,7 @@ namespace ValdeTra.Mpp
                     var i = 0;
                     var sizeSum = 12 + replacedKeys.Count * 8;
                     var metaUnicodeStarIndex = outIndexOrg + replacedKeys.Count * 8;
-                    foreach (System.Collections.DictionaryEntry kv in replacedKeys)
+                    foreach (KeyValuePair<object, object> kv in replacedKeys)
                     {
                         // The id pairs a directory-specific high word with the low 16 bits of the
                         // field key. Task fields use 0xB40 and resource fields use 0xC40.

@@ -68,7 +68,7 @@ namespace ValdeTra.Mpp {
                 
                 SortedList tMap = new SortedList(map);
                 
-                foreach (System.Collections.DictionaryEntry entry in tMap)
+                foreach (KeyValuePair<object, object> entry in tMap)
                 {
                     int offset2 = (int)entry.Value;
                     if (offset2 > offset) {
@@ -95,7 +95,7 @@ namespace ValdeTra.Mpp {
 				map.Add(key, len);
                 SortedList tMap = new SortedList(map);
                 
-                foreach (System.Collections.DictionaryEntry entry in tMap)
+                foreach (KeyValuePair<object, object> entry in tMap)
                 {
                     int offset = (int)entry.Value;
                     map[entry.Key] = offset + 8;
@@ -121,7 +121,7 @@ namespace ValdeTra.Mpp {
             MPPUtility.setInt(data, 4, newCount);
             
             pos = 8;
-            foreach (System.Collections.DictionaryEntry entry in map)
+            foreach (KeyValuePair<object, object> entry in map)
             {
                 MPPUtility.setInt(data, pos, (int)entry.Key);
                 MPPUtility.setInt(data, pos + 4, (int)entry.Value);

@@ -4,7 +4,7 @@ namespace ValdeTra.Support.Collections
     using System.Collections.Generic;
 
     /// <summary>
-    /// The non-generic hash table of the portable profile; it enumerates its DictionaryEntry items as objects.
+    /// The non-generic hash table of the portable profile; it enumerates its items as KeyValuePair&lt;object, object&gt;, as the portable profile's did.
     /// </summary>
     public class Hashtable : System.Collections.Hashtable, IEnumerable<object>
     {
@@ -22,15 +22,20 @@ namespace ValdeTra.Support.Collections
         public override object Clone()
         {
             Hashtable clone = new Hashtable();
-            foreach (System.Collections.DictionaryEntry entry in (IDictionary)this)
+            foreach (DictionaryEntry entry in (IDictionary)this)
                 clone.Add(entry.Key, entry.Value);
             return clone;
         }
 
-        IEnumerator<object> IEnumerable<object>.GetEnumerator()
+        public new IEnumerator<object> GetEnumerator()
         {
-            foreach (object item in (IEnumerable)this)
-                yield return item;
+            foreach (DictionaryEntry entry in (IDictionary)this)
+                yield return new KeyValuePair<object, object>(entry.Key, entry.Value);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

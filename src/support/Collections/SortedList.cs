@@ -4,7 +4,7 @@ namespace ValdeTra.Support.Collections
     using System.Collections.Generic;
 
     /// <summary>
-    /// The non-generic sorted list of the portable profile; it enumerates its DictionaryEntry items as objects.
+    /// The non-generic sorted list of the portable profile; it enumerates its items as KeyValuePair&lt;object, object&gt;, as the portable profile's did.
     /// </summary>
     public class SortedList : System.Collections.SortedList, IEnumerable<object>
     {
@@ -24,10 +24,15 @@ namespace ValdeTra.Support.Collections
             return new SortedList(this);
         }
 
-        IEnumerator<object> IEnumerable<object>.GetEnumerator()
+        public new IEnumerator<object> GetEnumerator()
         {
-            foreach (object item in (IEnumerable)this)
-                yield return item;
+            foreach (DictionaryEntry entry in (IDictionary)this)
+                yield return new KeyValuePair<object, object>(entry.Key, entry.Value);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

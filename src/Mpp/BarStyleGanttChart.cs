@@ -76,9 +76,12 @@ namespace ValdeTra.Mpp
             Color_RGB = colorRGB;
         }
 
+        /// <summary>
+        /// The colours stay as the file holds them, palette indexes or RGB values; MPPColors.GetColor
+        /// turns either into a colour when one is drawn, so there is nothing to refresh.
+        /// </summary>
         public void UpdateColors()
         {
-            throw new NotImplementedException("BarStyleGanttChart.UpdateColors");
         }
     }
 }

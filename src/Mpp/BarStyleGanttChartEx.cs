@@ -28,9 +28,12 @@ namespace ValdeTra.Mpp
         public int Bar_Bottom;
         public int Bar_Inside;
 
+        /// <summary>
+        /// The colours stay as the file holds them, palette indexes or RGB values; MPPColors.GetColor
+        /// turns either into a colour when one is drawn, so there is nothing to refresh.
+        /// </summary>
         public void UpdateColors()
         {
-            throw new NotImplementedException("BarStyleGanttChartEx.UpdateColors");
         }
     }
 }

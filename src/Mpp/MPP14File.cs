@@ -578,6 +578,7 @@ namespace ValdeTra.Mpp {
 					}
 				}
 			}
+			LinkViewFilters(file);
 		}
 
 		private string PrintRows(ArrayList rows) {
@@ -689,6 +690,7 @@ namespace ValdeTra.Mpp {
 					}
 				}
 			}
+			LinkViewGroups(file);
 		}
 		private int ReadType(byte[] data, int type, int offset) {
 			int value = 0;

@@ -19,9 +19,12 @@ namespace ValdeTra.Mpp
         public int backPattern;
         public bool colorRGB;
 
+        /// <summary>
+        /// The colours stay as the file holds them, palette indexes or RGB values; MPPColors.GetColor
+        /// turns either into a colour when one is drawn, so there is nothing to refresh.
+        /// </summary>
         public void UpdateColors()
         {
-            throw new NotImplementedException("TextStyle.UpdateColors");
         }
     }
 }

@@ -43,9 +43,12 @@ namespace ValdeTra.Mpp
             backPattern = style.backPattern;
         }
 
+        /// <summary>
+        /// The colours stay as the file holds them, palette indexes or RGB values; MPPColors.GetColor
+        /// turns either into a colour when one is drawn, so there is nothing to refresh.
+        /// </summary>
         public void UpdateColors()
         {
-            throw new NotImplementedException("TextStyleEx.UpdateColors");
         }
     }
 }

@@ -2627,6 +2627,8 @@ namespace ValdeTra.Mpp
             // length 100, offset 40 and old size 20, the tail copied is the 36 bytes from 64
             // onward.
             Array.Copy(oldData, var2DataOffset + var2DataSize + 4, newData, var2DataOffset + data.Length + 4, oldData.Length - var2DataOffset - var2DataSize - 4);
+            // The entry now has the new size, so writing the same data again changes nothing.
+            var2DataSize = data.Length;
 
             mFile.SetDocumentEntry(2, fileName, entryName, newData);
         }
@@ -3076,7 +3078,7 @@ namespace ValdeTra.Mpp
                     MPPUtility.setByte(newData, 0x75, (byte)this.ProgressLines.ProgressLinesLineStyle.LinePointShapeCurrent);
                     MPPUtility.setInt(newData, 0x76, this.ProgressLines.ProgressLinesLineStyle.LineColorAllOther);
                     MPPUtility.setByte(newData, 0x82, (byte)this.ProgressLines.ProgressLinesLineStyle.LineTypeAllOther);
-                    MPPUtility.setInt(newData, 0x63, this.ProgressLines.ProgressLinesLineStyle.LinePointColorAllOther);
+                    MPPUtility.setInt(newData, 0x83, this.ProgressLines.ProgressLinesLineStyle.LinePointColorAllOther);
                     MPPUtility.setByte(newData, 0x8F, (byte)this.ProgressLines.ProgressLinesLineStyle.LinePointShapeAllOther);
 
                     // Date display
@@ -3197,6 +3199,18 @@ namespace ValdeTra.Mpp
             if (mFile.formatFile.Views.ContainsKey(name))
             {
                 id = mFile.formatFile.Views[name].ID;
+            }
+            else
+            {
+                // The format file keys its views by the name in its language; its views also
+                // carry their English name.
+                foreach (ViewData view in mFile.formatFile.Views.Values)
+                {
+                    if (!string.IsNullOrEmpty(name) && view.EnglishName == name)
+                    {
+                        id = view.ID;
+                    }
+                }
             }
             return id;
         }

@@ -58,6 +58,11 @@ namespace ValdeTra.Mpp
                 string displayName = file.Lang != null ? file.Lang.GetViewDisplayName(view.EnglishName) : "";
                 view.Name = displayName != "" ? displayName : name;
 
+                if (view.ScreenType == ScreenTypes.TEAM_PLANNER)
+                {
+                    // Nothing stores the team planner's layout; ViewData.SetRel fills it in.
+                    view.TPLayout = new TPLayout();
+                }
                 byte[] block = varData.getArray(view.ID, ViewData.DATA_VIEW);
                 if (block != null)
                 {
@@ -490,7 +495,8 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// The header, footer and legend texts: nine lengths, then the non-empty texts in order.
+        /// The header, footer and legend texts: nine lengths, then the non-empty texts in order, as
+        /// ViewData.SetVarRtf writes them (its field codes such as "&P" are kept as stored).
         /// </summary>
         private void ReadViewRtf(ViewData view, byte[] data)
         {
@@ -502,7 +508,8 @@ namespace ValdeTra.Mpp
                 texts[i] = "";
                 if (length > 0 && pos + length <= data.Length)
                 {
-                    texts[i] = MPPUtility.getUnicodeString(data, pos, length);
+                    // One byte a character, zero-terminated (MPPFile.getData(text, false)).
+                    texts[i] = System.Text.Encoding.Latin1.GetString(data, pos, length).TrimEnd('\0');
                     pos += length;
                 }
             }

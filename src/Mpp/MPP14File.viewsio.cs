@@ -326,10 +326,17 @@ namespace ValdeTra.Mpp
             return MPPUtility.getShort(data, offset + 2) == ViewData.DATA_DRAWING ? ViewData.DATA_DRAWING : ViewSwitchScheduled(view, MPPUtility.getShort(data, offset));
         }
 
+        /// <summary>
+        /// The name and size of font id, or of font 0 when the file has no such font.
+        /// </summary>
         private static void SetFont(MPPFile file, int id, out string name, out float size)
         {
             name = null;
             size = 0;
+            if (file.MPPFonts != null && !file.MPPFonts.ContainsKey(id))
+            {
+                id = 0;
+            }
             if (file.MPPFonts != null && file.MPPFonts.ContainsKey(id))
             {
                 MPPFont font = (MPPFont)file.MPPFonts[id];

@@ -3411,6 +3411,11 @@ namespace ValdeTra.Mpp
             if (id == -1)
             {
                 id = mFile.MPPFonts.Count;
+                // Font 2 is set as a copy of font 0, so the ids need not run 0..Count-1.
+                while (mFile.MPPFonts.ContainsKey(id))
+                {
+                    id++;
+                }
                 MPPFont mf = new MPPFont(name, size);
                 mFile.MPPFonts.Add(id, mf);
             }

@@ -2627,6 +2627,8 @@ namespace ValdeTra.Mpp
             // length 100, offset 40 and old size 20, the tail copied is the 36 bytes from 64
             // onward.
             Array.Copy(oldData, var2DataOffset + var2DataSize + 4, newData, var2DataOffset + data.Length + 4, oldData.Length - var2DataOffset - var2DataSize - 4);
+            // The entry now has the new size, so writing the same data again changes nothing.
+            var2DataSize = data.Length;
 
             mFile.SetDocumentEntry(2, fileName, entryName, newData);
         }
@@ -2937,7 +2939,7 @@ namespace ValdeTra.Mpp
                                 if (taskFormat.HasTextStyles)
                                 {
                                     SortedDictionary<int,TextStyleEx> styles = new SortedDictionary<int,TextStyleEx>();
-                                    foreach (KeyValuePair<object, object> entry in taskFormat.TextStyles)
+                                    foreach (System.Collections.DictionaryEntry entry in taskFormat.TextStyles)
                                     {
                                         styles.Add(SwitchScheduled((int)entry.Key), (TextStyleEx)entry.Value);
                                     }
@@ -2960,7 +2962,7 @@ namespace ValdeTra.Mpp
                                 if (resourceFormat.HasTextStyles)
                                 {
                                     SortedDictionary<int, TextStyleEx> styles = new SortedDictionary<int, TextStyleEx>();
-                                    foreach (KeyValuePair<object, object> entry in resourceFormat.TextStyles)
+                                    foreach (System.Collections.DictionaryEntry entry in resourceFormat.TextStyles)
                                     {
                                         styles.Add((int)entry.Key, (TextStyleEx)entry.Value);
                                     }
@@ -3076,7 +3078,7 @@ namespace ValdeTra.Mpp
                     MPPUtility.setByte(newData, 0x75, (byte)this.ProgressLines.ProgressLinesLineStyle.LinePointShapeCurrent);
                     MPPUtility.setInt(newData, 0x76, this.ProgressLines.ProgressLinesLineStyle.LineColorAllOther);
                     MPPUtility.setByte(newData, 0x82, (byte)this.ProgressLines.ProgressLinesLineStyle.LineTypeAllOther);
-                    MPPUtility.setInt(newData, 0x63, this.ProgressLines.ProgressLinesLineStyle.LinePointColorAllOther);
+                    MPPUtility.setInt(newData, 0x83, this.ProgressLines.ProgressLinesLineStyle.LinePointColorAllOther);
                     MPPUtility.setByte(newData, 0x8F, (byte)this.ProgressLines.ProgressLinesLineStyle.LinePointShapeAllOther);
 
                     // Date display
@@ -3197,6 +3199,18 @@ namespace ValdeTra.Mpp
             if (mFile.formatFile.Views.ContainsKey(name))
             {
                 id = mFile.formatFile.Views[name].ID;
+            }
+            else
+            {
+                // The format file keys its views by the name in its language; its views also
+                // carry their English name.
+                foreach (ViewData view in mFile.formatFile.Views.Values)
+                {
+                    if (!string.IsNullOrEmpty(name) && view.EnglishName == name)
+                    {
+                        id = view.ID;
+                    }
+                }
             }
             return id;
         }
@@ -3386,7 +3400,7 @@ namespace ValdeTra.Mpp
         private int GetFontID(string name, float size)
         {
             int id = -1;
-            foreach (KeyValuePair<object, object> def in mFile.MPPFonts)
+            foreach (System.Collections.DictionaryEntry def in mFile.MPPFonts)
             {
                 MPPFont mf = (MPPFont)def.Value;
                 if (mf.Name == name && mf.Size == size)
@@ -3397,6 +3411,11 @@ namespace ValdeTra.Mpp
             if (id == -1)
             {
                 id = mFile.MPPFonts.Count;
+                // Font 2 is set as a copy of font 0, so the ids need not run 0..Count-1.
+                while (mFile.MPPFonts.ContainsKey(id))
+                {
+                    id++;
+                }
                 MPPFont mf = new MPPFont(name, size);
                 mFile.MPPFonts.Add(id, mf);
             }

@@ -114,7 +114,7 @@ namespace ValdeTra.Mpp {
             { "Usage", "kTable_Usage" },
             { "Variance", "kTable_Variance" },
             { "Work", "kTable_Work" },
-            { "Entry - Material Resources", "kTable_Entry_Material_Resources" },
+            { "Entry - Material  Resources", "kTable_Entry_Material_Resources" },
             { "Entry - Work Resources", "kTable_Entry_Work_Resources" },
         };
 
@@ -305,12 +305,8 @@ namespace ValdeTra.Mpp {
             return langKey;
         }
 
-        /// <summary>
-        /// An English view name is its own English name, also before PrefetchDisplayNames has run.
-        /// </summary>
         public static string GetViewEnglishName(string viewName) {
-            string mapKey = GetMapKey(viewName, InternationalizedViewNames);
-            return mapKey == string.Empty && viewName != null && InternationalizedViewMap.ContainsKey(viewName) ? viewName : mapKey;
+            return GetMapKey(viewName, InternationalizedViewNames);
         }
 
         /// <summary>
@@ -323,16 +319,14 @@ namespace ValdeTra.Mpp {
             // EnglishName is empty.
             var mapKey = string.IsNullOrEmpty(view.EnglishName) ? GetViewEnglishName(view.Name) : view.EnglishName;
             if(InternationalizedViewMap.ContainsKey(mapKey)) {
-                // Before PrefetchDisplayNames has run, the English name is the map key itself.
-                displayName = InternationalizedViewNames.ContainsKey(mapKey) && InternationalizedViewNames[mapKey][3] != null ? InternationalizedViewNames[mapKey][3] : mapKey;
+                displayName = InternationalizedViewNames[mapKey][3];
             }
 
             return displayName;
         }
 
         public static string GetTableEnglishName(string tableName) {
-            string mapKey = GetMapKey(tableName, InternationalizedTableNames);
-            return mapKey == string.Empty && tableName != null && InternationalizedTableMap.ContainsKey(tableName) ? tableName : mapKey;
+            return GetMapKey(tableName, InternationalizedTableNames);
         }
 
         public static string GetGroupEnglishName(string groupName) {
@@ -347,9 +341,6 @@ namespace ValdeTra.Mpp {
             string displayName = string.Empty;
 
             var langKey = GetLangKey(viewName, InternationalizedViewNames, InternationalizedViewMap);
-            if(langKey == string.Empty && viewName != null && InternationalizedViewMap.ContainsKey(viewName)) {
-                langKey = InternationalizedViewMap[viewName];
-            }
             if(HPVDictionary.ContainsKey(langKey)) {
                 displayName = (string)HPVDictionary[langKey];
             }
@@ -392,7 +383,7 @@ namespace ValdeTra.Mpp {
 
             if(!string.IsNullOrEmpty(table.EnglishName)) {
                 if(InternationalizedTableMap.ContainsKey(table.EnglishName)) {
-                    displayName = InternationalizedTableNames.ContainsKey(table.EnglishName) && InternationalizedTableNames[table.EnglishName][3] != null ? InternationalizedTableNames[table.EnglishName][3] : table.EnglishName;
+                    displayName = InternationalizedTableNames[table.EnglishName][3];
                 }
             }
             else {

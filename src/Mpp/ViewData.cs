@@ -2939,7 +2939,7 @@ namespace ValdeTra.Mpp
                                 if (taskFormat.HasTextStyles)
                                 {
                                     SortedDictionary<int,TextStyleEx> styles = new SortedDictionary<int,TextStyleEx>();
-                                    foreach (System.Collections.DictionaryEntry entry in taskFormat.TextStyles)
+                                    foreach (KeyValuePair<object, object> entry in taskFormat.TextStyles)
                                     {
                                         styles.Add(SwitchScheduled((int)entry.Key), (TextStyleEx)entry.Value);
                                     }
@@ -2962,7 +2962,7 @@ namespace ValdeTra.Mpp
                                 if (resourceFormat.HasTextStyles)
                                 {
                                     SortedDictionary<int, TextStyleEx> styles = new SortedDictionary<int, TextStyleEx>();
-                                    foreach (System.Collections.DictionaryEntry entry in resourceFormat.TextStyles)
+                                    foreach (KeyValuePair<object, object> entry in resourceFormat.TextStyles)
                                     {
                                         styles.Add((int)entry.Key, (TextStyleEx)entry.Value);
                                     }
@@ -3400,7 +3400,7 @@ namespace ValdeTra.Mpp
         private int GetFontID(string name, float size)
         {
             int id = -1;
-            foreach (System.Collections.DictionaryEntry def in mFile.MPPFonts)
+            foreach (KeyValuePair<object, object> def in mFile.MPPFonts)
             {
                 MPPFont mf = (MPPFont)def.Value;
                 if (mf.Name == name && mf.Size == size)

@@ -52,11 +52,58 @@ namespace ValdeTra.Mpp {
 		}
 
 		/// <summary>
-		/// Builds the time-phased data of an assignment from its dataPast and dataRemaining
-		/// blocks. Part of the .mpp reader, a later issue.
+		/// Builds the time-phased intervals of an assignment from its dataPast and dataRemaining
+		/// blocks, as ResourceAssignment.GetPastData and GetRemainingData write them: durations
+		/// in 80ths of a working minute, work in thousandths of a minute, units in 160000ths
+		/// (10000ths in the past block). The past work runs from the start; the remaining work
+		/// from the resume date (the start without progress), in one stretch, or, when the block
+		/// counts entries at offset 0, in 28-byte stretches from offset 44 that each end at their
+		/// duration from the start with their own units (0 over a split).
 		/// </summary>
 		private void processTimePhasedData14(MPPFile file, ResourceAssignment assignment) {
-			throw new NotImplementedException();
+			assignment.TimePhasedAssignmentsIntervals.Clear();
+			MPXCalendar calendar = assignment.Calendar ?? file.GetProjectCalendar();
+			DateTime start = assignment.Start.Date;
+			if (calendar == null || start == DateTime.MinValue) {
+				return;
+			}
+			byte[] past = assignment.dataPast;
+			if (past != null && past.Length >= 28 && MPPUtility.getInt(past, 24) > 0) {
+				double minutes = MPPUtility.getInt(past, 24) / 80.0;
+				addTimePhasedData(assignment, 1, MPPUtility.getDouble(past, 8) / 10000.0, MPPUtility.getDouble(past, 16) / 1000.0,
+					start, calendar.getDate(start, TimeSpan.FromMinutes(minutes)));
+			}
+			byte[] remaining = assignment.dataRemaining;
+			if (remaining == null || remaining.Length < 28) {
+				return;
+			}
+			int count = MPPUtility.getShort(remaining, 0);
+			if (count == 0) {
+				DateTime from = (past != null && assignment.resumeDate > start) ? assignment.resumeDate : start;
+				double minutes = MPPUtility.getInt(remaining, 24) / 80.0;
+				addTimePhasedData(assignment, 2, MPPUtility.getDouble(remaining, 8) / 160000.0, MPPUtility.getDouble(remaining, 16) / 1000.0,
+					from, calendar.getDate(from, TimeSpan.FromMinutes(minutes)));
+				return;
+			}
+			double previous = 0;
+			double work = 0;
+			for (int i = 0; i < count && 44 + i * 28 + 28 <= remaining.Length; i++) {
+				int offset = 44 + i * 28;
+				double until = MPPUtility.getInt(remaining, offset + 24) / 80.0;
+				double total = MPPUtility.getDouble(remaining, offset) / 1000.0;
+				double units = MPPUtility.getDouble(remaining, offset + 8) / 160000.0;
+				if (units > 0 && until > previous) {
+					addTimePhasedData(assignment, 2, units, total - work, calendar.getDate(start, TimeSpan.FromMinutes(previous)),
+						calendar.getDate(start, TimeSpan.FromMinutes(until)));
+				}
+				previous = until;
+				work = total;
+			}
+		}
+
+		private void addTimePhasedData(ResourceAssignment assignment, int type, double peak, double minutes, DateTime start, DateTime end) {
+			assignment.TimePhasedAssignmentsIntervals.Add(assignment.TimePhasedAssignmentsIntervals.Count,
+				new TimePhasedData(type, peak, minutes, start, end));
 		}
 	}
 }

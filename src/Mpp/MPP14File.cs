@@ -34,7 +34,7 @@ namespace ValdeTra.Mpp {
             while (i.MoveNext()) {			
 				DirectoryNode dir = i.Current as DirectoryNode;
                 DirectoryNode dirNode;
-				if (dir!=null && dir.Name.StartsWith("TBkndAssn") && (dirNode = (DirectoryNode)dir) != null) {
+				if (dir!=null && dir.Name.StartsWith("TBkndAssn") && dir.Name != "TBkndAssn" && (dirNode = (DirectoryNode)dir) != null) {
 					FixedMeta fixedMeta = new FixedMeta(new DocumentInputStream((DocumentEntry)dirNode.getEntry("FixedMeta")), 34);
 					FixedData fixedData = new FixedData(ASSIGNMENT_ACTUAL_COST, new DocumentInputStream((DocumentEntry)dirNode.getEntry("FixedData")));
                     VarMeta varMeta = new VarMeta(new DocumentInputStream((DocumentEntry)dirNode.getEntry("VarMeta")), ASSIGNMENT_START);
@@ -155,8 +155,8 @@ namespace ValdeTra.Mpp {
                             assignment.dataRemaining = varData.getByteArray(taskId, ASSIGNMENT_DATA_REMAINING_KEY);
 
                             byte[] dat_ = varData.getByteArray(taskId, ASSIGNMENT_DATA_CREATED_KEY);
-                            if (dat_ !=null && dat_.Length >= 30) {
-                                assignment.Created = new MPPDate(file, MPPUtility.getTimestamp(dat_, 24));
+                            if (dat_ !=null && dat_.Length >= 4) {
+                                assignment.Created = new MPPDate(file, MPPUtility.getTimestamp(dat_, 0));
                             }
 
                             bool bFixed = false;
@@ -297,7 +297,7 @@ namespace ValdeTra.Mpp {
                 if (file.DefaultViewName == string.Empty) {
                     file.DefaultViewName = viewName;
                 }
-				if (file.DefaultViewName != viewName && !mFile.IsFrom2013) {
+				if (file.DefaultViewName != viewName && !file.IsFrom2013) {
                     file.DefaultVisibleItems = null;
 				}
 			} catch {

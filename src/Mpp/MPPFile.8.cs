@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using ValdeTra.poifs.filesystem;
 using ValdeTra.Support.Collections;
 
 namespace ValdeTra.Mpp
@@ -79,7 +80,22 @@ namespace ValdeTra.Mpp
         /// </summary>
         internal void process(Stream stream)
         {
-            throw new NotImplementedException("MPPFile.process: the .mpp reader");
+            // A stream that is not a compound file, or one without the project storage, is
+            // refused with the invalid-file message.
+            Exception error = null;
+            try
+            {
+                fs = new POIFSFileSystem(stream);
+            }
+            catch (Exception e)
+            {
+                error = e;
+            }
+            if (error != null || !fs.Root.hasEntry("   114"))
+            {
+                throw new MPXException(Lang != null ? Lang.ValueForKeyNewLine("kException_InvalidFile") : "kException_InvalidFile", error);
+            }
+            new MPP14File().process(this, fs);
         }
 
         /// <summary>

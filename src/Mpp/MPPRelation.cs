@@ -84,11 +84,31 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// Writes the link record into the file being saved (the .mpp writer).
+        /// Writes the link record into the file being saved (the .mpp writer), in the storage
+        /// "   214/TBkndCons": a FixedMeta item whose int at offset 4 is the record's offset in
+        /// FixedData (the header's count at 8 and data size at 12 grow with it), and a FixedData
+        /// record: UniqueID, the UniqueIDs of the predecessor (RelTask) and of the successor
+        /// (ParentTask), the type as a short, the lag as tenths of a minute and its unit code.
         /// </summary>
         internal void SetData()
         {
-            throw new NotImplementedException();
+            string path = MPP14File.RELATION_DIRECTORY;
+            byte[] oldMeta = m_file.GetDocumentEntry(2, path, "FixedMeta");
+            int offset = MPPUtility.getInt(oldMeta, 12);
+            MPPUtility.IntAdd(oldMeta, 8, 1);
+            MPPUtility.IntAdd(oldMeta, 12, MPP14File.RELATION_FIXED_DATA_SIZE);
+            byte[] meta = new byte[MPP14File.RELATION_FIXED_META_SIZE];
+            MPPUtility.setInt(meta, 4, offset);
+            m_file.SetDocumentEntry(2, path, "FixedMeta", oldMeta, meta);
+
+            byte[] data = new byte[MPP14File.RELATION_FIXED_DATA_SIZE];
+            MPPUtility.setInt(data, 0, m_uniqueID);
+            MPPUtility.setInt(data, 4, m_relTask.UniqueID);
+            MPPUtility.setInt(data, 8, m_parentTask.UniqueID);
+            MPPUtility.setShort(data, 12, (int)m_type);
+            MPPUtility.setDuration(data, 14, m_duration);
+            MPPUtility.setUnits(data, 18, m_duration);
+            m_file.SetDocumentEntry(2, path, "FixedData", m_file.GetDocumentEntry(2, path, "FixedData"), data);
         }
 
         /// <summary>

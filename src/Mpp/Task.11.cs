@@ -765,8 +765,8 @@ namespace ValdeTra.Mpp
         {
             if (IsNull)
             {
-                MPPUtility.setInt(newData, 0, m_UniqueID);
-                MPPUtility.setInt(newData, 4, m_ID);
+                MPPUtility.setInt(newData, 0, m_ID);
+                MPPUtility.setInt(newData, 4, m_UniqueID);
                 int nextId = m_ID + 1;
                 MPPUtility.setDouble(newData, 8, nextId);
                 return;
@@ -776,7 +776,7 @@ namespace ValdeTra.Mpp
                 23, 86, 35, 41, 37, 39, 36, 42, 38, 40,
                 29, 28, 31, 0, 2, 4, 93, TASK_PARENT, 85, 128,
                 402, 22, 17, 18, 8, 5, 7, 10, 32, 33,
-                100, 99, 437, 25,
+                100, 99, 437, 25, 92,
             };
             foreach (int field in fixedFields)
             {

@@ -972,16 +972,13 @@ namespace ValdeTra.Mpp {
 
             if (UniqueID == 0)
             {
-                byte[] newOne = new byte[currentMetaData.Length - 12];
+                // For UniqueID 0 only the 24-byte header is kept: the template's entries (those of
+                // its summary task) are dropped, as Var2Data drops their data below.
+                byte[] newOne = new byte[headerSize];
 
                 Array.Copy(currentMetaData, newOne, headerSize);
-                // For UniqueID 0 the 12 bytes right after the 24-byte header are removed and
-                // everything after them moves up. With 60 bytes of metadata, bytes 0-23 stay,
-                // 24-35 are dropped, and 36-59 become 24-47 in a 48-byte array. The metadata must
-                // hold at least 36 bytes for these copies.
-                Array.Copy(currentMetaData, headerSize + 12, newOne, headerSize, newOne.Length-headerSize);
 
-                MPPUtility.IntAdd(newOne, 8, -1);
+                MPPUtility.setInt(newOne, 8, 0);
                 // The value 82 equals the headerSize used for Var2Data in AddTaskVar2Data, where
                 // UniqueID 0 keeps only those 82 bytes.
                 MPPUtility.setInt(newOne, 20, 82);
@@ -1144,7 +1141,7 @@ namespace ValdeTra.Mpp {
                         MPPUtility.setDate(data, 182, m_Deadline.Date);
                     }
                     return;
-                case 65281:
+                case TASK_PARENT:
                 {
                     // A task with no parent stores -1.
                     int parentUniqueID = (m_parent != null) ? m_parent.UniqueID : -1;

@@ -66,7 +66,12 @@ namespace ValdeTra.Mpp {
 				}
 				Task task = new Task(file);
 				task.Duration = new MPPDuration(file, 0, MPPUtility.getDurationUnits(file.Options.Schedule.DurationTypeUnits));
-				task.InitFields();
+				try {
+					task.InitFields();
+				} catch (NullReferenceException) when (file.Lang == null) {
+					// The agile defaults, set last, name the "no sprint" entry in the file's
+					// language; without one (new MPPFile(stream)) they stay unset.
+				}
 				task.ID = task.VisibleID = MPPUtility.getInt(data, 0);
 				task.UniqueID = MPPUtility.getInt(data, 4);
 				if (data.Length < TASK_FIXED_DATA_SIZE) {

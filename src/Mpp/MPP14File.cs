@@ -34,6 +34,7 @@ namespace ValdeTra.Mpp {
             while (i.MoveNext()) {			
 				DirectoryNode dir = i.Current as DirectoryNode;
                 DirectoryNode dirNode;
+				// The file's own assignments, in TBkndAssn itself, are read by processAssignments.
 				if (dir!=null && dir.Name.StartsWith("TBkndAssn") && dir.Name != "TBkndAssn" && (dirNode = (DirectoryNode)dir) != null) {
 					FixedMeta fixedMeta = new FixedMeta(new DocumentInputStream((DocumentEntry)dirNode.getEntry("FixedMeta")), 34);
 					FixedData fixedData = new FixedData(ASSIGNMENT_ACTUAL_COST, new DocumentInputStream((DocumentEntry)dirNode.getEntry("FixedData")));

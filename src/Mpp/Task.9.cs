@@ -205,7 +205,7 @@ namespace ValdeTra.Mpp
 			m_RemainingCost = new MPPCost(m_parentfile, 0L);
 			m_ActualDuration = new MPPDuration(m_parentfile, Decimal.Zero, m_parentfile.Options.Schedule.DurationTypeUnits);
 			// The remaining duration starts from the current duration, zero while there is none
-			// yet (AddTaskAtEnd calls Schedule, which sets it, after this).
+			// yet (AddTaskAtEnd calls Schedule, which sets the duration, after this).
 			m_RemainingDuration = m_Duration != null ? new MPPDuration(m_parentfile, m_Duration) : new MPPDuration(m_parentfile, Decimal.Zero, m_parentfile.Options.Schedule.DurationTypeUnits);
 			m_ActualWork = new MPPWork(m_parentfile, 0L);
 			m_RemainingWork = new MPPWork(m_parentfile, 0L);

@@ -45,7 +45,7 @@ namespace ValdeTra.Mpp {
 
 		/// <summary>
 		/// Reads the tasks of "   114/TBkndTask" into file.AllTasks, in ID order, each under the
-		/// task its parent UniqueID names.
+		/// task its parent UniqueID names, and indexes them in TasksUniqueIDs and TasksIDs.
 		/// </summary>
 		internal void processTasks(MPPFile file, DirectoryEntry projectDir) {
 			DirectoryEntry dir = (DirectoryEntry)projectDir.getEntry("TBkndTask");
@@ -100,6 +100,8 @@ namespace ValdeTra.Mpp {
 					parent.addChildTask(task);
 				}
 				file.AllTasks.Add(task);
+				file.TasksUniqueIDs[task.UniqueID] = task;
+				file.TasksIDs[task.ID] = task;
 			}
 		}
 

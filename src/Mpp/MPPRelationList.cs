@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -42,7 +43,10 @@ namespace ValdeTra.Mpp
                 {
                     continue;
                 }
-                Task task = file.getTaskByID(Int32.Parse(m.Groups[1].Value));
+                // IDs change as tasks are added and the project is calculated, so the task is
+                // looked up in the task list rather than in the index the reader fills.
+                int id = Int32.Parse(m.Groups[1].Value);
+                Task task = file.AllTasks.Cast<Task>().FirstOrDefault(t => !t.IsNull && t.ID == id);
                 if (task == null)
                 {
                     continue;

@@ -1522,9 +1522,8 @@ namespace ValdeTra.Mpp
             calHours.Day = day;
             day--;
 
-            // day has already been made 0-based here. A value of 7 passes this check and then
-            // throws IndexOutOfRangeException on the store below.
-            if (day < 0 || day > m_hours.Length)
+            // day has already been made 0-based here.
+            if (day < 0 || day >= m_hours.Length)
             {
                 throw new MPXException(ParentFile.Lang.ValueForKeyNewLine("kException_Maximum"));
             }
@@ -1674,7 +1673,7 @@ namespace ValdeTra.Mpp
         /// <returns>MPXCalendarException</returns>
         public MPXCalendarException addCalendarException(int index = -1)
         {
-            return (addCalendarException(Record.EMPTY_RECORD, -1));
+            return (addCalendarException(Record.EMPTY_RECORD, index));
         }
 
         public void InsertCalendarException(MPXCalendarException ex, int index = -1)
@@ -1881,7 +1880,7 @@ namespace ValdeTra.Mpp
             //
             int n = calHours.Day - 1;
             //
-            if (n < 0 || n > m_hours.Length)
+            if (n < 0 || n >= m_hours.Length)
             {
                 throw new MPXException(ParentFile.Lang.ValueForKeyNewLine("kException_Maximum"));
             }

@@ -496,6 +496,7 @@ namespace ValdeTra.Mpp
                                     break;
                                 }
                                 m_parent = taskboth;
+                                newOutlineLevel = oldoutlinelevel + 1;
                                 // The child is added to the new parent before it is removed from
                                 // the old one, and each parent's summary flag is then recomputed
                                 // from its new list of children.
@@ -522,6 +523,7 @@ namespace ValdeTra.Mpp
                                     break;
                                 }
                                 m_parent = grand;
+                                newOutlineLevel = oldoutlinelevel - 1;
                                 grand.ChildTasks.Add(this);
                                 old.ChildTasks.Remove(this);
                                 grand.SetSummary();

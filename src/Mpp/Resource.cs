@@ -915,9 +915,15 @@ namespace ValdeTra.Mpp
             throw new NotImplementedException();
         }
 
+        /// <summary>
+        /// A new resource of the file joins the file's merged resources, when the file keeps them.
+        /// </summary>
         internal void SetPublicResource()
         {
-            throw new NotImplementedException();
+            if (m_file.AllResourcesMerged != null)
+            {
+                m_file.MergeResource(this, true);
+            }
         }
 
         #endregion

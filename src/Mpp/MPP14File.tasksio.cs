@@ -346,6 +346,9 @@ namespace ValdeTra.Mpp {
 				if (resource != null) {
 					assignment = task.addResourceAssignment(resource);
 					resource.addResourceAssignment(assignment);
+					// The task's resource names are not stored: they are those of its assignments.
+					string names = task.ResourceNames.ToString();
+					task.ResourceNames = new MPPTextList(file, names.Length == 0 ? resource.Name : names + (file.Delimiter != '\0' ? file.Delimiter : ',') + resource.Name);
 				} else {
 					assignment = task.addResourceAssignment();
 				}

@@ -61,6 +61,9 @@ namespace ValdeTra.Mpp
                     {
                         continue;
                     }
+                    // A lag in percent becomes that share of the predecessor's duration, as the
+                    // links of a file read are turned on import.
+                    lag.ConvertPercent(task.Duration);
                     rel.Duration = lag;
                 }
                 m_list.Add(rel);
@@ -135,7 +138,7 @@ namespace ValdeTra.Mpp
                 if (sb.Length > 0)
                 {
                     MPPFile file = m_file ?? rel.ParentFile;
-                    sb.Append(file != null ? file.Delimiter : ',');
+                    sb.Append(file != null && file.Delimiter != '\0' ? file.Delimiter : ',');
                 }
                 switch (type)
                 {

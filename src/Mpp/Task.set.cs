@@ -101,7 +101,7 @@ namespace ValdeTra.Mpp
                                 m_Duration = newduration;
                                 UpdateSplits();
                                 m_Milestone.Bool = m_Duration.Duration == 0;
-                                m_Estimated.Bool = false;
+                                m_Estimated.Bool = m_Duration.Estimated;
                                 // The order matters here: splits and the milestone flag follow the
                                 // new duration, and the finish is derived from it before the early
                                 // finish is copied.
@@ -118,7 +118,7 @@ namespace ValdeTra.Mpp
                             m_Duration = newduration;
                             UpdateSplits();
                             m_Milestone.Bool = m_Duration.Duration == 0;
-                            m_Estimated.Bool = false;
+                            m_Estimated.Bool = m_Duration.Estimated;
                             if (m_PercentComplete.Percent > 0)
                             {
                                 // Completed time is held constant, so the percent is scaled by

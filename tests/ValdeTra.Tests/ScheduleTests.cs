@@ -434,11 +434,11 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
-        public void ASummaryRollsUpItsSubtasksAndALooseTaskHasSlack()
+        public void ASummaryRollsUpItsSubtasksAndTheirEstimateAndALooseTaskHasSlack()
         {
             MPPFile plan = NewPlan();
             Task summary = Add(plan, "S", "1d");
-            Task a = Add(plan, "A", "2d"), b = Add(plan, "B", "3d");
+            Task a = Add(plan, "A", "2d?"), b = Add(plan, "B", "3d");
             a.SetField(85, "2");
             b.SetField(85, "2");
             b.SetField(47, "2");
@@ -446,7 +446,8 @@ namespace ValdeTra.Tests
 
             Assert.True(summary.Summary.Bool);
             AssertDates(summary, At(4, 8), At(8, 17));
-            Assert.Equal("5 days", summary.Duration.ToString());
+            // An estimated subtask makes the summary's duration an estimate too.
+            Assert.Equal("5 days?", summary.Duration.ToString());
             Assert.Equal("4 days", loose.TotalSlack.ToString());
             Assert.False(loose.Critical.Bool);
             Assert.True(b.Critical.Bool);

@@ -331,6 +331,20 @@ namespace ValdeTra.Tests
             Assert.Equal(new DateTime(2024, 3, finishDay, finishHour, text == "30m" ? 30 : 0, 0), (DateTime)task.Finish);
         }
 
+        [Fact]
+        public void DaysAndWeeksFollowTheProjectsHoursPerDayAndWeek()
+        {
+            MPPFile plan = NewPlan();
+            plan.DefaultSettings.DefaultHoursInDay = 6;
+            plan.DefaultSettings.DefaultHoursInWeek = 30;
+
+            Task task = Add(plan, "A", "2d");
+
+            Assert.Equal(TimeSpan.FromHours(12), task.Duration.Span());
+            Assert.Equal(TimeSpan.FromHours(30), new MPPDuration(plan, "1w").Span());
+            AssertDates(task, At(4, 8), At(5, 12));
+        }
+
         [Theory]
         [InlineData("3ed", "3 edays", 43200)]
         [InlineData("2 ewks", "2 ewks", 201600)]

@@ -115,6 +115,9 @@ namespace ValdeTra.Mpp {
 			task.RemainingWork = new MPPWork(file, MPPUtility.getDouble(data, 24));
 			task.Cost = new MPPCost(file, MPPUtility.getDouble(data, 32));
 			task.ActualCost = new MPPCost(file, MPPUtility.getDouble(data, 40));
+			// The file keeps no overtime: Import checks it on every task.
+			task.OvertimeCost = new MPPCost(file, 0L);
+			task.OvertimeWork = new MPPWork(file, 0L);
 			task.FixedCost = new MPPCost(file, MPPUtility.getDouble(data, 48));
 			task.RemainingCost = new MPPCost(file, MPPUtility.getDouble(data, 56));
 			task.ConstraintType = new MPPConstraintType(file, (ConstraintTypeEnum)MPPUtility.getShort(data, 64));

@@ -29,12 +29,15 @@ class Program
         plan.CalculateProject();
         Print("Planned", plan);
 
+        // The plan takes its name from the file; a plan still named "Project1" opens as a new one.
+        plan.SetProjectName("Example.mpp");
         string path = Path.Combine(Path.GetTempPath(), "Example.mpp");
         using (Stream stream = File.Create(path))
             plan.Save(stream, "mpp");
+        // An opened file is checked against the views and tables of a new project (the global file).
         MPPFile opened;
         using (Stream stream = File.OpenRead(path))
-            opened = new MPPFile(stream, "", lang, true, null);
+            opened = new MPPFile(stream, "", lang, true, new MPPFile(lang, true));
         opened.Import();
         Print("Opened " + path, opened);
     }

@@ -65,7 +65,8 @@ namespace ValdeTra.Mpp
 
         /// <summary>
         /// The global template the file is checked against on import: the views, tables, groups,
-        /// filters and calendars of the given global file, or none without one.
+        /// filters and calendars of the given global file (e.g. a new MPPFile(lang, true)). Import of
+        /// an opened file takes its views from it, so it fails without one.
         /// </summary>
         private void SetDefaults(Lang lang, MPPFile global)
         {

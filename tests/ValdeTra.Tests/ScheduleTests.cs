@@ -16,7 +16,7 @@ namespace ValdeTra.Tests
 
         private static MPPFile NewPlan()
         {
-            MPPFile plan = new MPPFile(TestLang.English, true);
+            MPPFile plan = new MPPFile(TestLang.Load(), true);
             plan.Import();
             plan.SetStartDate(Monday);
             return plan;

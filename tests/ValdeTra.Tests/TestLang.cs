@@ -1,46 +1,26 @@
-using System;
 using System.IO;
 using ValdeTra.Mpp;
 
 namespace ValdeTra.Tests
 {
     /// <summary>
-    /// The English language file of the repository, loaded once for the tests that make a new
-    /// project as a caller does.
+    /// The English language file shipped with the library, loaded as a caller loads it; it also
+    /// stands in for every language when the display names are fetched.
     /// </summary>
     internal static class TestLang
     {
-        private static readonly object s_lock = new object();
-        private static Lang s_lang;
-
-        internal static string EnglishXml
+        private static Stream Open(string name)
         {
-            get
-            {
-                string root = AppContext.BaseDirectory;
-                while (!File.Exists(Path.Combine(root, "ValdeTra.csproj")))
-                    root = Path.GetDirectoryName(root);
-                return Path.Combine(root, "src", "xml", "English.xml");
-            }
+            return typeof(MPPFile).Assembly.GetManifestResourceStream("ValdeTra.src.xml.English.xml");
         }
 
-        internal static Lang English
+        internal static Lang Load()
         {
-            get
-            {
-                lock (s_lock)
-                {
-                    if (s_lang == null)
-                    {
-                        Lang lang = new Lang();
-                        using (Stream stream = File.OpenRead(EnglishXml))
-                            lang.LoadLangFile(stream);
-                        Lang.PrefetchDisplayNames("{0}", name => File.OpenRead(EnglishXml));
-                        s_lang = lang;
-                    }
-                    return s_lang;
-                }
-            }
+            Lang lang = new Lang();
+            using (Stream stream = Open(null))
+                lang.LoadLangFile(stream);
+            Lang.PrefetchDisplayNames("{0}", Open);
+            return lang;
         }
     }
 }

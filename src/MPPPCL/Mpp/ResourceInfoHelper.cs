@@ -1,4 +1,3 @@
-using ValdeTra.MPPPCL.Support;
 using ValdeTra.Mpp;
 using System;
 using ValdeTra.Support;

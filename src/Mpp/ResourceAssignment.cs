@@ -1121,7 +1121,8 @@ namespace ValdeTra.Mpp
             // Work resources get duration times peak units. Material resources get units percent /
             // 100. Cost resources get 0. With no resource, the task's work is used.
             decimal work = this.Resource != null ? this.Resource.IsWork() ? duration.Work * this.AssignmentPeakUnits : this.Resource.IsMaterial() ? Units.Percent/100 : 0 : Task.Work.Work;
-            m_Work = new MPPWork(m_file, work);
+            // A material quantity is kept as hours and shown in the resource's material label.
+            m_Work = isMaterial ? new MPPWork(m_file, TimeSpan.FromHours((double)work)) { ResourceMaterialLabel = Resource.MaterialLabel } : new MPPWork(m_file, work);
             // Material peak units are work per hour of span. For example, 10 units over a 40-hour
             // span gives a peak of 0.25. A zero-hour span keeps the peak equal to the work.
             if (isMaterial) {

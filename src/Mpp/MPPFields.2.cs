@@ -103,8 +103,9 @@ namespace ValdeTra.Mpp
         {
             { 1, nameof(Resource.Name) }, { 2, nameof(Resource.Initials) }, { 3, nameof(Resource.Group) },
             { 5, nameof(Resource.BaseCalendar) }, { 6, nameof(Resource.StandardRate) }, { 10, nameof(Resource.Code) },
-            { 15, nameof(Resource.BaselineWork) }, { 17, nameof(Resource.BaselineCost) },
-            { 18, nameof(Resource.CostPerUse) }, { 28, nameof(Resource.Notes) },
+            { 7, nameof(Resource.OvertimeRate) }, { 15, nameof(Resource.BaselineWork) }, { 17, nameof(Resource.BaselineCost) },
+            { 18, nameof(Resource.CostPerUse) }, { 19, nameof(Resource.AccrueAt) }, { 28, nameof(Resource.Notes) },
+            { 35, nameof(Resource.EmailAddress) },
             { 299, nameof(Resource.MaterialLabel) }, { 300, nameof(Resource.Type) },
         };
 

@@ -26,9 +26,11 @@ namespace ValdeTra.Mpp
         public const int C_TYPE = 300;
         private const int C_BASE_CALENDAR = 5;
         private const int C_STANDARD_RATE = 6;
+        private const int C_OVERTIME_RATE = 7;
         private const int C_BASELINE_WORK = 15;
         private const int C_BASELINE_COST = 17;
         private const int C_COST_PER_USE = 18;
+        private const int C_ACCRUE_AT = 19;
         #endregion
 
         #region Constructors
@@ -810,7 +812,8 @@ namespace ValdeTra.Mpp
                     actualWork += ra.ActualWork.Work;
                 }
             }
-            m_Work = new MPPWork(m_file, work);
+            // A material resource's work is a quantity in its material label, as its assignments'.
+            m_Work = IsMaterial() ? new MPPWork(m_file, TimeSpan.FromHours((double)work)) { ResourceMaterialLabel = m_MaterialLabel } : new MPPWork(m_file, work);
             m_RegularWork = new MPPWork(m_file, work);
             m_RemainingWork = new MPPWork(m_file, work - actualWork);
         }
@@ -910,14 +913,55 @@ namespace ValdeTra.Mpp
             }
         }
 
+        /// <summary>
+        /// Hands the name and e-mail of a merged resource, as a pool merge left them
+        /// (MPPFile.MergePool), on to the resources of the files that it stands for. A resource
+        /// that the pool added stands for none yet: it gets one in this file, numbered as the
+        /// merged resource (see MPPFile.MergeResource), so that it is saved with the file and the
+        /// tasks find it by name.
+        /// </summary>
         internal void SetLocalResource()
         {
-            throw new NotImplementedException();
+            if (m_Children.Count == 0)
+            {
+                Resource local = new Resource();
+                local.ParentFile = m_file;
+                local.InitFields();
+                local.UniqueID = local.ID = m_ID;
+                local.Created = new MPPDate(m_file, DateTime.Now);
+                local.Name = m_Name;
+                local.Initials = m_Initials;
+                local.Type.ResourceType = m_Type.ResourceType;
+                local.Schedule(true);
+                m_file.AllResources.Add(local);
+                m_Children.Add(local);
+            }
+            foreach (Resource child in m_Children)
+            {
+                if (child.m_Name != m_Name)
+                {
+                    child.SetField(C_NAME, m_Name);
+                }
+                if (child.m_EmailAddress != m_EmailAddress)
+                {
+                    child.SetField(C_EMAILADDRESS, m_EmailAddress);
+                }
+            }
         }
 
+        /// <summary>
+        /// Shows a resource just made in its file (Task.CreateResource) in the resource list of
+        /// the views: when the project merges its resources by name, the resource joins the
+        /// merged resource of its name, or a new one (MPPFile.MergeResource). Without merging the
+        /// views list the file's own resources, which already hold it.
+        /// </summary>
         internal void SetPublicResource()
         {
-            throw new NotImplementedException();
+            MPPFile top = m_file.VisibleParent;
+            if (top.AllResourcesMerged != null)
+            {
+                top.MergeResource(this, true);
+            }
         }
 
         #endregion
@@ -1182,14 +1226,19 @@ namespace ValdeTra.Mpp
                 return false;
             bool prev = false;
             // As for a task, a null name marks a resource that has not been initialised: it gets
-            // an empty name and registers no undo action.
+            // an empty name, its empty fields and a calendar (MPPFile.addResource gives none) and
+            // registers no undo action.
             if (m_Name != null)
             {
                 m_file.undoManager.RegisterAction(UndoRedo.ActionType.Cell, this, ClassType.RESOURCE, field);
                 prev = m_file.undoManager.IsRegisteringPaused == false;
             }
             else
+            {
                 m_Name = "";
+                InitFields();
+                Schedule(true);
+            }
             string oldfieldvalue = string.Empty;
             if (m_file.UserActivityHistory.Enable)
             {
@@ -1201,8 +1250,17 @@ namespace ValdeTra.Mpp
                 switch (field)
                 {
                     case C_NAME:
+                        string oldName = m_Name;
                         // Only trailing CR and LF are removed, as for a task name.
                         m_Name = value == null ? null : value.TrimEnd('\r', '\n');
+                        // A merged resource is keyed by its name (MPPFile.AllResourcesMerged); a
+                        // name in use there is refused.
+                        Resource merged;
+                        if (m_file.AllResourcesMerged != null && m_Name != oldName && m_file.AllResourcesMerged.TryGetValue(oldName, out merged) && merged == this)
+                        {
+                            m_file.AllResourcesMerged.Add(m_Name, this);
+                            m_file.AllResourcesMerged.Remove(oldName);
+                        }
                         // A resource calendar is named after its resource, as
                         // MPPFile.AddResourceCalendar names it.
                         if (m_ResourceCalendar != null && !m_ResourceCalendar.IsBaseCalendar)
@@ -1259,8 +1317,23 @@ namespace ValdeTra.Mpp
                         // A material resource's rate is per unit, not per time unit.
                         m_StandardRate.HasUnits = !IsMaterial();
                         break;
+                    case C_OVERTIME_RATE:
+                        m_OvertimeRate = new MPPRate(m_file, value);
+                        m_OvertimeRate.HasUnits = !IsMaterial();
+                        break;
                     case C_COST_PER_USE:
                         m_CostPerUse = new MPPCost(m_file, value);
+                        break;
+                    case C_ACCRUE_AT:
+                        // The text is the enum name (AccrueAt.ToString()), as for the type.
+                        foreach (MPPAccrueAtEnum a in Enum.GetValues(typeof(MPPAccrueAtEnum)))
+                        {
+                            if (string.Equals(a.ToString(), value, StringComparison.OrdinalIgnoreCase))
+                            {
+                                m_AccrueAt = new MPPAccrueType(m_file, a);
+                                break;
+                            }
+                        }
                         break;
                     case C_BASELINE_WORK:
                         m_BaselineWork = new MPPWork(m_file, value);

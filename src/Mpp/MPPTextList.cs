@@ -85,6 +85,21 @@ namespace ValdeTra.Mpp
             return i < 0 ? string.Empty : m_extData[i];
         }
 
+        /// <summary>
+        /// Gives the items named <paramref name="name"/> the name <paramref name="newName"/>,
+        /// keeping their bracket text.
+        /// </summary>
+        internal void Rename(string name, string newName)
+        {
+            for (int i = 0; i < m_names.Count; i++)
+            {
+                if (m_names[i] == name)
+                {
+                    m_names[i] = newName;
+                }
+            }
+        }
+
         public void SetExtData(string name, string extData)
         {
             int i = m_names.IndexOf(name);

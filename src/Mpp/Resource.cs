@@ -1267,6 +1267,12 @@ namespace ValdeTra.Mpp
                         {
                             m_ResourceCalendar.Name = m_Name ?? "";
                         }
+                        // The tasks name their resources (Task.ResourceNames, which
+                        // Task.SetField(49) compares with the assignments by name).
+                        foreach (ResourceAssignment ra in m_assignments)
+                        {
+                            ra.Task.ResourceNames.Rename(oldName, m_Name);
+                        }
                         break;
                     case C_INITIALS:
                         m_Initials = value;

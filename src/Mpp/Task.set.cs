@@ -207,7 +207,8 @@ namespace ValdeTra.Mpp
                                     value2.res = CreateResource(value2.name, value2.isWork, value2.unitName);
                                 CreateAssignment(value2.res, value2.units);
                             }
-                            foreach (var name in notChangedItems)
+                            // A name without bracket text (units -1) keeps its assignment's units.
+                            foreach (var name in notChangedItems.Where(n => n.units != -1))
                             {
                                 assignments.FirstOrDefault(ra => ra.ResourceName == name.name)?.SetUnits(name.units);
                             }

@@ -304,6 +304,23 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ARenamedResourceKeepsItsAssignmentWhenTheNamesAreTypedAgain()
+        {
+            MPPFile plan = NewPlan();
+            Task task = AddTask(plan, "A", "2d");
+            task.SetField(49, "Alice[50%]");
+            Resource alice = plan.getResourceByName("Alice");
+
+            Assert.True(alice.SetField(Resource.C_NAME, "Alicia"));
+            Assert.Equal("Alicia[50%]", task.ResourceNames.ToString());
+            Assert.True(task.SetField(49, "Alicia,Bob"));
+
+            Assert.Equal(new[] { "Alicia/50", "Bob/100" },
+                task.ResourceAssignments.Cast<ResourceAssignment>().Select(ra => ra.Resource.Name + "/" + ra.Units.Percent.ToString("0")));
+            Assert.Equal(24m, task.Work.Work);
+        }
+
+        [Fact]
         public void AMaterialResourcesWorkIsInItsLabelsUnits()
         {
             MPPFile plan = NewPlan();

@@ -1226,8 +1226,8 @@ namespace ValdeTra.Mpp
                 return false;
             bool prev = false;
             // As for a task, a null name marks a resource that has not been initialised: it gets
-            // an empty name, its empty fields and a calendar (MPPFile.addResource gives none) and
-            // registers no undo action.
+            // an empty name and registers no undo action. One from MPPFile.addResource, which has
+            // no fields yet, also gets its empty fields and a calendar.
             if (m_Name != null)
             {
                 m_file.undoManager.RegisterAction(UndoRedo.ActionType.Cell, this, ClassType.RESOURCE, field);
@@ -1236,8 +1236,11 @@ namespace ValdeTra.Mpp
             else
             {
                 m_Name = "";
-                InitFields();
-                Schedule(true);
+                if (m_Type == null)
+                {
+                    InitFields();
+                    Schedule(true);
+                }
             }
             string oldfieldvalue = string.Empty;
             if (m_file.UserActivityHistory.Enable)

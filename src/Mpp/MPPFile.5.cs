@@ -249,6 +249,8 @@ namespace ValdeTra.Mpp
             rNew.Schedule(false);
             rNew.Name = res.Name;
             rNew.Type.ResourceType = res.Type.ResourceType;
+            // MergePool finds a merged resource by its e-mail.
+            rNew.EmailAddress = res.EmailAddress;
             rNew.Assignment = new MPPBool(this);
             rNew.Children.Add(res);
 

@@ -165,6 +165,24 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void AnOpenedPlanIsMergedWithAPoolByEmail()
+        {
+            MPPFile source = NewPlan();
+            AddTask(source, "A", "2d").SetField(49, "Bob");
+            source.getResourceByName("Bob").SetField(Resource.C_EMAILADDRESS, "bob@x");
+            MemoryStream stream = new MemoryStream();
+            source.Save(stream, "mpp");
+            stream.Position = 0;
+            MPPFile plan = new MPPFile(stream, "", TestLang.Load(), true, null);
+            plan.Import(true);
+
+            plan.MergePool(new List<PoolResource> { new PoolResource("Robert", "bob@x") });
+
+            Assert.Equal("Robert=Robert/bob@x", Merged(plan));
+            Assert.Equal("Robert", plan.AllResources.Cast<Resource>().Single().Name);
+        }
+
+        [Fact]
         public void APoolListIsCheckedSelectedAndExported()
         {
             MPPFile plan = NewPlan(true);

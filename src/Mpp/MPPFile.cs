@@ -1258,6 +1258,9 @@ namespace ValdeTra.Mpp
 			set
 			{
 				_Lang = value;
+				// The built-in field titles follow the language.
+				if (value != null)
+					Column_Titles = new ColumnTitles(value, ColumnsTask, ColumnsResource);
 			}
 		}
 		

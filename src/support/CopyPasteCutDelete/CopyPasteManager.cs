@@ -542,17 +542,17 @@ namespace ValdeTra.support.CopyPasteCutDelete
         /// </summary>
         public static void Paste(ClipboardData clipboardData, ViewData viewData, BitMatrix bitMatrix, Dictionary<string, Dictionary<int, object>> sharedObjectsDictionary = null)
         {
-            viewData.mFile.ImportIsRunning = true;
-            viewData.mFile.undoManager.RegisterAction(UndoRedo.ActionType.Row, null, ClassType.NONE, 65535);
-            viewData.mFile.undoManager.IsRegisteringPaused = true;
-
-            _numHiddenRows = - 1;
-
             // Pasting is anchored at the top selected row, so an empty selection has no anchor.
             if (bitMatrix.GetSelectedCells() == null || bitMatrix.GetSelectedCells().Count == 0)
             {
                 throw new SelectionException("At least one cell need to be selected");
             }
+
+            viewData.mFile.ImportIsRunning = true;
+            viewData.mFile.undoManager.RegisterAction(UndoRedo.ActionType.Row, null, ClassType.NONE, 65535);
+            viewData.mFile.undoManager.IsRegisteringPaused = true;
+
+            _numHiddenRows = - 1;
 
             if (Utils.IsScreenTask(viewData))
             {

@@ -254,6 +254,28 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ARowPastedFromJsonKeepsItsGanttChartBarAndTextStyles()
+        {
+            MPPFile file = NewPlan("A", "B");
+            ViewData view = file.ActiveViewData;
+            Format format = new Format();
+            format.SetTextStyle(new TextStyleEx { FontName = "Arial", FontSize = 9, Bold = true }, 14);
+            format.BarStyles.Add(new BarStyleGanttChartEx { Middle_Color = 255 });
+            format.HasBarStyles = true;
+            Row(view, 0).Styles["Gantt Chart"] = format;
+
+            view.CopyRows(new List<int> { 0 });
+            view.PasteRows(2);
+
+            Format pasted = (Format)Row(view, 2).Styles["Gantt Chart"];
+            Assert.Equal("A", Row(view, 2).Name);
+            Assert.True(pasted.HasTextStyles && pasted.HasBarStyles);
+            Assert.Equal("Arial", ((TextStyleEx)pasted.TextStyles[14]).FontName);
+            Assert.True(((TextStyleEx)pasted.TextStyles[14]).Bold);
+            Assert.Equal(255, ((BarStyleGanttChartEx)pasted.BarStyles[0]).Middle_Color);
+        }
+
+        [Fact]
         public void TextPastedIntoTheNameColumnRenamesTheTasks()
         {
             MPPFile file = NewPlan("A", "B", "C");

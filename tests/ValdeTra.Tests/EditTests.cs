@@ -276,6 +276,29 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ResourceRowsAreCopiedAndPastedOnTheResourceSheet()
+        {
+            MPPFile file = NewPlan();
+            ViewData view = file.Views["Resource Sheet"];
+            view.SetRel(file);
+            file.ActiveViewData = view;
+            view.InsertResources(0, 2);
+            ((Resource)view.AllResources[0]).SetField(1, "Ann");
+            ((Resource)view.AllResources[0]).SetField(2, "A");
+
+            view.CopyRows(new List<int> { 0 });
+            Assert.Contains("\tAnn\tWORK\t", file.clipboardData.UnicodeText);
+            view.PasteRows(2);
+
+            Resource pasted = (Resource)view.AllResources[2];
+            Assert.Equal(new[] { "Ann", "<New Resource>", "Ann" }, view.AllResources.Cast<Resource>().Select(r => r.Name));
+            Assert.Equal("A", pasted.Initials);
+            Assert.Equal(3, pasted.ID);
+            file.undoManager.Undo();
+            Assert.Equal(2, file.AllResources.Count);
+        }
+
+        [Fact]
         public void TextPastedIntoTheNameColumnRenamesTheTasks()
         {
             MPPFile file = NewPlan("A", "B", "C");

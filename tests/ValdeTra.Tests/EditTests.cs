@@ -21,15 +21,7 @@ namespace ValdeTra.Tests
         {
             if (s_lang == null)
             {
-                string root = AppContext.BaseDirectory;
-                while (!File.Exists(Path.Combine(root, "ValdeTra.csproj")))
-                    root = Path.GetDirectoryName(root);
-                string path = Path.Combine(root, "src", "xml", "English.xml");
-                Lang lang = new Lang();
-                using (Stream stream = File.OpenRead(path))
-                    lang.LoadLangFile(stream);
-                Lang.PrefetchDisplayNames("{0}", name => File.OpenRead(path));
-                s_lang = lang;
+                s_lang = TestLang.Load();
             }
             return s_lang;
         }

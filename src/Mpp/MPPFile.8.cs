@@ -106,16 +106,6 @@ namespace ValdeTra.Mpp
             process(stream);
         }
 
-        internal void ExportToXML(Stream stream)
-        {
-            throw new NotImplementedException("MPPFile.ExportToXML: the MSPDI XML writer");
-        }
-
-        internal void ImportFromXML(Stream stream)
-        {
-            throw new NotImplementedException("MPPFile.ImportFromXML: the MSPDI XML reader");
-        }
-
         public UndoRedo undoManager;
 
         /// <summary>

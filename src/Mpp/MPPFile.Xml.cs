@@ -519,7 +519,7 @@ namespace ValdeTra.Mpp
         private static void AddXml(XElement parent, string name, object value)
         {
             string text = XmlText(value);
-            if (text != null)
+            if (!String.IsNullOrEmpty(text))
             {
                 parent.Add(new XElement(MSPDI + name, text));
             }
@@ -1057,7 +1057,7 @@ namespace ValdeTra.Mpp
             task.Name = XmlValue(xml, ns, "Name") ?? "";
             if (XmlBoolValue(xml, ns, "Active", out flag)) task.Active = new MPPBool(this, flag);
             task.TaskMode = new MPPTaskMode(this, XmlBoolValue(xml, ns, "Manual", out flag) && flag ? MPPTaskModeEnum.MANUALLY_SCHEDULED : MPPTaskModeEnum.AUTO_SCHEDULED);
-            if (XmlIntValue(xml, ns, "Type", out number) && Enum.IsDefined(typeof(MPPTaskTypeEnum), number)) task.Type = new MPPTaskType(this, (MPPTaskTypeEnum)number);
+            task.Type = new MPPTaskType(this, XmlIntValue(xml, ns, "Type", out number) && Enum.IsDefined(typeof(MPPTaskTypeEnum), number) ? (MPPTaskTypeEnum)number : DefaultSettings.DefaultTaskType);
             if (XmlDateValue(xml, ns, "CreateDate", out date)) task.Created = new MPPDate(this, date);
             task.Contact = XmlValue(xml, ns, "Contact") ?? task.Contact;
             if (XmlIntValue(xml, ns, "OutlineLevel", out number)) task.OutlineLevel = task.OutlineLevelOriginal = number;
@@ -1101,7 +1101,7 @@ namespace ValdeTra.Mpp
             if ((duration = XmlDurationValue(xml, ns, "RemainingDuration", format)) != null) task.RemainingDuration = duration;
             if ((cost = XmlCostValue(xml, ns, "RemainingCost")) != null) task.RemainingCost = cost;
             if ((work = XmlWorkValue(xml, ns, "RemainingWork")) != null) task.RemainingWork = work;
-            if (XmlIntValue(xml, ns, "ConstraintType", out number) && Enum.IsDefined(typeof(ConstraintTypeEnum), number)) task.ConstraintType = new MPPConstraintType(this, (ConstraintTypeEnum)number);
+            task.ConstraintType = new MPPConstraintType(this, XmlIntValue(xml, ns, "ConstraintType", out number) && Enum.IsDefined(typeof(ConstraintTypeEnum), number) ? (ConstraintTypeEnum)number : ConstraintTypeEnum.AS_SOON_AS_POSSIBLE);
             if (XmlIntValue(xml, ns, "CalendarUID", out number)) task.TaskCalendar = number >= 0 ? getCalendarByUniqueID(number) : null;
             task.ConstraintDate = XmlMppDate(xml, ns, "ConstraintDate");
             task.Deadline = XmlMppDate(xml, ns, "Deadline");

@@ -1091,8 +1091,8 @@ namespace ValdeTra.Mpp
             if (XmlDecimalValue(xml, ns, "PercentComplete", out amount)) task.PercentComplete = new MPPPercent(this, amount);
             if (XmlDecimalValue(xml, ns, "PercentWorkComplete", out amount)) task.PercentWorkComplete = new MPPPercent(this, amount);
             if ((cost = XmlCostValue(xml, ns, "Cost")) != null) task.Cost = cost;
-            if ((cost = XmlCostValue(xml, ns, "OvertimeCost")) != null) task.OvertimeCost = cost;
-            if ((work = XmlWorkValue(xml, ns, "OvertimeWork")) != null) task.OvertimeWork = work;
+            task.OvertimeCost = XmlCostValue(xml, ns, "OvertimeCost") ?? new MPPCost(this, 0m);
+            task.OvertimeWork = XmlWorkValue(xml, ns, "OvertimeWork") ?? new MPPWork(this, 0d);
             task.ActualStart = XmlMppDate(xml, ns, "ActualStart");
             task.ActualFinish = XmlMppDate(xml, ns, "ActualFinish");
             if ((duration = XmlDurationValue(xml, ns, "ActualDuration", format)) != null) task.ActualDuration = duration;

@@ -1,0 +1,234 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using ValdeTra.Mpp;
+using ValdeTra.Mpp.PrimitiveDefinitions;
+using Xunit;
+
+namespace ValdeTra.Tests
+{
+    public class XmlTests
+    {
+        private static readonly XNamespace Ns = "http://schemas.microsoft.com/project";
+
+        private static string English()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "ValdeTra.csproj")))
+                root = Path.GetDirectoryName(root);
+            return Path.Combine(root, "src", "xml", "English.xml");
+        }
+
+        private static Lang LoadLang()
+        {
+            string english = English();
+            Lang lang = new Lang();
+            using (Stream stream = File.OpenRead(english))
+                lang.LoadLangFile(stream);
+            Lang.PrefetchDisplayNames("{0}", name => File.OpenRead(english));
+            return lang;
+        }
+
+        /// <summary>
+        /// A new plan named Plan: summary task Phase over A (2 days, start no earlier than the
+        /// next day) and B (3 days, notes, Alice at 100%), A to B finish-to-start with a lag of
+        /// one day, and a non-working exception on the project calendar between them.
+        /// </summary>
+        private static MPPFile MakePlan(Lang lang)
+        {
+            MPPFile plan = new MPPFile(lang, true);
+            plan.Import();
+            MPXCalendarException holiday = plan.GetProjectCalendar().addCalendarException();
+            holiday.FromDate = holiday.ToDate = DateTime.Today.AddDays(3);
+            Task phase = plan.AddTaskAtEnd();
+            phase.SetField(14, "Phase");
+            Task a = plan.AddTaskAtEnd();
+            a.SetField(14, "A");
+            a.SetField(29, "2d");
+            a.SetField(85, "2");
+            a.SetField(17, "Start No Earlier Than");
+            a.SetField(18, DateTime.Today.AddDays(1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
+            Task b = plan.AddTaskAtEnd();
+            b.SetField(14, "B");
+            b.SetField(29, "3d");
+            b.SetField(85, "2");
+            b.SetField(49, "Alice");
+            b.SetField(94, "Check <this> & that");
+            plan.AddLink(a, b, RelationEnum.FINISH_START, new MPPDuration(plan, "1d"));
+            plan.CalculateProject();
+            plan.Project = plan.ProjectHeader.ProjectTab = "Plan";
+            return plan;
+        }
+
+        private static MPPFile Reopen(Lang lang, MPPFile plan)
+        {
+            string contentType;
+            MemoryStream xml = plan.Save("xml", out contentType);
+            MPPFile opened = new MPPFile(lang);
+            opened.ImportFromXML(xml);
+            return opened;
+        }
+
+        private static Task ByName(MPPFile file, string name)
+        {
+            return file.AllTasks.Cast<Task>().Single(t => t.Name == name);
+        }
+
+        [Fact]
+        public void SaveAsXmlGivesAnMspdiDocumentAndItsContentType()
+        {
+            MPPFile plan = MakePlan(LoadLang());
+            string contentType;
+            MemoryStream stream = plan.Save("xml", out contentType);
+
+            Assert.Equal("application/xml", contentType);
+            XDocument document = XDocument.Load(stream);
+            Assert.Equal(Ns + "Project", document.Root.Name);
+            Assert.Equal("Plan", document.Root.Element(Ns + "Title").Value);
+            XElement b = document.Root.Element(Ns + "Tasks").Elements(Ns + "Task").Single(t => (string)t.Element(Ns + "Name") == "B");
+            Assert.Equal("PT24H0M0S", b.Element(Ns + "Duration").Value);
+            Assert.Equal("Check <this> & that", b.Element(Ns + "Notes").Value);
+            XElement link = b.Element(Ns + "PredecessorLink");
+            Assert.Equal("4800", link.Element(Ns + "LinkLag").Value);
+            Assert.Equal("1", link.Element(Ns + "Type").Value);
+            Assert.Equal("Alice", document.Root.Element(Ns + "Resources").Element(Ns + "Resource").Element(Ns + "Name").Value);
+        }
+
+        [Fact]
+        public void SaveToAStreamAsXmlWritesTheDocument()
+        {
+            MPPFile plan = MakePlan(LoadLang());
+            MemoryStream stream = new MemoryStream();
+            plan.Save(stream, "xml");
+
+            stream.Position = 0;
+            Assert.Equal(Ns + "Project", XDocument.Load(stream).Root.Name);
+        }
+
+        [Fact]
+        public void ExportAsXmlWritesTheDocument()
+        {
+            MPPFile plan = MakePlan(LoadLang());
+            MemoryStream stream = new MemoryStream();
+            plan.Export(stream, "XML");
+
+            stream.Position = 0;
+            Assert.Equal(4, XDocument.Load(stream).Root.Element(Ns + "Tasks").Elements(Ns + "Task").Count());
+        }
+
+        [Fact]
+        public void ImportFromXmlReadsThePlanIntoANewFile()
+        {
+            Lang lang = LoadLang();
+            MPPFile opened = Reopen(lang, MakePlan(lang));
+
+            Assert.True(opened.IsXML);
+            Assert.Equal("Plan", opened.ProjectHeader.ProjectTab);
+            Assert.Equal(new[] { "Project1", "Phase", "A", "B" }, opened.AllTasks.Cast<Task>().Select(t => t.Name));
+        }
+
+        [Fact]
+        public void AStreamThatIsNotAProjectIsRefusedAsAnInvalidFile()
+        {
+            Lang lang = LoadLang();
+            string message = lang.ValueForKeyNewLine("kException_InvalidFile");
+
+            MPXException notXml = Assert.Throws<MPXException>(() => new MPPFile(lang).ImportFromXML(new MemoryStream(new byte[] { 1, 2, 3 })));
+            MPXException otherXml = Assert.Throws<MPXException>(() => new MPPFile(lang).ImportFromXML(new MemoryStream(Encoding.UTF8.GetBytes("<html><body/></html>"))));
+
+            Assert.Equal(message, notXml.Message);
+            Assert.Equal(message, otherXml.Message);
+        }
+
+        [Fact]
+        public void TasksComeBackWithTheirOutlineDatesDurationsAndNotes()
+        {
+            Lang lang = LoadLang();
+            MPPFile plan = MakePlan(lang);
+            MPPFile opened = Reopen(lang, plan);
+
+            foreach (Task task in plan.AllTasks)
+            {
+                Task read = opened.getTaskByUniqueID(task.UniqueID);
+                Assert.Equal(task.Name, read.Name);
+                Assert.Equal(task.ID, read.ID);
+                Assert.Equal(task.OutlineLevel, read.OutlineLevel);
+                Assert.Equal(task.Summary.Bool, read.Summary.Bool);
+                Assert.Equal(task.Start.Date, read.Start.Date);
+                Assert.Equal(task.Finish.Date, read.Finish.Date);
+                Assert.Equal(task.Duration.MppValue, read.Duration.MppValue);
+                Assert.Equal(task.Duration.Type, read.Duration.Type);
+                Assert.Equal(task.PercentComplete.Percent, read.PercentComplete.Percent);
+            }
+            Assert.Equal("Phase", ByName(opened, "A").ParentTask.Name);
+            Assert.Equal("Phase", ByName(opened, "B").ParentTask.Name);
+            Assert.Equal(new[] { "A", "B" }, ByName(opened, "Phase").ChildTasks.Cast<Task>().Select(t => t.Name));
+            Assert.Equal("Check <this> & that", ByName(opened, "B").NotesText);
+        }
+
+        [Fact]
+        public void TheLinkAndTheConstraintComeBack()
+        {
+            Lang lang = LoadLang();
+            MPPFile plan = MakePlan(lang);
+            MPPFile opened = Reopen(lang, plan);
+
+            Task a = ByName(opened, "A");
+            MPPRelation link = ByName(opened, "B").Predecessors.Single();
+            Assert.Same(a, link.RelTask);
+            Assert.Equal(RelationEnum.FINISH_START, link.Type);
+            Assert.Equal(4800, link.Duration.MppValue);
+            Assert.Equal(TimeUnitsEnum.DAYS, link.Duration.Type);
+            Assert.Equal("B", a.Successors.Single().RelTask.Name);
+            Assert.Equal(ConstraintTypeEnum.START_NO_EARLIER_THAN, a.ConstraintType.Type);
+            Assert.Equal(ByName(plan, "A").ConstraintDate.Date, a.ConstraintDate.Date);
+        }
+
+        [Fact]
+        public void TheResourceAndItsAssignmentComeBack()
+        {
+            Lang lang = LoadLang();
+            MPPFile plan = MakePlan(lang);
+            MPPFile opened = Reopen(lang, plan);
+
+            Resource alice = (Resource)opened.AllResources.Cast<Resource>().Single();
+            Assert.Equal("Alice", alice.Name);
+            Assert.False(alice.ResourceCalendar.IsBaseCalendar);
+            ResourceAssignment original = (ResourceAssignment)ByName(plan, "B").ResourceAssignments[0];
+            ResourceAssignment read = ByName(opened, "B").ResourceAssignments.Cast<ResourceAssignment>().Single();
+            Assert.Same(alice, read.Resource);
+            Assert.Contains(read, alice.ResourceAssignments.Cast<ResourceAssignment>());
+            Assert.Equal(100m, read.Units.Percent);
+            Assert.Equal(original.Work.MppValue, read.Work.MppValue);
+            Assert.Equal(original.Start.Date, read.Start.Date);
+            Assert.Equal(original.Finish.Date, read.Finish.Date);
+        }
+
+        [Fact]
+        public void TheCalendarExceptionComesBackAndStillMovesTheTasks()
+        {
+            Lang lang = LoadLang();
+            MPPFile plan = MakePlan(lang);
+            string contentType;
+            MemoryStream xml = plan.Save("xml", out contentType);
+            MPPFile opened = new MPPFile(lang, true, new MPPFile(lang, true));
+            opened.ImportFromXML(xml);
+
+            MPXCalendarException holiday = opened.GetProjectCalendar().Exceptions.Single();
+            Assert.Equal(DateTime.Today.AddDays(3), holiday.FromDate);
+            Assert.Equal(DateTime.Today.AddDays(3), holiday.ToDate);
+            Assert.False(holiday.IsWorking);
+
+            opened.Import();
+            opened.CalculateProject();
+            foreach (string name in new[] { "Phase", "A", "B" })
+            {
+                Assert.Equal(ByName(plan, name).Start.Date, ByName(opened, name).Start.Date);
+                Assert.Equal(ByName(plan, name).Finish.Date, ByName(opened, name).Finish.Date);
+            }
+        }
+    }
+}

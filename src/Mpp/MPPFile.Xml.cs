@@ -314,6 +314,12 @@ namespace ValdeTra.Mpp
             AddXml(xml, "Start", task.Start);
             AddXml(xml, "Finish", task.Finish);
             AddXml(xml, "Duration", task.Duration);
+            if (task.IsManual)
+            {
+                AddXml(xml, "ManualStart", task.Start);
+                AddXml(xml, "ManualFinish", task.Finish);
+                AddXml(xml, "ManualDuration", task.Duration);
+            }
             if (task.Duration != null)
             {
                 AddXml(xml, "DurationFormat", XmlDurationFormat(task.Duration));
@@ -674,9 +680,10 @@ namespace ValdeTra.Mpp
         {
             ProjectHeader header = ProjectHeader;
             string text;
-            if ((text = XmlValue(project, ns, "Title")) != null) header.ProjectTab = text;
-            if ((text = XmlValue(project, ns, "Name")) != null) mFileName = Project = text;
-            else if (header.ProjectTab != null) mFileName = Project = header.ProjectTab;
+            // The name of the project is its title, or else the name of its file; the file then
+            // takes it, as a file read from an .mpp does.
+            if ((text = XmlValue(project, ns, "Title") ?? XmlValue(project, ns, "Name")) != null) header.ProjectTab = text;
+            mFileName = Project = header.ProjectTab;
             if ((text = XmlValue(project, ns, "Subject")) != null) header.Subject = text;
             if ((text = XmlValue(project, ns, "Author")) != null) header.Author = text;
             DateTime date;
@@ -1067,6 +1074,13 @@ namespace ValdeTra.Mpp
             int format = XmlIntValue(xml, ns, "DurationFormat", out number) ? number : MPPUtility.getDurationUnits(Options.Schedule.DurationTypeUnits);
             MPPDuration duration;
             if ((duration = XmlDurationValue(xml, ns, "Duration", format)) != null) task.Duration = duration;
+            if (task.IsManual)
+            {
+                // A manual task shows its manual dates and duration.
+                if (XmlDateValue(xml, ns, "ManualStart", out date)) task.Start = new MPPDate(this, date);
+                if (XmlDateValue(xml, ns, "ManualFinish", out date)) task.Finish = new MPPDate(this, date);
+                if ((duration = XmlDurationValue(xml, ns, "ManualDuration", format)) != null) task.Duration = duration;
+            }
             if (XmlBoolValue(xml, ns, "Estimated", out flag)) task.Duration.Estimated = flag;
             MPPWork work;
             if ((work = XmlWorkValue(xml, ns, "Work")) != null) task.Work = work;

@@ -230,5 +230,80 @@ namespace ValdeTra.Tests
                 Assert.Equal(ByName(plan, name).Finish.Date, ByName(opened, name).Finish.Date);
             }
         }
+
+        [Fact]
+        public void EstimatedDurationsAndElapsedOrNegativeLagsKeepTheirUnits()
+        {
+            Lang lang = LoadLang();
+            MPPFile plan = MakePlan(lang);
+            Task a = ByName(plan, "A");
+            Task b = ByName(plan, "B");
+            Task c = plan.AddTaskAtEnd();
+            c.SetField(14, "C");
+            a.SetField(29, "3d?");
+            plan.AddLink(a, c, RelationEnum.START_START, new MPPDuration(plan, "2ed"));
+            plan.AddLink(b, c, RelationEnum.FINISH_FINISH, new MPPDuration(plan, "-4h"));
+            plan.CalculateProject();
+            MPPFile opened = Reopen(lang, plan);
+
+            MPPDuration duration = ByName(opened, "A").Duration;
+            Assert.True(duration.Estimated);
+            Assert.Equal(3m, duration.Duration);
+            Assert.Equal(TimeUnitsEnum.DAYS, duration.Type);
+            MPPRelation[] links = ByName(opened, "C").Predecessors.ToArray();
+            Assert.Equal(RelationEnum.START_START, links[0].Type);
+            Assert.Equal(TimeUnitsEnum.ELAPSED_DAYS, links[0].Duration.Type);
+            Assert.Equal(2m, links[0].Duration.Duration);
+            Assert.Equal(RelationEnum.FINISH_FINISH, links[1].Type);
+            Assert.Equal(TimeUnitsEnum.HOURS, links[1].Duration.Type);
+            Assert.Equal(-2400, links[1].Duration.MppValue);
+        }
+
+        [Fact]
+        public void RecurringExceptionsAndWorkWeeksComeBackWithTheirHours()
+        {
+            Lang lang = LoadLang();
+            MPPFile plan = MakePlan(lang);
+            MPXCalendar calendar = plan.GetProjectCalendar();
+            MPXCalendarException weekly = calendar.addCalendarException();
+            weekly.FromDate = new DateTime(2027, 1, 1);
+            weekly.ToDate = new DateTime(2027, 3, 1);
+            weekly.Units = MPXCalendarException.RecurrenceType.Weekly;
+            weekly.WeekDays = 2 | 8;
+            weekly.Every = 2;
+            weekly.SetInterval(DateTime.MinValue.AddHours(9), DateTime.MinValue.AddHours(11), IntervalType.Interval_1);
+            MPXCalendarException yearly = calendar.addCalendarException();
+            yearly.FromDate = new DateTime(2027, 1, 1);
+            yearly.ToDate = new DateTime(2030, 1, 1);
+            yearly.Units = MPXCalendarException.RecurrenceType.YearlyAdv;
+            yearly.YearMonth = 5;
+            yearly.MonthWeek = 4;
+            yearly.WeekDay = DayOfWeek.Monday;
+            MPXCalendarWorkWeek summer = calendar.addCalendarWorkWeek();
+            summer.FromDate = new DateTime(2027, 6, 1);
+            summer.ToDate = new DateTime(2027, 8, 31);
+            summer.Name = "Summer";
+            summer.addCalendarHours(6).SetInterval(DateTime.MinValue.AddHours(7), DateTime.MinValue.AddHours(13), IntervalType.Interval_1);
+            MPPFile opened = Reopen(lang, plan);
+
+            MPXCalendar read = opened.GetProjectCalendar();
+            MPXCalendarException readWeekly = read.Exceptions[1];
+            Assert.Equal(MPXCalendarException.RecurrenceType.Weekly, readWeekly.Units);
+            Assert.Equal(10, readWeekly.WeekDays);
+            Assert.Equal(2, readWeekly.Every);
+            Assert.Equal(DateTime.MinValue.AddHours(9), readWeekly.FromTime1);
+            Assert.Equal(2, readWeekly.IntervalTotal);
+            Assert.Equal(weekly.getOccurrences(), readWeekly.getOccurrences());
+            MPXCalendarException readYearly = read.Exceptions[2];
+            Assert.Equal(MPXCalendarException.RecurrenceType.YearlyAdv, readYearly.Units);
+            Assert.Equal(yearly.getOccurrences(), readYearly.getOccurrences());
+            Assert.False(readYearly.IsWorking);
+            MPXCalendarWorkWeek readSummer = read.WorkWeeks.Single();
+            Assert.Equal("Summer", readSummer.Name);
+            Assert.Equal(summer.FromDate, readSummer.FromDate);
+            Assert.Equal(summer.ToDate, readSummer.ToDate);
+            Assert.Equal(6, readSummer.Hours[5].IntervalTotal);
+            Assert.Equal(8, readSummer.Hours[1].IntervalTotal);
+        }
     }
 }

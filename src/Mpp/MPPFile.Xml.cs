@@ -1042,7 +1042,15 @@ namespace ValdeTra.Mpp
         {
             Task task = new Task(this);
             task.Duration = new MPPDuration(this, 0, MPPUtility.getDurationUnits(Options.Schedule.DurationTypeUnits));
-            task.InitFields();
+            try
+            {
+                task.InitFields();
+            }
+            catch (NullReferenceException) when (Lang == null)
+            {
+                // The agile defaults, set last, name the "no sprint" entry in the file's
+                // language; without one they stay unset, as the .mpp reader leaves them.
+            }
             int number;
             bool flag;
             DateTime date;

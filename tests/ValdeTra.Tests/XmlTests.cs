@@ -14,35 +14,19 @@ namespace ValdeTra.Tests
     {
         private static readonly XNamespace Ns = "http://schemas.microsoft.com/project";
 
-        private static string English()
-        {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "ValdeTra.csproj")))
-                root = Path.GetDirectoryName(root);
-            return Path.Combine(root, "src", "xml", "English.xml");
-        }
-
-        private static Lang LoadLang()
-        {
-            string english = English();
-            Lang lang = new Lang();
-            using (Stream stream = File.OpenRead(english))
-                lang.LoadLangFile(stream);
-            Lang.PrefetchDisplayNames("{0}", name => File.OpenRead(english));
-            return lang;
-        }
-
         /// <summary>
-        /// A new plan named Plan: summary task Phase over A (2 days, start no earlier than the
-        /// next day) and B (3 days, notes, Alice at 100%), A to B finish-to-start with a lag of
-        /// one day, and a non-working exception on the project calendar between them.
+        /// A new plan named Plan: summary task Phase over A (2 days, start no earlier than a
+        /// Monday) and B (3 days, notes, Alice at 100%), A to B finish-to-start with a lag of one
+        /// day, and a non-working exception on the Wednesday after A, which moves B to Friday.
         /// </summary>
+        private static readonly DateTime Monday = DateTime.Today.AddDays(7 + (8 - (int)DateTime.Today.DayOfWeek) % 7);
+
         private static MPPFile MakePlan(Lang lang)
         {
             MPPFile plan = new MPPFile(lang, true);
             plan.Import();
             MPXCalendarException holiday = plan.GetProjectCalendar().addCalendarException();
-            holiday.FromDate = holiday.ToDate = DateTime.Today.AddDays(3);
+            holiday.FromDate = holiday.ToDate = Monday.AddDays(2);
             Task phase = plan.AddTaskAtEnd();
             phase.SetField(14, "Phase");
             Task a = plan.AddTaskAtEnd();
@@ -50,7 +34,7 @@ namespace ValdeTra.Tests
             a.SetField(29, "2d");
             a.SetField(85, "2");
             a.SetField(17, "Start No Earlier Than");
-            a.SetField(18, DateTime.Today.AddDays(1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
+            a.SetField(18, Monday.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
             Task b = plan.AddTaskAtEnd();
             b.SetField(14, "B");
             b.SetField(29, "3d");
@@ -59,7 +43,7 @@ namespace ValdeTra.Tests
             b.SetField(94, "Check <this> & that");
             plan.AddLink(a, b, RelationEnum.FINISH_START, new MPPDuration(plan, "1d"));
             plan.CalculateProject();
-            plan.Project = plan.ProjectHeader.ProjectTab = "Plan";
+            plan.SetProjectName("Plan.xml");
             return plan;
         }
 
@@ -80,7 +64,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void SaveAsXmlGivesAnMspdiDocumentAndItsContentType()
         {
-            MPPFile plan = MakePlan(LoadLang());
+            MPPFile plan = MakePlan(TestLang.Load());
             string contentType;
             MemoryStream stream = plan.Save("xml", out contentType);
 
@@ -100,7 +84,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void SaveToAStreamAsXmlWritesTheDocument()
         {
-            MPPFile plan = MakePlan(LoadLang());
+            MPPFile plan = MakePlan(TestLang.Load());
             MemoryStream stream = new MemoryStream();
             plan.Save(stream, "xml");
 
@@ -111,7 +95,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void ExportAsXmlWritesTheDocument()
         {
-            MPPFile plan = MakePlan(LoadLang());
+            MPPFile plan = MakePlan(TestLang.Load());
             MemoryStream stream = new MemoryStream();
             plan.Export(stream, "XML");
 
@@ -122,18 +106,18 @@ namespace ValdeTra.Tests
         [Fact]
         public void ImportFromXmlReadsThePlanIntoANewFile()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             MPPFile opened = Reopen(lang, MakePlan(lang));
 
             Assert.True(opened.IsXML);
             Assert.Equal("Plan", opened.ProjectHeader.ProjectTab);
-            Assert.Equal(new[] { "Project1", "Phase", "A", "B" }, opened.AllTasks.Cast<Task>().Select(t => t.Name));
+            Assert.Equal(new[] { "Plan", "Phase", "A", "B" }, opened.AllTasks.Cast<Task>().Select(t => t.Name));
         }
 
         [Fact]
         public void AStreamThatIsNotAProjectIsRefusedAsAnInvalidFile()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             string message = lang.ValueForKeyNewLine("kException_InvalidFile");
 
             MPXException notXml = Assert.Throws<MPXException>(() => new MPPFile(lang).ImportFromXML(new MemoryStream(new byte[] { 1, 2, 3 })));
@@ -146,7 +130,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void TasksComeBackWithTheirOutlineDatesDurationsAndNotes()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             MPPFile plan = MakePlan(lang);
             MPPFile opened = Reopen(lang, plan);
 
@@ -172,7 +156,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void TheLinkAndTheConstraintComeBack()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             MPPFile plan = MakePlan(lang);
             MPPFile opened = Reopen(lang, plan);
 
@@ -190,7 +174,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void TheResourceAndItsAssignmentComeBack()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             MPPFile plan = MakePlan(lang);
             MPPFile opened = Reopen(lang, plan);
 
@@ -210,7 +194,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void TheCalendarExceptionComesBackAndStillMovesTheTasks()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             MPPFile plan = MakePlan(lang);
             string contentType;
             MemoryStream xml = plan.Save("xml", out contentType);
@@ -218,12 +202,13 @@ namespace ValdeTra.Tests
             opened.ImportFromXML(xml);
 
             MPXCalendarException holiday = opened.GetProjectCalendar().Exceptions.Single();
-            Assert.Equal(DateTime.Today.AddDays(3), holiday.FromDate);
-            Assert.Equal(DateTime.Today.AddDays(3), holiday.ToDate);
+            Assert.Equal(Monday.AddDays(2), holiday.FromDate);
+            Assert.Equal(Monday.AddDays(2), holiday.ToDate);
             Assert.False(holiday.IsWorking);
 
             opened.Import();
             opened.CalculateProject();
+            Assert.Equal(Monday.AddDays(4).AddHours(8), ByName(opened, "B").Start.Date);
             foreach (string name in new[] { "Phase", "A", "B" })
             {
                 Assert.Equal(ByName(plan, name).Start.Date, ByName(opened, name).Start.Date);
@@ -234,7 +219,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void EstimatedDurationsAndElapsedOrNegativeLagsKeepTheirUnits()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             MPPFile plan = MakePlan(lang);
             Task a = ByName(plan, "A");
             Task b = ByName(plan, "B");
@@ -262,7 +247,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void RecurringExceptionsAndWorkWeeksComeBackWithTheirHours()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             MPPFile plan = MakePlan(lang);
             MPXCalendar calendar = plan.GetProjectCalendar();
             MPXCalendarException weekly = calendar.addCalendarException();

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.Linq;
 
@@ -25,6 +26,17 @@ namespace ValdeTra.Mpp
         /// The resource unique ID of an assignment without a resource.
         /// </summary>
         private const int XML_NO_RESOURCE = -65535;
+
+        /// <summary>
+        /// A task field as an MSPDI FieldID: this base plus the field id of Task.MPPConst (Text1,
+        /// 51, is 188743731).
+        /// </summary>
+        private const int XML_TASK_FIELD_BASE = 0x0B400000;
+
+        /// <summary>
+        /// The task custom fields written as extended attributes.
+        /// </summary>
+        private static readonly Regex XmlCustomField = new Regex(@"^(Text|Start|Finish|Date|Duration|Cost|Number|Flag)\d+$");
 
         #region Xml write
 
@@ -67,6 +79,23 @@ namespace ValdeTra.Mpp
             AddXml(project, "WeekStartDay", header.WeekStartDay);
             AddXmlDate(project, "StatusDate", header.StatusDate);
             AddXml(project, "NewTasksAreManual", DefaultSettings.DefaultTaskMode == MPPTaskModeEnum.MANUALLY_SCHEDULED);
+
+            // The custom fields that tasks use or that have a name.
+            XElement attributes = new XElement(MSPDI + "ExtendedAttributes");
+            foreach (KeyValuePair<int, string> field in XmlCustomFields())
+            {
+                CustomField custom = Task_Custom_Fields.ContainsKey(field.Key) ? Task_Custom_Fields[field.Key] as CustomField : null;
+                bool used = AllTasks.Cast<Task>().Any(t => !t.IsNull && XmlCustomValue(MPPFields.GetTaskPropertyValue(field.Key, t)) != null);
+                if (used || (custom != null && !String.IsNullOrEmpty(custom.Name)))
+                {
+                    XElement attribute = new XElement(MSPDI + "ExtendedAttribute");
+                    AddXml(attribute, "FieldID", XML_TASK_FIELD_BASE + field.Key);
+                    AddXml(attribute, "FieldName", field.Value);
+                    AddXml(attribute, "Alias", custom != null ? custom.Name : null);
+                    attributes.Add(attribute);
+                }
+            }
+            project.Add(attributes);
 
             XElement calendars = new XElement(MSPDI + "Calendars");
             foreach (MPXCalendar calendar in XmlCalendars())
@@ -380,6 +409,22 @@ namespace ValdeTra.Mpp
                 AddXml(link, "LagFormat", XmlDurationFormat(relation.Duration));
                 xml.Add(link);
             }
+            foreach (KeyValuePair<int, string> field in XmlCustomFields())
+            {
+                object value = MPPFields.GetTaskPropertyValue(field.Key, task);
+                string text = XmlCustomValue(value);
+                if (text != null)
+                {
+                    XElement attribute = new XElement(MSPDI + "ExtendedAttribute");
+                    AddXml(attribute, "FieldID", XML_TASK_FIELD_BASE + field.Key);
+                    AddXml(attribute, "Value", text);
+                    if (value is MPPDuration)
+                    {
+                        AddXml(attribute, "DurationFormat", XmlDurationFormat((MPPDuration)value));
+                    }
+                    xml.Add(attribute);
+                }
+            }
             if (task.BaselineStart != null || task.BaselineFinish != null || task.BaselineDuration != null || task.BaselineWork != null || task.BaselineCost != null)
             {
                 XElement baseline = new XElement(MSPDI + "Baseline");
@@ -518,6 +563,33 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
+        /// The task custom fields (Text1 to Text30, Start1 to Start10, ..., Flag1 to Flag20) by
+        /// field id, with their property names.
+        /// </summary>
+        private static IEnumerable<KeyValuePair<int, string>> XmlCustomFields()
+        {
+            return MPPFields.TaskProperties.Where(f => XmlCustomField.IsMatch(f.Value)).OrderBy(f => f.Key);
+        }
+
+        /// <summary>
+        /// The text of a custom field value, or null when it holds nothing: an empty text, a
+        /// flag that is off, a zero number, cost or duration, no date.
+        /// </summary>
+        private static string XmlCustomValue(object value)
+        {
+            if (value == null ||
+                (value is MPPBool && !((MPPBool)value).Bool) ||
+                (value is MPPNumber && ((MPPNumber)value).Number == 0) ||
+                (value is MPPCost && ((MPPCost)value).Cost == 0) ||
+                (value is MPPDuration && ((MPPDuration)value).MppValue == 0))
+            {
+                return null;
+            }
+            string text = XmlText(value);
+            return String.IsNullOrEmpty(text) ? null : text;
+        }
+
+        /// <summary>
         /// Adds a child element with the value's text; null values add nothing. Dates add
         /// nothing when unset (MinValue), durations and work are written as PT#H#M#S, costs in
         /// hundredths, percentages as whole numbers, booleans as 0 or 1.
@@ -568,6 +640,8 @@ namespace ValdeTra.Mpp
                 return XmlDuration(((MPPWork)value).MppValue);
             if (value is MPPCost)
                 return (((MPPCost)value).Cost * 100).ToString("0.##", CultureInfo.InvariantCulture);
+            if (value is MPPNumber)
+                return ((MPPNumber)value).Number.ToString(CultureInfo.InvariantCulture);
             if (value is MPPPercent)
                 return Math.Round(((MPPPercent)value).Percent).ToString(CultureInfo.InvariantCulture);
             if (value is IFormattable)
@@ -711,6 +785,27 @@ namespace ValdeTra.Mpp
             if (Options == null) Options = new Options();
             if (XmlIntValue(project, ns, "DurationFormat", out number)) Options.Schedule.DurationTypeUnits = XmlDurationUnits(number);
             if (XmlIntValue(project, ns, "WorkFormat", out number)) Options.Schedule.WorkTypeUnits = (int)XmlWorkUnits(number);
+
+            // The names (aliases) of the task custom fields.
+            XElement attributes = project.Element(ns + "ExtendedAttributes");
+            if (attributes != null)
+            {
+                foreach (XElement attribute in attributes.Elements(ns + "ExtendedAttribute"))
+                {
+                    string alias = XmlValue(attribute, ns, "Alias");
+                    if (XmlIntValue(attribute, ns, "FieldID", out number) && !String.IsNullOrEmpty(alias) && MPPFields.TaskProperties.ContainsKey(number - XML_TASK_FIELD_BASE))
+                    {
+                        int key = number - XML_TASK_FIELD_BASE;
+                        CustomField field = Task_Custom_Fields.ContainsKey(key) ? (CustomField)Task_Custom_Fields[key] : null;
+                        if (field == null)
+                        {
+                            field = new CustomField();
+                            Task_Custom_Fields[key] = field;
+                        }
+                        field.Name = alias;
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -1139,6 +1234,18 @@ namespace ValdeTra.Mpp
             }
             task.HideBar = new MPPBool(this, XmlBoolValue(xml, ns, "HideBar", out flag) && flag);
             task.Rollup = new MPPBool(this, XmlBoolValue(xml, ns, "Rollup", out flag) && flag);
+            foreach (XElement attribute in xml.Elements(ns + "ExtendedAttribute"))
+            {
+                string name;
+                if (XmlIntValue(attribute, ns, "FieldID", out number) && MPPFields.TaskProperties.TryGetValue(number - XML_TASK_FIELD_BASE, out name) && XmlCustomField.IsMatch(name))
+                {
+                    object value = XmlCustomFieldValue(attribute, ns, name);
+                    if (value != null)
+                    {
+                        MPPFields.SetTaskPropertyValue(number - XML_TASK_FIELD_BASE, task, value);
+                    }
+                }
+            }
             XElement baseline = XmlBaseline(xml, ns);
             if (baseline != null)
             {
@@ -1265,6 +1372,28 @@ namespace ValdeTra.Mpp
                     AddLink(predecessor, successor, type, XmlDuration(lag, format));
                 }
             }
+        }
+
+        /// <summary>
+        /// The value of a custom field's extended attribute in the type of its property.
+        /// </summary>
+        private object XmlCustomFieldValue(XElement attribute, XNamespace ns, string name)
+        {
+            decimal amount;
+            DateTime date;
+            int format;
+            bool flag;
+            if (name.StartsWith("Text"))
+                return XmlValue(attribute, ns, "Value");
+            if (name.StartsWith("Flag"))
+                return XmlBoolValue(attribute, ns, "Value", out flag) ? new MPPBool(this, flag) : null;
+            if (name.StartsWith("Number"))
+                return XmlDecimalValue(attribute, ns, "Value", out amount) ? new MPPNumber(this, (double)amount) : null;
+            if (name.StartsWith("Cost"))
+                return XmlCostValue(attribute, ns, "Value");
+            if (name.StartsWith("Duration"))
+                return XmlDurationValue(attribute, ns, "Value", XmlIntValue(attribute, ns, "DurationFormat", out format) ? format : MPPUtility.getDurationUnits(Options.Schedule.DurationTypeUnits));
+            return XmlDateValue(attribute, ns, "Value", out date) ? new MPPDate(this, date) : null;
         }
 
         private XElement XmlBaseline(XElement xml, XNamespace ns)

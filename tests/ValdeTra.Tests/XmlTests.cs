@@ -290,5 +290,29 @@ namespace ValdeTra.Tests
             Assert.Equal(6, readSummer.Hours[5].IntervalTotal);
             Assert.Equal(8, readSummer.Hours[1].IntervalTotal);
         }
+
+        [Fact]
+        public void CustomFieldsComeBackAsExtendedAttributes()
+        {
+            Lang lang = TestLang.Load();
+            MPPFile plan = MakePlan(lang);
+            Task a = ByName(plan, "A");
+            a.SetField(51, "hello");
+            a.SetField(72, "Yes");
+            a.SetField(87, "3.5");
+            a.SetField(106, "12.5");
+            a.SetField(103, "4h");
+            plan.Task_Custom_Fields[51] = new CustomField { Name = "Owner" };
+            MPPFile opened = Reopen(lang, plan);
+
+            Task read = ByName(opened, "A");
+            Assert.Equal("hello", read.Text1);
+            Assert.True(read.Flag1.Bool);
+            Assert.Equal(3.5m, read.Number1.Number);
+            Assert.Equal(a.Cost1.Cost, read.Cost1.Cost);
+            Assert.Equal(2400, read.Duration1.MppValue);
+            Assert.Equal(TimeUnitsEnum.HOURS, read.Duration1.Type);
+            Assert.Equal("Owner", ((CustomField)opened.Task_Custom_Fields[51]).Name);
+        }
     }
 }

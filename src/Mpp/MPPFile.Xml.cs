@@ -34,6 +34,17 @@ namespace ValdeTra.Mpp
         private const int XML_TASK_FIELD_BASE = 0x0B400000;
 
         /// <summary>
+        /// A resource field as an MSPDI FieldID: this base plus the field's number. Resource
+        /// Flag1 to Flag20 are the numbers of XML_RESOURCE_FLAGS.
+        /// </summary>
+        private const int XML_RESOURCE_FIELD_BASE = 0x0C400000;
+        private static readonly int[] XML_RESOURCE_FLAGS =
+        {
+            0x7F, 0x80, 0x81, 0x82, 0x83, 0x84, 0x85, 0x86, 0x87, 0x7E,
+            0xC3, 0xC4, 0xC5, 0xC6, 0xC7, 0xC8, 0xC9, 0xCA, 0xCB, 0xCC,
+        };
+
+        /// <summary>
         /// The task custom fields written as extended attributes.
         /// </summary>
         private static readonly Regex XmlCustomField = new Regex(@"^(Text|Start|Finish|Date|Duration|Cost|Number|Flag)\d+$");
@@ -92,6 +103,16 @@ namespace ValdeTra.Mpp
                     AddXml(attribute, "FieldID", XML_TASK_FIELD_BASE + field.Key);
                     AddXml(attribute, "FieldName", field.Value);
                     AddXml(attribute, "Alias", custom != null ? custom.Name : null);
+                    attributes.Add(attribute);
+                }
+            }
+            for (int i = 0; i < XML_RESOURCE_FLAGS.Length; i++)
+            {
+                if (AllResources.Cast<Resource>().Any(r => !r.IsNull && XmlResourceFlag(r, i)))
+                {
+                    XElement attribute = new XElement(MSPDI + "ExtendedAttribute");
+                    AddXml(attribute, "FieldID", XML_RESOURCE_FIELD_BASE + XML_RESOURCE_FLAGS[i]);
+                    AddXml(attribute, "FieldName", "Flag" + (i + 1));
                     attributes.Add(attribute);
                 }
             }
@@ -504,6 +525,15 @@ namespace ValdeTra.Mpp
                 AddXml(xml, "BookingType", resource.BookingType.BookingType == MPPBookingTypeEnum.PROPOSED ? 2 : 1);
             }
             AddXml(xml, "CreationDate", resource.Created);
+            for (int i = 0; i < XML_RESOURCE_FLAGS.Length; i++)
+            {
+                if (XmlResourceFlag(resource, i))
+                {
+                    xml.Add(new XElement(MSPDI + "ExtendedAttribute",
+                        new XElement(MSPDI + "FieldID", XML_RESOURCE_FIELD_BASE + XML_RESOURCE_FLAGS[i]),
+                        new XElement(MSPDI + "Value", "1")));
+                }
+            }
             if (resource.BaselineWork != null || resource.BaselineCost != null)
             {
                 XElement baseline = new XElement(MSPDI + "Baseline");
@@ -560,6 +590,15 @@ namespace ValdeTra.Mpp
                 xml.Add(baseline);
             }
             return xml;
+        }
+
+        /// <summary>
+        /// True when the resource's flag (0 for Flag1) is set.
+        /// </summary>
+        private static bool XmlResourceFlag(Resource resource, int index)
+        {
+            MPPBool flag = (MPPBool)typeof(Resource).GetProperty("Flag" + (index + 1)).GetValue(resource);
+            return flag != null && flag.Bool;
         }
 
         /// <summary>
@@ -1084,6 +1123,14 @@ namespace ValdeTra.Mpp
                 if (XmlIntValue(xml, ns, "BookingType", out number))
                     resource.BookingType = new MPPBookingType(this, number == 2 ? MPPBookingTypeEnum.PROPOSED : MPPBookingTypeEnum.COMMITTED);
                 if (XmlDateValue(xml, ns, "CreationDate", out date)) resource.Created = new MPPDate(this, date);
+                foreach (XElement attribute in xml.Elements(ns + "ExtendedAttribute"))
+                {
+                    int index = XmlIntValue(attribute, ns, "FieldID", out number) ? Array.IndexOf(XML_RESOURCE_FLAGS, number - XML_RESOURCE_FIELD_BASE) : -1;
+                    if (index >= 0 && XmlBoolValue(attribute, ns, "Value", out flag))
+                    {
+                        typeof(Resource).GetProperty("Flag" + (index + 1)).SetValue(resource, new MPPBool(this, flag));
+                    }
+                }
                 XElement baseline = XmlBaseline(xml, ns);
                 if (baseline != null)
                 {

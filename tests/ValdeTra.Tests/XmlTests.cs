@@ -292,7 +292,7 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
-        public void CustomFieldsComeBackAsExtendedAttributes()
+        public void TaskCustomFieldsAndResourceFlagsComeBackAsExtendedAttributes()
         {
             Lang lang = TestLang.Load();
             MPPFile plan = MakePlan(lang);
@@ -303,6 +303,7 @@ namespace ValdeTra.Tests
             a.SetField(106, "12.5");
             a.SetField(103, "4h");
             plan.Task_Custom_Fields[51] = new CustomField { Name = "Owner" };
+            ((Resource)plan.AllResources[0]).Flag10 = new MPPBool(plan, true);
             MPPFile opened = Reopen(lang, plan);
 
             Task read = ByName(opened, "A");
@@ -313,6 +314,9 @@ namespace ValdeTra.Tests
             Assert.Equal(2400, read.Duration1.MppValue);
             Assert.Equal(TimeUnitsEnum.HOURS, read.Duration1.Type);
             Assert.Equal("Owner", ((CustomField)opened.Task_Custom_Fields[51]).Name);
+            Resource alice = (Resource)opened.AllResources[0];
+            Assert.True(alice.Flag10.Bool);
+            Assert.False(alice.Flag1.Bool);
         }
     }
 }

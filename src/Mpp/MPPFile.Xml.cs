@@ -359,6 +359,8 @@ namespace ValdeTra.Mpp
             AddXml(xml, "IsNull", false);
             AddXml(xml, "CreateDate", task.Created);
             AddXml(xml, "Contact", task.Contact);
+            AddXml(xml, "WBS", task.WBS);
+            AddXml(xml, "OutlineNumber", task.OutlineNumber);
             AddXml(xml, "OutlineLevel", task.OutlineLevel);
             AddXml(xml, "Priority", task.Priority);
             AddXml(xml, "Start", task.Start);
@@ -379,6 +381,7 @@ namespace ValdeTra.Mpp
             AddXml(xml, "Resume", task.Resume);
             AddXml(xml, "EffortDriven", task.EffortDriven);
             AddXml(xml, "Recurring", task.Recurring);
+            AddXml(xml, "OverAllocated", task.Overallocated);
             AddXml(xml, "Estimated", task.Duration != null && task.Duration.Estimated);
             AddXml(xml, "Milestone", task.Milestone);
             AddXml(xml, "Summary", task.Summary);
@@ -414,6 +417,11 @@ namespace ValdeTra.Mpp
             AddXml(xml, "CalendarUID", task.TaskCalendar != null ? task.TaskCalendar.UniqueID : -1);
             AddXml(xml, "ConstraintDate", task.ConstraintDate);
             AddXml(xml, "Deadline", task.Deadline);
+            if (task.LevelingDelay != null)
+            {
+                AddXmlTenths(xml, "LevelingDelay", task.LevelingDelay);
+                AddXml(xml, "LevelingDelayFormat", XmlDurationFormat(task.LevelingDelay));
+            }
             AddXml(xml, "Hyperlink", task.Hyperlink);
             AddXml(xml, "HyperlinkAddress", task.HyperlinkAddress);
             AddXml(xml, "HyperlinkSubAddress", task.HyperlinkSubAddress);
@@ -421,6 +429,11 @@ namespace ValdeTra.Mpp
             AddXml(xml, "Notes", task.NotesText);
             AddXml(xml, "HideBar", task.HideBar);
             AddXml(xml, "Rollup", task.Rollup);
+            AddXml(xml, "PhysicalPercentComplete", task.PhysicalPercentComplete);
+            if (task.EarnedValueMethod != null)
+            {
+                AddXml(xml, "EarnedValueMethod", (int)(MPPEarnedValueMethodEnum)Enum.Parse(typeof(MPPEarnedValueMethodEnum), task.EarnedValueMethod.ToString()));
+            }
             foreach (MPPRelation relation in task.Predecessors)
             {
                 XElement link = new XElement(MSPDI + "PredecessorLink");
@@ -446,19 +459,31 @@ namespace ValdeTra.Mpp
                     xml.Add(attribute);
                 }
             }
-            if (task.BaselineStart != null || task.BaselineFinish != null || task.BaselineDuration != null || task.BaselineWork != null || task.BaselineCost != null)
+            // The baseline and the baselines 1 to 10 that hold a value.
+            for (int number = 0; number <= 10; number++)
             {
-                XElement baseline = new XElement(MSPDI + "Baseline");
-                AddXml(baseline, "Number", 0);
-                AddXml(baseline, "Start", task.BaselineStart);
-                AddXml(baseline, "Finish", task.BaselineFinish);
-                AddXml(baseline, "Duration", task.BaselineDuration);
-                if (task.BaselineDuration != null)
+                string prefix = number == 0 ? "Baseline" : "Baseline" + number;
+                MPPDate start = (MPPDate)typeof(Task).GetProperty(prefix + "Start").GetValue(task);
+                MPPDate finish = (MPPDate)typeof(Task).GetProperty(prefix + "Finish").GetValue(task);
+                MPPDuration duration = (MPPDuration)typeof(Task).GetProperty(prefix + "Duration").GetValue(task);
+                MPPWork work = (MPPWork)typeof(Task).GetProperty(prefix + "Work").GetValue(task);
+                MPPCost cost = (MPPCost)typeof(Task).GetProperty(prefix + "Cost").GetValue(task);
+                if (XmlCustomValue(start) == null && XmlCustomValue(finish) == null && XmlCustomValue(duration) == null &&
+                    XmlCustomValue(work) == null && XmlCustomValue(cost) == null)
                 {
-                    AddXml(baseline, "DurationFormat", XmlDurationFormat(task.BaselineDuration));
+                    continue;
                 }
-                AddXml(baseline, "Work", task.BaselineWork);
-                AddXml(baseline, "Cost", task.BaselineCost);
+                XElement baseline = new XElement(MSPDI + "Baseline");
+                AddXml(baseline, "Number", number);
+                AddXml(baseline, "Start", start);
+                AddXml(baseline, "Finish", finish);
+                AddXml(baseline, "Duration", duration);
+                if (duration != null)
+                {
+                    AddXml(baseline, "DurationFormat", XmlDurationFormat(duration));
+                }
+                AddXml(baseline, "Work", work);
+                AddXml(baseline, "Cost", cost);
                 xml.Add(baseline);
             }
             return xml;
@@ -534,7 +559,7 @@ namespace ValdeTra.Mpp
                         new XElement(MSPDI + "Value", "1")));
                 }
             }
-            if (resource.BaselineWork != null || resource.BaselineCost != null)
+            if (XmlCustomValue(resource.BaselineWork) != null || XmlCustomValue(resource.BaselineCost) != null)
             {
                 XElement baseline = new XElement(MSPDI + "Baseline");
                 AddXml(baseline, "Number", 0);
@@ -577,14 +602,13 @@ namespace ValdeTra.Mpp
                 AddXml(xml, "WorkContour", (int)(MPPWorkContourEnum)Enum.Parse(typeof(MPPWorkContourEnum), assignment.WorkContour.ToString()));
             }
             AddXml(xml, "CreationDate", assignment.Created);
-            if (assignment.BaselineStart != null || assignment.BaselineFinish != null || assignment.BaselineWork != null || assignment.BaselineCost != null)
+            if (XmlCustomValue(assignment.BaselineStart) != null || XmlCustomValue(assignment.BaselineFinish) != null ||
+                XmlCustomValue(assignment.BaselineWork) != null || XmlCustomValue(assignment.BaselineCost) != null)
             {
                 XElement baseline = new XElement(MSPDI + "Baseline");
                 AddXml(baseline, "Number", 0);
-                if (assignment.BaselineStart != null && assignment.BaselineStart.Date != DateTime.MinValue)
-                    AddXml(baseline, "Start", XmlDate(assignment.BaselineStart.Date));
-                if (assignment.BaselineFinish != null && assignment.BaselineFinish.Date != DateTime.MinValue)
-                    AddXml(baseline, "Finish", XmlDate(assignment.BaselineFinish.Date));
+                AddXml(baseline, "Start", assignment.BaselineStart);
+                AddXml(baseline, "Finish", assignment.BaselineFinish);
                 AddXml(baseline, "Work", assignment.BaselineWork);
                 AddXml(baseline, "Cost", assignment.BaselineCost);
                 xml.Add(baseline);
@@ -611,8 +635,8 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// The text of a custom field value, or null when it holds nothing: an empty text, a
-        /// flag that is off, a zero number, cost or duration, no date.
+        /// The text of a custom field or baseline value, or null when it holds nothing: an empty
+        /// text, a flag that is off, a zero number, cost, duration or work, no date.
         /// </summary>
         private static string XmlCustomValue(object value)
         {
@@ -620,7 +644,8 @@ namespace ValdeTra.Mpp
                 (value is MPPBool && !((MPPBool)value).Bool) ||
                 (value is MPPNumber && ((MPPNumber)value).Number == 0) ||
                 (value is MPPCost && ((MPPCost)value).Cost == 0) ||
-                (value is MPPDuration && ((MPPDuration)value).MppValue == 0))
+                (value is MPPDuration && ((MPPDuration)value).MppValue == 0) ||
+                (value is MPPWork && ((MPPWork)value).MppValue == 0))
             {
                 return null;
             }
@@ -1238,6 +1263,7 @@ namespace ValdeTra.Mpp
             task.Resume = XmlMppDate(xml, ns, "Resume");
             if (XmlBoolValue(xml, ns, "EffortDriven", out flag)) task.EffortDriven = new MPPBool(this, flag);
             task.Estimated = new MPPBool(this, task.Duration.Estimated);
+            if (XmlBoolValue(xml, ns, "OverAllocated", out flag)) task.Overallocated = new MPPBool(this, flag);
             if (XmlBoolValue(xml, ns, "Milestone", out flag)) task.Milestone = new MPPBool(this, flag);
             task.Summary = new MPPBool(this, XmlBoolValue(xml, ns, "Summary", out flag) && flag);
             task.Recurring = new MPPBool(this, task.Summary.Bool && XmlBoolValue(xml, ns, "Recurring", out flag) && flag);
@@ -1269,6 +1295,13 @@ namespace ValdeTra.Mpp
             if (XmlIntValue(xml, ns, "CalendarUID", out number)) task.TaskCalendar = number >= 0 ? getCalendarByUniqueID(number) : null;
             task.ConstraintDate = XmlMppDate(xml, ns, "ConstraintDate");
             task.Deadline = XmlMppDate(xml, ns, "Deadline");
+            if (XmlIntValue(xml, ns, "LevelingDelay", out number))
+            {
+                int delayFormat;
+                task.LevelingDelay = XmlDuration(number, XmlIntValue(xml, ns, "LevelingDelayFormat", out delayFormat) ? delayFormat : format);
+            }
+            if (XmlDecimalValue(xml, ns, "PhysicalPercentComplete", out amount)) task.PhysicalPercentComplete = new MPPPercent(this, amount);
+            if (XmlIntValue(xml, ns, "EarnedValueMethod", out number) && Enum.IsDefined(typeof(MPPEarnedValueMethodEnum), number)) task.EarnedValueMethod = new MPPEarnedValueMethod(this, (MPPEarnedValueMethodEnum)number);
             task.Hyperlink = XmlValue(xml, ns, "Hyperlink") ?? "";
             task.HyperlinkAddress = XmlValue(xml, ns, "HyperlinkAddress") ?? "";
             task.HyperlinkSubAddress = XmlValue(xml, ns, "HyperlinkSubAddress") ?? "";
@@ -1293,16 +1326,20 @@ namespace ValdeTra.Mpp
                     }
                 }
             }
-            XElement baseline = XmlBaseline(xml, ns);
-            if (baseline != null)
+            foreach (XElement baseline in xml.Elements(ns + "Baseline"))
             {
-                DateTime baselineDate;
-                if (XmlDateValue(baseline, ns, "Start", out baselineDate)) task.BaselineStart = new MPPDate(this, baselineDate);
-                if (XmlDateValue(baseline, ns, "Finish", out baselineDate)) task.BaselineFinish = new MPPDate(this, baselineDate);
+                int baselineNumber = XmlIntValue(baseline, ns, "Number", out number) ? number : 0;
+                if (baselineNumber < 0 || baselineNumber > 10)
+                {
+                    continue;
+                }
+                string prefix = baselineNumber == 0 ? "Baseline" : "Baseline" + baselineNumber;
+                if (XmlDateValue(baseline, ns, "Start", out date)) typeof(Task).GetProperty(prefix + "Start").SetValue(task, new MPPDate(this, date));
+                if (XmlDateValue(baseline, ns, "Finish", out date)) typeof(Task).GetProperty(prefix + "Finish").SetValue(task, new MPPDate(this, date));
                 int baselineFormat = XmlIntValue(baseline, ns, "DurationFormat", out number) ? number : format;
-                if ((duration = XmlDurationValue(baseline, ns, "Duration", baselineFormat)) != null) task.BaselineDuration = duration;
-                if ((work = XmlWorkValue(baseline, ns, "Work")) != null) task.BaselineWork = work;
-                if ((cost = XmlCostValue(baseline, ns, "Cost")) != null) task.BaselineCost = cost;
+                if ((duration = XmlDurationValue(baseline, ns, "Duration", baselineFormat)) != null) typeof(Task).GetProperty(prefix + "Duration").SetValue(task, duration);
+                if ((work = XmlWorkValue(baseline, ns, "Work")) != null) typeof(Task).GetProperty(prefix + "Work").SetValue(task, work);
+                if ((cost = XmlCostValue(baseline, ns, "Cost")) != null) typeof(Task).GetProperty(prefix + "Cost").SetValue(task, cost);
             }
             task.ScheduledStart = new MPPDate(this, task.Start.Date);
             task.ScheduledFinish = new MPPDate(this, task.Finish.Date);

@@ -14,12 +14,22 @@ namespace ValdeTra.Tests
             return typeof(MPPFile).Assembly.GetManifestResourceStream("ValdeTra.src.xml.English.xml");
         }
 
+        // The display names are a static cache that PrefetchDisplayNames empties and fills
+        // again; test classes run in parallel, so it is filled once, before any test reads it.
+        private static readonly object s_prefetch = new object();
+        private static bool s_prefetched;
+
         internal static Lang Load()
         {
             Lang lang = new Lang();
             using (Stream stream = Open(null))
                 lang.LoadLangFile(stream);
-            Lang.PrefetchDisplayNames("{0}", Open);
+            lock (s_prefetch)
+            {
+                if (!s_prefetched)
+                    Lang.PrefetchDisplayNames("{0}", Open);
+                s_prefetched = true;
+            }
             return lang;
         }
     }

@@ -318,5 +318,25 @@ namespace ValdeTra.Tests
             Assert.True(alice.Flag10.Bool);
             Assert.False(alice.Flag1.Bool);
         }
+
+        [Fact]
+        public void BaselinesComeBackUnderTheirNumbers()
+        {
+            Lang lang = TestLang.Load();
+            MPPFile plan = MakePlan(lang);
+            Task a = ByName(plan, "A");
+            a.BaselineStart = new MPPDate(plan, Monday.AddHours(8));
+            a.BaselineDuration = new MPPDuration(plan, "2d");
+            a.Baseline3Start = new MPPDate(plan, Monday.AddDays(7).AddHours(8));
+            a.Baseline3Work = new MPPWork(plan, 16m);
+            MPPFile opened = Reopen(lang, plan);
+
+            Task read = ByName(opened, "A");
+            Assert.Equal(Monday.AddHours(8), read.BaselineStart.Date);
+            Assert.Equal(a.BaselineDuration.MppValue, read.BaselineDuration.MppValue);
+            Assert.Equal(Monday.AddDays(7).AddHours(8), read.Baseline3Start.Date);
+            Assert.Equal(a.Baseline3Work.MppValue, read.Baseline3Work.MppValue);
+            Assert.Equal(DateTime.MinValue, read.Baseline2Start.Date);
+        }
     }
 }

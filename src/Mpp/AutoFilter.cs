@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 using ValdeTra.Support.Collections;
@@ -29,9 +28,31 @@ namespace ValdeTra.Mpp
             Columns.Add(fieldType, column);
         }
 
+        /// <summary>
+        /// The items that pass every column (through a TreeFilterEngine holding each column's
+        /// values), in their order. With ShowSummaryRows the summary rows of the items kept stay
+        /// too; group rows stay above the items kept.
+        /// </summary>
         public ArrayList AutoFilterList(ArrayList items, string viewName)
         {
-            throw new NotImplementedException("AutoFilter.AutoFilterList");
+            TreeFilterEngine engine = new TreeFilterEngine();
+            foreach (ColumnAutoFilter column in Columns.Values)
+            {
+                foreach (object value in column.Values)
+                {
+                    engine.AddFilter(column.FieldType, value);
+                }
+            }
+            Hashtable kept = new Hashtable();
+            foreach (object item in items)
+            {
+                bool isGroupRow = item is Task ? ((Task)item).IsCreatedByAGroupStyle : item is Resource && ((Resource)item).IsCreatedByAGroupStyle;
+                if (!isGroupRow && engine.IsItemValid(item))
+                {
+                    kept[item] = item;
+                }
+            }
+            return Filter.KeepParents(items, kept, viewName, ShowSummaryRows);
         }
     }
 }

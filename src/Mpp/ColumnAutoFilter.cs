@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace ValdeTra.Mpp
 {
     /// <summary>
@@ -10,6 +12,18 @@ namespace ValdeTra.Mpp
         private int m_fieldType;
         private ClassType m_itemsType;
         private ScreenTypes m_screenType;
+
+        /// <summary>
+        /// The values ticked in the column's list; an item passes when its field matches one of
+        /// them (dates by day, the rest by text, ignoring case). Empty is (All): every item
+        /// passes.
+        /// </summary>
+        public List<object> Values = new List<object>();
+
+        public int FieldType
+        {
+            get { return m_fieldType; }
+        }
 
         public ColumnAutoFilter(MPPFile file, AutoFilterListItemGenericTag.GenericInformationTypes informationType, int fieldType, ClassType itemsType, ScreenTypes screenType)
         {

@@ -36,10 +36,22 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// The test of a row, stored as its block code (1000 and above).
+        /// The test of a row, stored as its block code (1000 and above): 1000 plus the test's
+        /// number in the filter dialog's list.
         /// </summary>
         public enum TestTypes
         {
+            WITHIN = 1000,
+            GREATER = 1001,
+            LESS = 1002,
+            GREATER_OR_EQUAL = 1003,
+            LESS_OR_EQUAL = 1004,
+            EQUALS = 1005,
+            NOT_EQUALS = 1006,
+            CONTAINS = 1007,
+            NOT_WITHIN = 1008,
+            NOT_CONTAINS = 1009,
+            CONTAINS_EXACTLY = 1010
         }
 
         public class Row
@@ -48,6 +60,47 @@ namespace ValdeTra.Mpp
             public int FieldID;
             public TestTypes Test;
             public ArrayList Values = new ArrayList();
+
+            /// <summary>
+            /// The item's field FieldID put to Test against Values (FilterValue): two values
+            /// bound WITHIN and NOT_WITHIN (in either order), the other tests take the first.
+            /// Text tests ignore case, but CONTAINS_EXACTLY. A field the item lacks has no value,
+            /// which equals nothing and is neither greater nor less than anything.
+            /// </summary>
+            internal bool IsItemValid(object item)
+            {
+                object value = MPPTypes.ToComparable(FilterValue.GetField(item, FieldID));
+                object first = Values.Count > 0 ? ((FilterValue)Values[0]).GetComparable(item) : null;
+                switch (Test)
+                {
+                    case TestTypes.WITHIN:
+                    case TestTypes.NOT_WITHIN:
+                        object second = Values.Count > 1 ? ((FilterValue)Values[1]).GetComparable(item) : first;
+                        bool within = value != null && first != null && second != null
+                            && (Math.Min(MPPTypes.CompareValues(value, first), MPPTypes.CompareValues(second, value)) >= 0
+                            || Math.Min(MPPTypes.CompareValues(first, value), MPPTypes.CompareValues(value, second)) >= 0);
+                        return (Test == TestTypes.WITHIN) == within;
+                    case TestTypes.EQUALS:
+                        return value != null && first != null && MPPTypes.CompareValues(value, first) == 0;
+                    case TestTypes.NOT_EQUALS:
+                        return !(value != null && first != null && MPPTypes.CompareValues(value, first) == 0);
+                    case TestTypes.GREATER:
+                        return value != null && first != null && MPPTypes.CompareValues(value, first) > 0;
+                    case TestTypes.LESS:
+                        return value != null && first != null && MPPTypes.CompareValues(value, first) < 0;
+                    case TestTypes.GREATER_OR_EQUAL:
+                        return value != null && first != null && MPPTypes.CompareValues(value, first) >= 0;
+                    case TestTypes.LESS_OR_EQUAL:
+                        return value != null && first != null && MPPTypes.CompareValues(value, first) <= 0;
+                    case TestTypes.CONTAINS:
+                    case TestTypes.NOT_CONTAINS:
+                        bool contains = value != null && first != null && value.ToString().IndexOf(first.ToString(), StringComparison.OrdinalIgnoreCase) >= 0;
+                        return (Test == TestTypes.CONTAINS) == contains;
+                    case TestTypes.CONTAINS_EXACTLY:
+                        return value != null && first != null && value.ToString().Contains(first.ToString());
+                }
+                return false;
+            }
         }
 
         public int ID;
@@ -60,7 +113,12 @@ namespace ValdeTra.Mpp
 
         /// <summary>
         /// Returns the items that pass the filter, in their order. A filter with no rows passes
-        /// every item, so the result is a copy of the list.
+        /// every item, so the result is a copy of the list. In highlight mode the callers keep
+        /// every row and mark the items returned, so the result is the same. Rows are evaluated
+        /// in their order, each joined to the result so far by its And/Or; a row with only a
+        /// group And/Or (no test) closes the rows before it into a group joined to the next one.
+        /// With ShowSummaryRows the summary rows (parents in this view) of the items kept are
+        /// kept too; group rows are kept when an item under them is.
         /// </summary>
         public ArrayList FilterList(ArrayList items, bool highlight, string viewName)
         {
@@ -68,7 +126,89 @@ namespace ValdeTra.Mpp
             {
                 return (ArrayList)items.Clone();
             }
-            throw new NotImplementedException("Filter.FilterList: filters with rows");
+            Hashtable kept = new Hashtable();
+            foreach (object item in items)
+            {
+                if (!IsGroupRow(item) && IsItemValid(item))
+                {
+                    kept[item] = item;
+                }
+            }
+            return KeepParents(items, kept, viewName, ShowSummaryRows);
+        }
+
+        /// <summary>
+        /// The items of the list that are in kept, with the group rows above them and, when
+        /// withSummaries is set, their summary rows, in the order of the list.
+        /// </summary>
+        internal static ArrayList KeepParents(ArrayList items, Hashtable kept, string viewName, bool withSummaries)
+        {
+            foreach (object item in new ArrayList(kept.Keys))
+            {
+                for (object parent = GetParent(item, viewName); parent != null && !kept.ContainsKey(parent); parent = GetParent(parent, viewName))
+                {
+                    if (withSummaries || IsGroupRow(parent))
+                    {
+                        kept[parent] = parent;
+                    }
+                }
+            }
+            ArrayList result = new ArrayList();
+            foreach (object item in items)
+            {
+                if (kept.ContainsKey(item))
+                {
+                    result.Add(item);
+                }
+            }
+            return result;
+        }
+
+        private static object GetParent(object item, string viewName)
+        {
+            Hashtable parents = item is Task ? ((Task)item).ParentItem : item is Resource ? ((Resource)item).ParentItem : item is ResourceAssignment ? ((ResourceAssignment)item).ParentItem : null;
+            object parent = parents == null ? null : parents[viewName ?? ""];
+            return parent is Hashtable ? null : parent;
+        }
+
+        private static bool IsGroupRow(object item)
+        {
+            return item is Task ? ((Task)item).IsCreatedByAGroupStyle : item is Resource && ((Resource)item).IsCreatedByAGroupStyle;
+        }
+
+        /// <summary>
+        /// True when the item passes the rows. An assignment is tested on its task in a task
+        /// filter and on its resource in a resource filter.
+        /// </summary>
+        internal bool IsItemValid(object item)
+        {
+            if (item is ResourceAssignment)
+            {
+                item = Type == ClassType.RESOURCE ? (object)((ResourceAssignment)item).Resource : ((ResourceAssignment)item).Task;
+            }
+            bool result = true;
+            bool group = true;
+            bool first = true;
+            AndOrTypes groupJoin = AndOrTypes.GROUP_AND;
+            foreach (Row row in Rows)
+            {
+                if (row.AndOr == AndOrTypes.GROUP_AND || row.AndOr == AndOrTypes.GROUP_OR)
+                {
+                    result = Join(result, group, groupJoin, first);
+                    groupJoin = row.AndOr;
+                    first = false;
+                    group = true;
+                    continue;
+                }
+                bool test = row.IsItemValid(item);
+                group = row.AndOr == AndOrTypes.OR ? group || test : row.AndOr == AndOrTypes.AND ? group && test : test;
+            }
+            return Join(result, group, groupJoin, first);
+        }
+
+        private static bool Join(bool result, bool group, AndOrTypes join, bool first)
+        {
+            return first ? group : join == AndOrTypes.GROUP_OR ? result || group : result && group;
         }
 
         /// <summary>

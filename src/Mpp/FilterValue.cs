@@ -1,3 +1,5 @@
+using System;
+
 namespace ValdeTra.Mpp
 {
     /// <summary>
@@ -45,5 +47,51 @@ namespace ValdeTra.Mpp
         /// The prompt shown when ValueType is READ.
         /// </summary>
         public string Text;
+
+        /// <summary>
+        /// The value in the form of MPPTypes.ToComparable: the item's field when ValueType is
+        /// FIELD, else Value (for READ, the answer the caller put there) read as the file stores
+        /// it: a cost in hundredths, work in thousandths of a minute, a duration in tenths of a
+        /// minute, a flag as a byte. A value given as a field's own type (MPPPercent, MPPDate,
+        /// ...) is taken as it is.
+        /// </summary>
+        internal object GetComparable(object item)
+        {
+            if (ValueType == ValueTypes.FIELD)
+            {
+                return MPPTypes.ToComparable(GetField(item, Convert.ToInt32(Value)));
+            }
+            if (Value == null || !(Value is IConvertible) || Value is string || Value is DateTime)
+            {
+                return MPPTypes.ToComparable(Value);
+            }
+            double number = Convert.ToDouble(Value);
+            switch (DataType)
+            {
+                case DataTypes.COST:
+                    return number / 100;
+                case DataTypes.WORK:
+                    return number / 100;
+                case DataTypes.BOOL:
+                    return number != 0 ? 1.0 : 0.0;
+            }
+            return number;
+        }
+
+        /// <summary>
+        /// The field of a task or resource; null for another item or a field id it lacks.
+        /// </summary>
+        internal static object GetField(object item, int fieldId)
+        {
+            if (item is Task)
+            {
+                return MPPFields.GetTaskPropertyValue(fieldId, (Task)item);
+            }
+            if (item is Resource)
+            {
+                return MPPFields.GetResourcePropertyValue(fieldId, (Resource)item);
+            }
+            return null;
+        }
     }
 }

@@ -63,6 +63,7 @@ namespace ValdeTra.Mpp
             Resource_Enterprise_Extra_Fields = new SortedList();
 			ColumnsTask = new SortedDictionary<int, ColumnTitle>();
 			ColumnsResource = new SortedDictionary<int, ColumnTitle>();
+			Column_Titles = new ColumnTitles();
 			WBS_Code = new WBSCode();
 			Outline_Code = new OutlineCode();
 			ManualPositioning = 0;

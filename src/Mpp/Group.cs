@@ -21,6 +21,7 @@ namespace ValdeTra.Mpp
         private ColumnTitles Column_Titles;
 
         private int UniqueID;
+        private int m_groupID;
 
         public Group()
         {
@@ -34,7 +35,7 @@ namespace ValdeTra.Mpp
 
         public ArrayList GroupList(ArrayList mItems, MPPFile mFile, string ViewName)
         {
-            UniqueID = 0;
+            UniqueID = m_groupID = 0;
 
             // Setup
             ArrayList newItems = new ArrayList();
@@ -965,8 +966,9 @@ namespace ValdeTra.Mpp
 
             // Each generated group row takes the next lower negative UniqueID. GroupList resets
             // the counter to 0, so the first group of a pass is -1, then -2, and so on. The
-            // negative sign is what GroupList later uses to tell group rows from real items.
-            UniqueID -= 1;
+            // negative sign is what GroupList later uses to tell group rows from real items. The
+            // counter is its own, as GroupList keeps the UniqueID of the item it looks at in UniqueID.
+            m_groupID -= 1;
 
             if ((int)Type == 0 || (mGroupBy.FieldType == 1))
             {
@@ -1125,7 +1127,7 @@ namespace ValdeTra.Mpp
                 
                  
                 t.ParentItem[ViewName] = pGroup;
-                t.UniqueID = t.VisibleID = UniqueID; // Make Unique
+                t.UniqueID = t.VisibleID = m_groupID; // Make Unique
                 t.GroupStyle = mGroupBy;
                 t.IsCreatedByAGroupStyle = true;
 
@@ -1185,7 +1187,7 @@ namespace ValdeTra.Mpp
 
                 // Add to ParentItem so that we know about it
                 r.ParentItem[ViewName] = pGroup;
-                r.UniqueID = r.ID = UniqueID; // Make Unique
+                r.UniqueID = r.ID = m_groupID; // Make Unique
                 r.GroupStyle = mGroupBy;
                 r.IsCreatedByAGroupStyle = true;
                 if (generateAsWork)

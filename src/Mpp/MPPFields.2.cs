@@ -101,6 +101,7 @@ namespace ValdeTra.Mpp
         /// </summary>
         internal static readonly Dictionary<int, string> ResourceProperties = new Dictionary<int, string>
         {
+            { 0, nameof(Resource.ID) }, { 13, nameof(Resource.Work) },
             { 1, nameof(Resource.Name) }, { 2, nameof(Resource.Initials) }, { 3, nameof(Resource.Group) },
             { 5, nameof(Resource.BaseCalendar) }, { 6, nameof(Resource.StandardRate) }, { 10, nameof(Resource.Code) },
             { 15, nameof(Resource.BaselineWork) }, { 17, nameof(Resource.BaselineCost) },

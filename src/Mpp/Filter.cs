@@ -64,7 +64,7 @@ namespace ValdeTra.Mpp
             /// <summary>
             /// The item's field FieldID put to Test against Values (FilterValue): two values
             /// bound WITHIN and NOT_WITHIN (in either order), the other tests take the first.
-            /// Text tests ignore case, but CONTAINS_EXACTLY. A field the item lacks has no value,
+            /// Text tests ignore case, except CONTAINS_EXACTLY. A field the item lacks has no value,
             /// which equals nothing and is neither greater nor less than anything.
             /// </summary>
             internal bool IsItemValid(object item)
@@ -189,6 +189,7 @@ namespace ValdeTra.Mpp
             bool result = true;
             bool group = true;
             bool first = true;
+            bool groupStarted = false;
             AndOrTypes groupJoin = AndOrTypes.GROUP_AND;
             foreach (Row row in Rows)
             {
@@ -198,10 +199,13 @@ namespace ValdeTra.Mpp
                     groupJoin = row.AndOr;
                     first = false;
                     group = true;
+                    groupStarted = false;
                     continue;
                 }
+                // The first row of a group starts it; a later row without And/Or joins by And.
                 bool test = row.IsItemValid(item);
-                group = row.AndOr == AndOrTypes.OR ? group || test : row.AndOr == AndOrTypes.AND ? group && test : test;
+                group = !groupStarted ? test : row.AndOr == AndOrTypes.OR ? group || test : group && test;
+                groupStarted = true;
             }
             return Join(result, group, groupJoin, first);
         }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using ValdeTra.Mpp;
 using ValdeTra.Mpp.PrimitiveDefinitions;
+using ValdeTra.poifs.filesystem;
 using ValdeTra.Support.Collections;
 using Xunit;
 
@@ -247,6 +248,76 @@ namespace ValdeTra.Tests
             Assert.Equal("Gantt Chart", lang.GetViewDisplayName("Gantt Chart"));
             Assert.Equal("", lang.GetViewDisplayName("No such view"));
             Assert.Equal("", Lang.GetGroupEnglishName("No such group"));
+        }
+
+        /// <summary>
+        /// The four CFilter documents of one task filter named "Done" whose criteria are a root
+        /// block, the test EQUALS (1005), the field % complete (7, kind 3, field 32) and the
+        /// constant 100 (1, data type PERCENT at +8, value at +14): blocks of 36 bytes from
+        /// offset 20, the count at 14, the offset of the "tasks" text at 16.
+        /// </summary>
+        private static void WriteDoneFilter(DirectoryNode project)
+        {
+            DirectoryNode dir = (DirectoryNode)project.getEntry("CFilter");
+            byte[] fixedMeta = new byte[26];
+            MPPUtility.setInt(fixedMeta, 0, unchecked((int)0xFADFADBA));
+            MPPUtility.setInt(fixedMeta, 8, 1);
+            MPPUtility.setInt(fixedMeta, 12, 230);
+            MPPUtility.setByte(fixedMeta, 16 + 8, 31);
+            byte[] fixedData = new byte[230];
+            MPPUtility.setShort(fixedData, 0, 7);
+            MPPUtility.setUnicodeString(fixedData, 4, "Done", 100);
+
+            byte[] block = new byte[20 + 4 * 36 + 12];
+            MPPUtility.setShort(block, 0, 7);
+            MPPUtility.setShort(block, 14, 4);
+            MPPUtility.setShort(block, 16, 20 + 4 * 36);
+            MPPUtility.setShort(block, 20, 11);
+            MPPUtility.setShort(block, 56, 1005);
+            MPPUtility.setShort(block, 92, 7);
+            MPPUtility.setShort(block, 92 + 4, 3);
+            MPPUtility.setShort(block, 92 + 8, 32);
+            MPPUtility.setShort(block, 128, 1);
+            MPPUtility.setShort(block, 128 + 8, (int)FilterValue.DataTypes.PERCENT);
+            MPPUtility.setShort(block, 128 + 14, 100);
+            MPPUtility.setUnicodeString(block, 20 + 4 * 36, "tasks", 12);
+            byte[] varMeta = new byte[36];
+            MPPUtility.setInt(varMeta, 0, unchecked((int)0xFADFADBA));
+            MPPUtility.setInt(varMeta, 8, 1);
+            MPPUtility.setInt(varMeta, 20, block.Length + 4);
+            MPPUtility.setInt(varMeta, 24, 7);
+            byte[] var2Data = new byte[4 + block.Length];
+            MPPUtility.setInt(var2Data, 0, block.Length);
+            Array.Copy(block, 0, var2Data, 4, block.Length);
+
+            dir.createDocument("FixedMeta", new MemoryStream(fixedMeta));
+            dir.createDocument("FixedData", new MemoryStream(fixedData));
+            dir.createDocument("VarMeta", new MemoryStream(varMeta));
+            dir.createDocument("Var2Data", new MemoryStream(var2Data));
+        }
+
+        [Fact]
+        public void AFilterReadFromAFileFiltersTheViewItNames()
+        {
+            MPPFile plan = MakePlan();
+            MemoryStream saved = new MemoryStream();
+            plan.Save(saved, "mpp");
+            saved.Position = 0;
+            POIFSFileSystem fs = new POIFSFileSystem(saved);
+            WriteDoneFilter((DirectoryNode)fs.Root.getEntry("   214"));
+            MemoryStream changed = new MemoryStream();
+            fs.writeFilesystem(changed);
+            changed.Position = 0;
+
+            MPPFile file = new MPPFile(changed, "", LoadLang(), true, null);
+            file.Import();
+            Filter done = file.Filters.Cast<Filter>().Single(f => f.Name == "Done");
+            Assert.Equal(ClassType.TASK, done.Type);
+            ViewData gantt = file.Views["Gantt Chart"];
+            gantt.FilterName = "Done";
+            gantt.SetRel(file);
+            gantt.Fill();
+            Assert.Equal("A", Names(gantt.m_allTasksViewsSortFilter));
         }
 
         // The rules the jobs rest on.

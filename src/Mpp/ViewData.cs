@@ -329,6 +329,8 @@ namespace ValdeTra.Mpp
                     {
                         t.ParentItem.Add(Name, t.ParentTask);
                     }
+                    // Grouping moves the tasks under its group rows; the outline level goes back too.
+                    t.OutlineLevel = t.OutlineLevelOriginal;
                 }
             }
             else

@@ -165,6 +165,15 @@ namespace ValdeTra.Tests
             Assert.Equal(Find(file, "A").Work.Work + Find(file, "C").Work.Work, alice.Work.Work);
             Assert.Equal(Find(file, "A").Cost.Cost + Find(file, "C").Cost.Cost, alice.Cost.Cost);
             Assert.Equal(24m, alice.Work.Work);
+            Assert.Equal(2, Find(file, "C").OutlineLevel);
+
+            // Back to no group: the tasks take their own outline levels again.
+            gantt.GroupName = "No Group";
+            gantt.Group = null;
+            gantt.SetRel(file);
+            gantt.Fill();
+            Assert.Equal("Phase,A,B,C,D", Names(gantt.m_allTasksViewsSortFilter));
+            Assert.Equal(new[] { 1, 2, 2, 1, 1 }, gantt.m_allTasksViewsSortFilter.Cast<Task>().Select(t => t.OutlineLevel));
         }
 
         [Fact]

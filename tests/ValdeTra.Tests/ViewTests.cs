@@ -241,6 +241,12 @@ namespace ValdeTra.Tests
 
             Task a = Find(file, "A");
             Assert.NotNull(gantt.GetItemTextStyle(a));
+            TextStyleEx bold = new TextStyleEx { Bold = true };
+            gantt.SetItemTextStyle(a, bold, 14);
+            Assert.Same(bold, gantt.GetItemTextStyle(a, 14));
+            Assert.NotSame(bold, gantt.GetItemTextStyle(a, 29));
+            Assert.NotNull(gantt.Timescale);
+            Assert.NotNull(gantt.GLayout);
             int bars = gantt.BarStyles.Count;
             gantt.ToggleCriticalPath();
             Assert.Equal(bars + 1, gantt.BarStyles.Count);
@@ -256,7 +262,11 @@ namespace ValdeTra.Tests
             Assert.Equal("Entry", Lang.GetTableEnglishName("Entry"));
             Assert.Equal("Gantt Chart", lang.GetViewDisplayName("Gantt Chart"));
             Assert.Equal("", lang.GetViewDisplayName("No such view"));
+            Assert.Equal("No Task Group", Lang.GetGroupEnglishName("No Task Group"));
             Assert.Equal("", Lang.GetGroupEnglishName("No such group"));
+            Table entry = new Table("Entry", false, lang);
+            Assert.Equal("Entry", lang.GetTableDisplayName(entry));
+            Assert.Equal("Entry", Lang.GetDefaultTableName(entry));
         }
 
         /// <summary>

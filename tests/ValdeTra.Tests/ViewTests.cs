@@ -12,30 +12,13 @@ namespace ValdeTra.Tests
 {
     public class ViewTests
     {
-        private static string EnglishXml()
-        {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "ValdeTra.csproj")))
-                root = Path.GetDirectoryName(root);
-            return Path.Combine(root, "src", "xml", "English.xml");
-        }
-
-        private static Lang LoadLang()
-        {
-            Lang lang = new Lang();
-            using (Stream stream = File.OpenRead(EnglishXml()))
-                lang.LoadLangFile(stream);
-            Lang.PrefetchDisplayNames("{0}", name => File.OpenRead(EnglishXml()));
-            return lang;
-        }
-
         /// <summary>
         /// Phase (summary of A 2d 100% Alice, B 5d Bob), C 1d 50% Alice, D 3d after A. Fixed
         /// costs: A 30, C 50, D 100. Alice costs 10/h, Bob 20/h.
         /// </summary>
         private static MPPFile MakePlan()
         {
-            MPPFile file = new MPPFile(LoadLang(), true);
+            MPPFile file = new MPPFile(TestLang.Load(), true);
             file.Import();
             AddResource(file, "Alice", "10");
             AddResource(file, "Bob", "20");
@@ -257,7 +240,7 @@ namespace ValdeTra.Tests
         [Fact]
         public void DisplayNamesTranslateBuiltInViewTableAndGroupNames()
         {
-            Lang lang = LoadLang();
+            Lang lang = TestLang.Load();
             Assert.Equal("Gantt Chart", Lang.GetViewEnglishName("Gantt Chart"));
             Assert.Equal("Entry", Lang.GetTableEnglishName("Entry"));
             Assert.Equal("Gantt Chart", lang.GetViewDisplayName("Gantt Chart"));
@@ -328,7 +311,7 @@ namespace ValdeTra.Tests
             fs.writeFilesystem(changed);
             changed.Position = 0;
 
-            MPPFile file = new MPPFile(changed, "", LoadLang(), true, null);
+            MPPFile file = new MPPFile(changed, "", TestLang.Load(), true, null);
             file.Import();
             Filter done = file.Filters.Cast<Filter>().Single(f => f.Name == "Done");
             Assert.Equal(ClassType.TASK, done.Type);

@@ -20,7 +20,7 @@ namespace ValdeTra.Mpp
         /// </summary>
         public List<object> Values = new List<object>();
 
-        public int FieldType
+        internal int FieldType
         {
             get { return m_fieldType; }
         }

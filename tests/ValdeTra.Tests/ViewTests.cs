@@ -253,14 +253,18 @@ namespace ValdeTra.Tests
         }
 
         /// <summary>
-        /// The four CFilter documents of one task filter named "Done" whose criteria are a root
-        /// block, the test EQUALS (1005), the field % complete (7, kind 3, field 32) and the
-        /// constant 100 (1, data type PERCENT at +8, value at +14): blocks of 36 bytes from
-        /// offset 20, the count at 14, the offset of the "tasks" text at 16.
+        /// Replaces the four documents of one layout storage ("CFilter", "CGrouping") of a saved
+        /// plan with one item: a 230-byte record (ID 7, name, type at 108 left 0 for tasks,
+        /// flags 31: shown in the menu) and its Var2Data block, which starts with the ID.
         /// </summary>
-        private static void WriteDoneFilter(DirectoryNode project)
+        private static MemoryStream WithLayoutItem(MPPFile plan, string storage, string name, byte[] block)
         {
-            DirectoryNode dir = (DirectoryNode)project.getEntry("CFilter");
+            MemoryStream saved = new MemoryStream();
+            plan.Save(saved, "mpp");
+            saved.Position = 0;
+            POIFSFileSystem fs = new POIFSFileSystem(saved);
+            DirectoryNode dir = (DirectoryNode)((DirectoryNode)fs.Root.getEntry("   214")).getEntry(storage);
+
             byte[] fixedMeta = new byte[26];
             MPPUtility.setInt(fixedMeta, 0, unchecked((int)0xFADFADBA));
             MPPUtility.setInt(fixedMeta, 8, 1);
@@ -268,10 +272,35 @@ namespace ValdeTra.Tests
             MPPUtility.setByte(fixedMeta, 16 + 8, 31);
             byte[] fixedData = new byte[230];
             MPPUtility.setShort(fixedData, 0, 7);
-            MPPUtility.setUnicodeString(fixedData, 4, "Done", 100);
-
-            byte[] block = new byte[20 + 4 * 36 + 12];
+            MPPUtility.setUnicodeString(fixedData, 4, name, 100);
+            byte[] varMeta = new byte[36];
+            MPPUtility.setInt(varMeta, 0, unchecked((int)0xFADFADBA));
+            MPPUtility.setInt(varMeta, 8, 1);
+            MPPUtility.setInt(varMeta, 20, block.Length + 4);
+            MPPUtility.setInt(varMeta, 24, 7);
             MPPUtility.setShort(block, 0, 7);
+            byte[] var2Data = new byte[4 + block.Length];
+            MPPUtility.setInt(var2Data, 0, block.Length);
+            Array.Copy(block, 0, var2Data, 4, block.Length);
+
+            dir.createDocument("FixedMeta", new MemoryStream(fixedMeta));
+            dir.createDocument("FixedData", new MemoryStream(fixedData));
+            dir.createDocument("VarMeta", new MemoryStream(varMeta));
+            dir.createDocument("Var2Data", new MemoryStream(var2Data));
+            MemoryStream changed = new MemoryStream();
+            fs.writeFilesystem(changed);
+            changed.Position = 0;
+            return changed;
+        }
+
+        /// <summary>
+        /// A task filter's criteria: a root block, the test EQUALS (1005), the field % complete
+        /// (7, kind 3, field 32) and the constant 100 (1, data type PERCENT at +8, value at +14),
+        /// blocks of 36 bytes from offset 20, their count at 14, the offset of the "tasks" text at 16.
+        /// </summary>
+        private static byte[] DoneFilterBlock()
+        {
+            byte[] block = new byte[20 + 4 * 36 + 12];
             MPPUtility.setShort(block, 14, 4);
             MPPUtility.setShort(block, 16, 20 + 4 * 36);
             MPPUtility.setShort(block, 20, 11);
@@ -283,35 +312,13 @@ namespace ValdeTra.Tests
             MPPUtility.setShort(block, 128 + 8, (int)FilterValue.DataTypes.PERCENT);
             MPPUtility.setShort(block, 128 + 14, 100);
             MPPUtility.setUnicodeString(block, 20 + 4 * 36, "tasks", 12);
-            byte[] varMeta = new byte[36];
-            MPPUtility.setInt(varMeta, 0, unchecked((int)0xFADFADBA));
-            MPPUtility.setInt(varMeta, 8, 1);
-            MPPUtility.setInt(varMeta, 20, block.Length + 4);
-            MPPUtility.setInt(varMeta, 24, 7);
-            byte[] var2Data = new byte[4 + block.Length];
-            MPPUtility.setInt(var2Data, 0, block.Length);
-            Array.Copy(block, 0, var2Data, 4, block.Length);
-
-            dir.createDocument("FixedMeta", new MemoryStream(fixedMeta));
-            dir.createDocument("FixedData", new MemoryStream(fixedData));
-            dir.createDocument("VarMeta", new MemoryStream(varMeta));
-            dir.createDocument("Var2Data", new MemoryStream(var2Data));
+            return block;
         }
 
         [Fact]
         public void AFilterReadFromAFileFiltersTheViewItNames()
         {
-            MPPFile plan = MakePlan();
-            MemoryStream saved = new MemoryStream();
-            plan.Save(saved, "mpp");
-            saved.Position = 0;
-            POIFSFileSystem fs = new POIFSFileSystem(saved);
-            WriteDoneFilter((DirectoryNode)fs.Root.getEntry("   214"));
-            MemoryStream changed = new MemoryStream();
-            fs.writeFilesystem(changed);
-            changed.Position = 0;
-
-            MPPFile file = new MPPFile(changed, "", TestLang.Load(), true, null);
+            MPPFile file = new MPPFile(WithLayoutItem(MakePlan(), "CFilter", "Done", DoneFilterBlock()), "", TestLang.Load(), true, null);
             file.Import();
             Filter done = file.Filters.Cast<Filter>().Single(f => f.Name == "Done");
             Assert.Equal(ClassType.TASK, done.Type);
@@ -320,6 +327,24 @@ namespace ValdeTra.Tests
             gantt.SetRel(file);
             gantt.Fill();
             Assert.Equal("A", Names(gantt.m_allTasksViewsSortFilter));
+        }
+
+        [Fact]
+        public void AGroupReadFromAFileGroupsTheViewItNames()
+        {
+            // One group-by clause of 71 bytes from offset 12 (count at 10): field 49 (resource
+            // names) of tasks, ascending, each value.
+            byte[] block = new byte[12 + 71];
+            MPPUtility.setByte(block, 10, 1);
+            MPPUtility.setShort(block, 12, 49);
+            MPPUtility.setByte(block, 12 + 4, 1);
+            MPPFile file = new MPPFile(WithLayoutItem(MakePlan(), "CGrouping", "By resource", block), "", TestLang.Load(), true, null);
+            file.Import();
+            ViewData gantt = file.Views["Gantt Chart"];
+            gantt.GroupName = "By resource";
+            gantt.SetRel(file);
+            gantt.Fill();
+            Assert.Equal("Resource Names: Alice,A,C,Resource Names: Bob,B,Resource Names: No Value,D", Names(gantt.m_allTasksViewsSortFilter));
         }
 
         // The rules the jobs rest on.
@@ -340,6 +365,11 @@ namespace ValdeTra.Tests
             Assert.Equal("A,C", FilterTasks(file, Row(49, Filter.TestTypes.CONTAINS, FilterValue.DataTypes.TEXT, "LIC")));
             Assert.Equal("Phase,B,D", FilterTasks(file, Row(49, Filter.TestTypes.NOT_CONTAINS, FilterValue.DataTypes.TEXT, "lic")));
             Assert.Equal("", FilterTasks(file, Row(49, Filter.TestTypes.CONTAINS_EXACTLY, FilterValue.DataTypes.TEXT, "LIC")));
+            // A date, and another field of the same task as the value.
+            Assert.Equal("D", FilterTasks(file, Row(35, Filter.TestTypes.GREATER, FilterValue.DataTypes.DATE, Find(file, "A").Start.Date)));
+            Filter.Row costAboveFixed = new Filter.Row { FieldID = 5, Test = Filter.TestTypes.GREATER };
+            costAboveFixed.Values.Add(new FilterValue { ValueType = FilterValue.ValueTypes.FIELD, Value = 8 });
+            Assert.Equal("Phase,A,B,C", FilterTasks(file, costAboveFixed));
         }
 
         [Fact]

@@ -208,6 +208,12 @@ namespace ValdeTra.Tests
             tree.RemoveFilter(Task.ColumnStart);
             Assert.Null(tree.GetList(Task.ColumnStart));
             Assert.Equal(file.AllTasks.Count, file.AllTasks.Count(t => tree.IsItemValid(t)));
+
+            TreeFilterEngine resources = new TreeFilterInstances().ResourceInstance;
+            resources.AddFilter(Resource.C_NAME, "bob");
+            Assert.Equal("Bob", Names(file.AllResources.Where(r => resources.IsItemValid(r))));
+            resources.ClearAllFilters();
+            Assert.Equal("Alice,Bob", Names(file.AllResources.Where(r => resources.IsItemValid(r))));
         }
 
         [Fact]

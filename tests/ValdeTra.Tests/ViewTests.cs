@@ -176,6 +176,12 @@ namespace ValdeTra.Tests
             Assert.Equal("Phase,B,A,D,C", Names(gantt.AllTasks));
             gantt.FilterAllTasks();
             Assert.Equal("Phase,B,A,D,C", Names(gantt.m_allTasksViewsSortFilter));
+
+            // FillItems puts the items back in ID order.
+            gantt.Items = gantt.AllTasks;
+            gantt.Resort = true;
+            gantt.FillItems();
+            Assert.Equal("Phase,A,B,C,D", Names(gantt.Items));
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace ValdeTra.Mpp
                     kept[item] = item;
                 }
             }
-            return Filter.KeepParents(items, kept, viewName, ShowSummaryRows);
+            return Filter.KeepParents(items, kept, viewName, ShowSummaryRows, true);
         }
     }
 }

@@ -113,12 +113,12 @@ namespace ValdeTra.Mpp
 
         /// <summary>
         /// Returns the items that pass the filter, in their order. A filter with no rows passes
-        /// every item, so the result is a copy of the list. In highlight mode the callers keep
-        /// every row and mark the items returned, so the result is the same. Rows are evaluated
-        /// in their order, each joined to the result so far by its And/Or; a row with only a
-        /// group And/Or (no test) closes the rows before it into a group joined to the next one.
-        /// With ShowSummaryRows the summary rows (parents in this view) of the items kept are
-        /// kept too; group rows are kept when an item under them is.
+        /// every item, so the result is a copy of the list. Rows are evaluated in their order,
+        /// each joined to the result so far by its And/Or; a row with only a group And/Or (no
+        /// test) closes the rows before it into a group joined to the next one. With
+        /// ShowSummaryRows the summary rows (parents in this view) of the items kept are kept
+        /// too, and group rows are kept when an item under them is; not in highlight mode, where
+        /// the callers keep every row and mark just the items returned.
         /// </summary>
         public ArrayList FilterList(ArrayList items, bool highlight, string viewName)
         {
@@ -134,20 +134,20 @@ namespace ValdeTra.Mpp
                     kept[item] = item;
                 }
             }
-            return KeepParents(items, kept, viewName, ShowSummaryRows);
+            return highlight ? KeepParents(items, kept, viewName, false, false) : KeepParents(items, kept, viewName, ShowSummaryRows, true);
         }
 
         /// <summary>
-        /// The items of the list that are in kept, with the group rows above them and, when
-        /// withSummaries is set, their summary rows, in the order of the list.
+        /// The items of the list that are in kept, with, when asked, the group rows and the
+        /// summary rows above them, in the order of the list.
         /// </summary>
-        internal static ArrayList KeepParents(ArrayList items, Hashtable kept, string viewName, bool withSummaries)
+        internal static ArrayList KeepParents(ArrayList items, Hashtable kept, string viewName, bool withSummaries, bool withGroupRows)
         {
             foreach (object item in new ArrayList(kept.Keys))
             {
                 for (object parent = GetParent(item, viewName); parent != null && !kept.ContainsKey(parent); parent = GetParent(parent, viewName))
                 {
-                    if (withSummaries || IsGroupRow(parent))
+                    if (IsGroupRow(parent) ? withGroupRows : withSummaries)
                     {
                         kept[parent] = parent;
                     }

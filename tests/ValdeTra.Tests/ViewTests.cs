@@ -416,6 +416,11 @@ namespace ValdeTra.Tests
             gantt.Filter = filter;
             gantt.Fill();
             Assert.Equal("Phase,A", Names(gantt.m_allTasksViewsSortFilter));
+
+            // Highlighting marks the match alone: every row is shown anyway.
+            gantt.HighlightFilter = true;
+            gantt.Fill();
+            Assert.Equal("A", Names(gantt.m_allTasksViewsSortFilter.Cast<Task>().Where(t => t.Highlighted.Contains(gantt.Name))));
         }
 
         [Fact]

@@ -386,7 +386,7 @@ namespace ValdeTra.Mpp
                                     // so deeper summaries and leaf tasks can find the group row of
                                     // their parent.
                                     tTable[((Task)currentTasksOrdered[i]).UniqueID] = Insert(mFile, newList, mGroupBy.FieldName, "",
-                                        newTask, task.OutlineLevel + OutlineLevel - 1, lastGroup, ViewName, mGroupBy);
+                                        newTask, ((Task)currentTasksOrdered[i]).OutlineLevel + OutlineLevel - 1, lastGroup, ViewName, mGroupBy);
 
                                 }
 
@@ -428,6 +428,14 @@ namespace ValdeTra.Mpp
                                         newList.Remove(lastGroup);
                                     }
 
+                                    newList.Add(task);
+                                }
+                                else
+                                {
+                                    // A task right under the project has no summary row above it:
+                                    // it stays, at the level of this grouping.
+                                    task.ParentItem[ViewName] = pGroup;
+                                    task.OutlineLevel = OutlineLevel;
                                     newList.Add(task);
                                 }
                             }

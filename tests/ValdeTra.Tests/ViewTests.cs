@@ -438,6 +438,22 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void GroupingBySummaryTaskKeepsTheOutlineAndTheTasksRightUnderTheProject()
+        {
+            MPPFile file = MakePlan();
+            Group group = new Group { Name = "Keeping outline", Type = ClassType.TASK };
+            group.Rows.Add(new Group.GroupBy { FieldName = 102, Order = true, Interval = new Group.GroupInterval { GroupOn = Group.GroupOn.GroupOnEachValue } });
+            file.Groups.Add(group);
+            ViewData gantt = file.Views["Gantt Chart"];
+            gantt.GroupName = "Keeping outline";
+            gantt.SetRel(file);
+            gantt.Fill();
+            List<Task> rows = gantt.m_allTasksViewsSortFilter.Cast<Task>().ToList();
+            Assert.Equal("1 Phase,A,B,C,D", Names(rows));
+            Assert.Equal(new[] { 1, 2, 2, 1, 1 }, rows.Select(t => t.OutlineLevel));
+        }
+
+        [Fact]
         public void SortingKeepsTiesInIDOrderAndSortsTheResourcesByTheirCriteria()
         {
             MPPFile file = MakePlan();

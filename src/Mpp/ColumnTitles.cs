@@ -5,8 +5,8 @@ using System.Text.RegularExpressions;
 namespace ValdeTra.Mpp
 {
     /// <summary>
-    /// The built-in titles of the task and resource fields, indexed by field id, in the file's
-    /// language. The KEYS tables hold the language keys of these titles.
+    /// The built-in titles of the task and resource fields, indexed by field id (null where the
+    /// id names no field). The KEYS tables hold the language keys of these titles.
     /// </summary>
     public class ColumnTitles
     {

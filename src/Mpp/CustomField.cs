@@ -36,6 +36,7 @@ namespace ValdeTra.Mpp
         /// </summary>
         public enum Values
         {
+            Data,
             GraphicalIndicators
         }
 
@@ -52,5 +53,13 @@ namespace ValdeTra.Mpp
         /// The indicators shown when Value is GraphicalIndicators
         /// </summary>
         public GraphicalIndicators Indicators { get; set; }
+
+        /// <summary>
+        /// True once the field is customised: it has an alias or shows graphical indicators
+        /// </summary>
+        public bool IsSet
+        {
+            get { return !string.IsNullOrEmpty(Name) || Value != Values.Data; }
+        }
     }
 }

@@ -277,7 +277,7 @@ namespace ValdeTra.support.Statistics {
                     project.CustomCalendarsUsed = file.BaseCalendars.Count>ValdeTra.support.Statistics.StatisticsLogic.COUNT_DEFAULT_BASE_CALENDARS;
                     // Counts custom fields as used only when at least one task or resource custom
                     // field is set.
-                    project.CustomFieldsUsed = file.Task_Custom_Fields.Values.Any(x=>((ValdeTra.Mpp.CustomField)x).IsSet == true ) || file.Resource_Custom_Fields.Values.Any(x=>((ValdeTra.Mpp.CustomField)x).IsSet == true);
+                    project.CustomFieldsUsed = file.Task_Custom_Fields.Values.Cast<object>().Any(x=>((ValdeTra.Mpp.CustomField)x).IsSet == true ) || file.Resource_Custom_Fields.Values.Cast<object>().Any(x=>((ValdeTra.Mpp.CustomField)x).IsSet == true);
                     // Filter and table counts are compared with the default counts, so only counts
                     // above them mark customisation.
                     project.CustomFiltersUsed = file.Filters.Count > COUNT_DEFAULT_FILTERS;
@@ -312,7 +312,7 @@ namespace ValdeTra.support.Statistics {
                     #region tasks
                     // Counters and flags accumulate on the fresh project object, so each call
                     // starts them from their defaults.
-                    foreach (var t in this.file.AllTasks) { 
+                    foreach (ValdeTra.Mpp.Task t in this.file.AllTasks) { 
                         //OutlineLevels
                         if (t.OutlineLevel > project.OutlineLevels) {
                             project.OutlineLevels = t.OutlineLevel;
@@ -358,7 +358,7 @@ namespace ValdeTra.support.Statistics {
                     #endregion
 
                     #region resource
-                    foreach (var r in this.file.AllResources) {
+                    foreach (ValdeTra.Mpp.Resource r in this.file.AllResources) {
                         //ResourceTypes
                         if (r.Type.ResourceType == Mpp.MPPResourceTypeEnum.MATERIAL) {
                             project.MaterialResourceType = true;
@@ -404,7 +404,7 @@ namespace ValdeTra.support.Statistics {
                                                 (this.file.Views.ContainsKey(ganttChartString)) ? this.file.Views[ganttChartString] : null;
                     project.DefaultColumns = "";
                     if (ganttChart!=null && ganttChart.Table != null) {
-                        foreach (var column in ganttChart.Table.Columns)
+                        foreach (ValdeTra.Mpp.Column column in ganttChart.Table.Columns)
                         {
                             // Each column key is normalised and followed by a space; a field type
                             // missing from TASK_COLUMNS_KEYS throws and marks the result invalid.

@@ -73,7 +73,7 @@ namespace ValdeTra.Mpp {
 					// language; without one (new MPPFile(stream)) they stay unset.
 				}
 				task.ID = task.VisibleID = MPPUtility.getInt(data, 0);
-				task.UniqueID = MPPUtility.getInt(data, 4);
+				task.UniqueID = task.OldUniqueID = MPPUtility.getInt(data, 4);
 				if (data.Length < TASK_FIXED_DATA_SIZE) {
 					// A null task: its IDs only.
 					task.IsNull = true;

@@ -18,6 +18,10 @@ namespace ValdeTra.Mpp
             ArrayList Tasks = Views[Lang.ValueForKey("kView_Task_Sheet")].AllTasks;
             Tasks.Clear();
 
+            //    A previous compare gave the listed tasks of the other file this parent   //
+            foreach (Task task in file.AllTasks)
+                task.ParentFile = file;
+
             //    Fill the file path with tasks that don't exist                        //
             foreach (Task task in AllTasks)
             {
@@ -78,6 +82,11 @@ namespace ValdeTra.Mpp
             string projectFile = Lang.ValueForKey("kCompare_Project_Previous").Replace("%1", file.Project);
             string differenceFile = Lang.ValueForKey("kCompare_Project_Diff");
 
+            // Text30 gets a title and custom field settings when the file has none for it yet.
+            if (!ColumnsTask.ContainsKey(336))
+                ColumnsTask.Add(336, new ColumnTitle());
+            if (!Task_Custom_Fields.ContainsKey(336))
+                Task_Custom_Fields.Add(336, new CustomField());
             ColumnsTask[336].Name = "";
             CustomField field = (CustomField)Task_Custom_Fields[336];
             field.Calculation = CustomField.Calculations.None;

@@ -181,6 +181,7 @@ namespace ValdeTra.Mpp {
 			if (meta != null) {
 				task.Critical = new MPPBool(file, (meta[9] & 64) != 0 && !manual);
 				task.Milestone = new MPPBool(file, (meta[10] & 2) != 0);
+				task.IsSubproject = (meta[2] & 4) != 0;
 				task.Rollup = new MPPBool(file, (meta[12] & 4) != 0);
 				task.HideBar = new MPPBool(file, (meta[12] & 128) != 0);
 				task.Collapsed = (meta[Task.TASK_RTF_NOTES] & 2) != 0;

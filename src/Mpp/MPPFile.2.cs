@@ -692,6 +692,8 @@ namespace ValdeTra.Mpp
                             currTask.ParentFile = this;
                             // Subproject levels are shifted by the host task's level so they nest
                             // under it. A level-1 task under a level-2 host task becomes level 3.
+                            if (currTask.OutlineLevel == 1)
+                                currTask.ParentTask = taskAhead;
                             currTask.OutlineLevel += taskAhead.OutlineLevel;
                             currTask.IsFromSubProject = _SPInfo;
                             // c points just past the previous insert, so the sorted subproject
@@ -739,6 +741,7 @@ namespace ValdeTra.Mpp
             for (int i = 0; i < mSPFile.AllResourceAssignments.Count; i++)
             {
                 resAss = (ResourceAssignment)mSPFile.AllResourceAssignments[i];
+                resAss.ParentFile = this;
                 resAss.AssignmentUniqueID += nSP_DelayCurrent;
                 if (resAss.ResourceUniqueID > 0)
                 {
@@ -889,6 +892,8 @@ namespace ValdeTra.Mpp
                             currTask.VisibleID = currTask.ID;
                             currTask.ID = c + delay;
                             currTask.ParentFile = this;
+                            if (currTask.OutlineLevel == 1)
+                                currTask.ParentTask = taskAhead;
                             currTask.OutlineLevel += taskAhead.OutlineLevel;
                             currTask.IsFromSubProject = _SPInfo;
                             m_allTasks.Insert(c, currTask);
@@ -927,6 +932,7 @@ namespace ValdeTra.Mpp
             for (int i = 0; i < mSPFile.AllResourceAssignments.Count; i++)
             {
                 resAss = (ResourceAssignment)mSPFile.AllResourceAssignments[i];
+                resAss.ParentFile = this;
                 resAss.AssignmentUniqueID += nSP_DelayCurrent;
                 if (resAss.ResourceUniqueID > 0)
                 {

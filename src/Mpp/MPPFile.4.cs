@@ -287,7 +287,7 @@ namespace ValdeTra.Mpp
 
                 // The task with UniqueID 0 is the project summary task, and it takes the project's
                 // name.
-                Task ProjectTask = getTaskByUniqueID(0);
+                ProjectTask = getTaskByUniqueID(0);
 
                 ProjectTask.Name = ProjectHeader.ProjectTab;
                 ProjectTask.Start.Date = ProjectTask.Finish.Date = EarliestStart = ProjectHeader.StartDate;

@@ -74,6 +74,8 @@ namespace ValdeTra.Mpp
 			m_UniqueIDSuccessors = m_Successors;
 			m_UniqueIDPredecessors = m_Predecessors;
 			m_Work = new MPPWork(m_parentfile, 0L);
+			m_OvertimeWork = new MPPWork(m_parentfile, 0L);
+			m_OvertimeCost = new MPPCost(m_parentfile, 0L);
 			m_Text1 = string.Empty;
 			m_Text2 = string.Empty;
 			m_Text3 = string.Empty;

@@ -19,11 +19,12 @@ namespace ValdeTra.Mpp {
 			processProps114(file, dir114);
 			processCalendars(file, dir114);
 			processResources(file, dir114);
+			// Sprints and board columns come before the tasks, which start in the first of each.
+			processSprints(file, dir114);
+			processBoardColumns(file, dir114);
 			processTasks(file, dir114);
 			processAssignments(file, dir114);
 			processAssignmentRPData(file, dir114);
-			processSprints(file, dir114);
-			processBoardColumns(file, dir114);
 			processRelations(file, dir214);
 			processProps214(file, dir214);
 			process_214_CEdl(file, dir214);

@@ -36,6 +36,12 @@ namespace ValdeTra.src.mpp.Agile {
 
         public void Remove(int index){
             sprints.Remove(index);
+            // Index is the sprint's position in the list, so the sprints after it move up one.
+            foreach(Sprint sprint in sprints.Values.Where(x => x.Index > index).ToList()){
+                sprints.Remove(sprint.Index);
+                sprint.Index--;
+                sprints.Add(sprint.Index, sprint);
+            }
         }
 
         public void Clear(){
@@ -151,6 +157,10 @@ namespace ValdeTra.src.mpp.Agile {
               referenceDate = ParentFile.ProjectHeader.AgileCustomDate;
             }
             var sprints = this.sprints;
+            // An empty list starts again from the placeholder, as GetByUniqueId does.
+            if(sprints.Count == 0){
+                AddNoSprint();
+            }
             // When only the placeholder exists, the three default sprints are added first, and the
             // extension continues from sprint 3.
             if(sprints.Count == 1){

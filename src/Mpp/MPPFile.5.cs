@@ -620,9 +620,12 @@ namespace ValdeTra.Mpp
             // Task IDs restart from -1 and resource IDs from 0. Both are then taken from the
             // TaskID and ResourceID properties in list order.
             m_taskID = -1;
+            // TasksIDs indexes the tasks by their new IDs, for getTaskByID.
+            TasksIDs.Clear();
             foreach (Task task in AllTasks)
             {
                 task.ID = task.VisibleID = TaskID;
+                TasksIDs[task.ID] = task;
             }
         }
 

@@ -213,14 +213,15 @@ namespace ValdeTra.schedule
                 {
                 }
             }
-            // The second pass fetches tasks by unique ID 1, 2, 3 and so on, in processing order.
-            // It assumes the n-th processed item has unique ID n.
+            // The second pass fetches tasks by their TaskUID, or without one by unique ID 1, 2, 3
+            // and so on, in processing order.
             currentTaskIndex = 1;
             foreach (JObject task in orderedTasksByUID)
             {
                 try
                 {
-                    Task mpxTask = _mFile.getTaskByUniqueID(currentTaskIndex++);
+                    Task mpxTask = _mFile.getTaskByUniqueID(HasTaskUid ? (int)task["TaskUID"] : currentTaskIndex);
+                    currentTaskIndex++;
                     
                     //predecessors
                     if (task["PredecessorsId"].Type != JTokenType.Null && task["PredecessorsId"]["results"].HasValues)
@@ -233,10 +234,10 @@ namespace ValdeTra.schedule
                                 res += ",";
                             }
                             // Predecessor ids are list item Ids. Each one is turned into the
-                            // TaskUID or ID of the item at Id - 1, and the results are joined with
-                            // commas for MPPRelationList to parse.
+                            // ID of the task made from the item at Id - 1 (found by its TaskUID),
+                            // and the results are joined with commas for MPPRelationList to parse.
                             var x = HasTaskUid
-                                ? taskList[(int) assignedTo - 1]["TaskUID"]
+                                ? _mFile.getTaskByUniqueID((int) taskList[(int) assignedTo - 1]["TaskUID"]).ID
                                 : taskList[(int) assignedTo - 1]["ID"];
                             res += x.ToString();
                         }
@@ -285,9 +286,11 @@ namespace ValdeTra.schedule
                             Title = task.Name,
                             TaskUID = task.UniqueID,
                             StartDate = task.IsManual && task.PlaceholderStart ? null : task.Start.ToString(),
-                            DueDate = task.IsManual && task.PlaceholderFinish ? null : task.Finish.ToString(),
+                            // The due date is the day after the finish and Work is Number1, as the
+                            // import above reads them.
+                            DueDate = task.IsManual && task.PlaceholderFinish ? null : new MPPDate(_mFile, task.Finish.Date.AddDays(1)).ToString(),
                             Notes = task.NotesText,
-                            Work = task.Work?.ToString(),
+                            Work = task.Number1?.ToString(),
                             PercentComplete = task.PercentComplete.Percent / 100,
                             PredecessorsId = new PredecessorsId(),
                             AssignedToId = new AssignedToId(),

@@ -351,7 +351,7 @@ namespace ValdeTra.support.Statistics {
                             project.TaskConstraintsUsed = true;
                         }
                         //NotesUsed
-                        if (t.NotesText != null) {
+                        if (!String.IsNullOrEmpty(t.NotesText)) {
                             project.TaskNotesUsed = true;
                         }
                     }

@@ -19,6 +19,8 @@ namespace ValdeTra.Mpp
         //the available views
         private Dictionary<String, ViewData> _Views;
         public Boolean Empty;
+        //the language of the file the template was taken from
+        private Lang _Lang;
 
         public ArrayList Calendars
         {
@@ -81,6 +83,7 @@ namespace ValdeTra.Mpp
             _Groups = file.Groups;
             _Tables = file.Tables;
             _Views = file.Views;
+            _Lang = file.Lang;
             Empty = false;
             SetIDS();
 
@@ -95,6 +98,17 @@ namespace ValdeTra.Mpp
             file.Groups = _Groups;
             file.Tables = _Tables;
             file.Views = _Views;
+            file.Lang = _Lang;
+            // The views write themselves through the file being saved, then go back to their own.
+            Dictionary<ViewData, MPPFile> owners = new Dictionary<ViewData, MPPFile>();
+            foreach (ViewData vd in _Views.Values)
+            {
+                owners[vd] = vd.mFile;
+                vd.mFile = file;
+            }
+            file.SaveMPP(stream);
+            foreach (KeyValuePair<ViewData, MPPFile> owner in owners)
+                owner.Key.mFile = owner.Value;
         }
 
         public void SetWidthForResourceNameColumnInResourceUsage(Dictionary<String, ViewData> views, MPPFile file)

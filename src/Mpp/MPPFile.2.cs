@@ -1149,7 +1149,8 @@ namespace ValdeTra.Mpp
                     }
                 }
                 else {
-                    msgConv.Append(@"\u" + (int)c + '?');
+                    // RTF takes \uN as a signed 16-bit value: characters above 32767 go negative.
+                    msgConv.Append(@"\u" + (short)c + '?');
                 }
             }
             return TextToRtf(msgConv.ToString());

@@ -17,20 +17,7 @@ namespace ValdeTra.Tests
     /// </summary>
     public class PlanToolsTests
     {
-        private static readonly Lang lang = LoadLang();
-
-        private static Lang LoadLang()
-        {
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "ValdeTra.csproj")))
-                root = Path.GetDirectoryName(root);
-            string path = Path.Combine(root, "src", "xml", "English.xml");
-            Lang l = new Lang();
-            using (Stream stream = File.OpenRead(path))
-                l.LoadLangFile(stream);
-            Lang.PrefetchDisplayNames("{0}", name => File.OpenRead(path));
-            return l;
-        }
+        private static readonly Lang lang = TestLang.Load();
 
         private static MPPFile NewPlan(string name = null)
         {

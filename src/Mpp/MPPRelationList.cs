@@ -131,7 +131,7 @@ namespace ValdeTra.Mpp
                 if (sb.Length > 0)
                 {
                     MPPFile file = m_file ?? rel.ParentFile;
-                    sb.Append(file != null ? file.Delimiter : ',');
+                    sb.Append(file != null && file.Delimiter != '\0' ? file.Delimiter : ',');
                 }
                 switch (type)
                 {

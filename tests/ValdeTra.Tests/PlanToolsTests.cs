@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using ValdeTra.Mpp;
+using ValdeTra.Mpp.PrimitiveDefinitions;
 using ValdeTra.schedule;
 using ValdeTra.src.mpp.Agile;
 using ValdeTra.support.Statistics;
@@ -346,6 +347,23 @@ namespace ValdeTra.Tests
             Task build = plan.getTaskByUniqueID(9);
             Assert.Equal("Build", build.Name);
             Assert.Same(plan.getTaskByUniqueID(5), build.Predecessors.Cast<MPPRelation>().Single().RelTask);
+        }
+
+        [Fact]
+        public void ATaskWithTwoPredecessorsIsSentWithBoth()
+        {
+            MPPFile plan = NewPlan("List.mpp");
+            Task a = AddTask(plan, "A", "1d");
+            Task b = AddTask(plan, "B", "1d");
+            Task c = AddTask(plan, "C", "1d");
+            plan.AddLink(a, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
+            plan.AddLink(b, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
+            plan.CalculateProject();
+
+            List<string> json = new SharePointTaskList(plan) { SiteUsers = new Dictionary<string, int>() }.GenerateTasksJson();
+
+            Assert.Equal(3, json.Count);
+            Assert.Equal(new[] { 1, 2 }, JObject.Parse(json[2])["PredecessorsId"]["results"].Select(x => (int)x));
         }
 
         [Fact]

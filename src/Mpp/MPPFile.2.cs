@@ -791,9 +791,9 @@ namespace ValdeTra.Mpp
         public void LoadSubproject(int _TaskUniqueID, int _OldTaskUniqueID, Stream _SPFile, SubprojectInfo _SPInfo, Lang lang,String _Password)
         {
             RaiseLoadProgressChanged(5);
-            // The file is built from the stream here and registered only when the stream is
-            // non-null.
-            MPPFile mSPFile = new MPPFile(_SPFile);
+            // The file is built from the stream here, in the given language and with the given
+            // password, and registered only when the stream is non-null.
+            MPPFile mSPFile = new MPPFile(_SPFile, _Password, lang, false, null);
             mSPFile.OptionsViewDate = (OptionsViewDate);
 
             RaiseLoadProgressChanged(30);

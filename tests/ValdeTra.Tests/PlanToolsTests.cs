@@ -182,12 +182,14 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
-        public void AnEmptyOrMissingSubprojectStreamLoadsNothing()
+        public void AnEmptyOrMissingSubprojectStreamLoadsNothingOrIsRefused()
         {
             MPPFile master = NewPlan("Master.mpp");
 
             Assert.Null(master.LoadSubproject(new MemoryStream()));
             Assert.Null(master.LoadSubproject(null));
+            MPXException refused = Assert.Throws<MPXException>(() => master.LoadSubproject(0, -1, new MemoryStream(), new SubprojectInfo(), lang));
+            Assert.Equal(lang.ValueForKeyNewLine("kException_InvalidFile"), refused.Message);
         }
 
         [Fact]

@@ -182,6 +182,27 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ASubprojectPathIsKeptRelativeToTheMasterAndItsCloudLinkNamesTheFile()
+        {
+            MPPFile master = NewPlan(@"C:\plans\Master.mpp");
+            Task host = AddTask(master, "Host", "1d");
+            SubprojectInfo info = new SubprojectInfo(master, @"C:\plans\Sub.mpp", host.UniqueID);
+            host.IsSubproject = true;
+            host.SubPrjInfo = info;
+
+            info.SetLocalPath(@"C:\plans\new folder\Sub Plan.mpp");
+            info.SetLink("https://cloud/files/abc123");
+
+            Assert.Equal(@"\new folder\Sub Plan.mpp", info.LongPathRel);
+            Assert.Equal(@"C:\plans\new folder\Sub Plan.mpp", info.mLocalPath);
+            Assert.Equal("abc123", info.CloudFileId);
+            Assert.Equal("https://cloud/files/abc123", info.VisiblePath);
+            SubprojectInfo reopened = (SubprojectInfo)Open(Save(master)).SubProjectsInfo[host.UniqueID];
+            Assert.Equal(@"C:\plans\new folder\Sub Plan.mpp", reopened.LongPathAbs);
+            Assert.Equal(@"\new folder\Sub Plan.mpp", reopened.LongPathRel);
+        }
+
+        [Fact]
         public void AnEmptyOrMissingSubprojectStreamLoadsNothingOrIsRefused()
         {
             MPPFile master = NewPlan("Master.mpp");

@@ -145,8 +145,7 @@ namespace ValdeTra.src.mpp.Agile {
 
         /// <summary>
         /// Appends two-week sprints until the last one reaches the reference date, and returns true
-        /// only if sprints were appended. It needs at least one sprint, because ElementAt(Count -
-        /// 1) throws on an empty collection.
+        /// only if sprints were appended.
         /// </summary>
         public bool ManageSprints(bool useParameters = false, DateTime date = default(DateTime)){
             bool wasModified = false;

@@ -153,8 +153,8 @@ namespace ValdeTra.Mpp {
 		/// <summary>
 		/// The flags of the task's FixedMeta and Fixed2Meta items and its Fixed2Data record
 		/// (Task.SetMetaFields, SetMeta2Fields, SetFixed2Fields): task mode, placeholders, agile,
-		/// milestone, subproject, collapsed, flags; for a manual task the start, finish and duration it shows,
-		/// the FixedData dates being then its scheduled ones.
+		/// milestone, subproject, collapsed, flags; for a manual task the start, finish and
+		/// duration it shows, the FixedData dates being then its scheduled ones.
 		/// </summary>
 		private void readTaskMeta(MPPFile file, Task task, byte[] meta, byte[] meta2, byte[] data2) {
 			bool manual = meta2 != null && (meta2[8] & 128) != 0;

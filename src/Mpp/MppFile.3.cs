@@ -9,6 +9,23 @@ namespace ValdeTra.Mpp
 
     public partial class MPPFile
     {
+        /// <summary>
+        /// The task's created date as an .mpp file keeps it, in whole tenths of a minute, so that
+        /// a task of this plan matches itself in a saved copy.
+        /// </summary>
+        private static long CreatedAsSaved(Task task)
+        {
+            return task.Created.Ticks / (TimeSpan.TicksPerMinute / 10);
+        }
+
+        /// <summary>
+        /// The unique ID the task was read with; its own for a task added since.
+        /// </summary>
+        private static int UniqueIDAsRead(Task task)
+        {
+            return task.OldUniqueID != 0 ? task.OldUniqueID : task.UniqueID;
+        }
+
         public void Compare(MPPFile file, string table)
         {
             //    Create Maps and Temporary Variables                                   //
@@ -33,21 +50,19 @@ namespace ValdeTra.Mpp
 
                     foreach (Task t in file.AllTasks)
                     {
-                        if (t.Created != null && task.Created != null && t.Created.Ticks == task.Created.Ticks)
+                        // Tasks made within the same tenth of a minute share a created date, so
+                        // the unique ID they were read with must match as well.
+                        if (t.Created != null && task.Created != null && CreatedAsSaved(t) == CreatedAsSaved(task) &&
+                            UniqueIDAsRead(task) == UniqueIDAsRead(t))
                         {
                             projecttask = t;
-
-                            if (task.OldUniqueID == t.OldUniqueID)
-                            {
-                                break;
-                            }
-
+                            break;
                         }
                     }
 
                     if (projecttask != null)
                     {
-                        if (projecttask.Created != null && task.Created != null && projecttask.Created.Ticks == task.Created.Ticks)
+                        if (projecttask.Created != null && task.Created != null && CreatedAsSaved(projecttask) == CreatedAsSaved(task))
                         {
                             task.ProjectTask = projecttask;
                             projecttask.ProjectTask = task;

@@ -106,6 +106,20 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void APlanChangedAfterItWasSavedMatchesItsTasksInTheSavedCopy()
+        {
+            MPPFile plan = PlanABC("Plan.mpp");
+            MPPFile saved = Open(Save(plan));
+            plan.getTaskByUniqueID(2).SetField(14, "B2");
+
+            plan.Compare(saved, lang.ValueForKey("kTable_Cost"));
+
+            List<Task> rows = TaskSheet(plan);
+            Assert.Equal(new[] { "A", "B2", "C" }, rows.Select(t => t.Name));
+            Assert.Equal(new[] { "", lang.ValueForKey("kCompare_Project_Diff") + "B", "" }, rows.Select(t => t.Text30));
+        }
+
+        [Fact]
         public void CompareFillsEachTableItNamesAndNothingForAnUnknownName()
         {
             var (previous, current) = ChangedAfterSave();

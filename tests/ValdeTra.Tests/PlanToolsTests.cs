@@ -553,15 +553,21 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
-        public void TaskPropertiesAreReadAndWrittenByFieldId()
+        public void TaskAndResourcePropertiesAreReadAndWrittenByFieldId()
         {
             MPPFile plan = NewPlan();
             Task task = AddTask(plan, "A", "2d");
 
+            task.SetField(49, "Alice");
+            Resource alice = (Resource)plan.AllResources.Cast<object>().Last();
+
             MPPFields.SetTaskPropertyValue(14, task, "Renamed");
+            MPPFields.SetResourcePropertyValue(3, alice, "Design");
 
             Assert.Equal("Renamed", MPPFields.GetTaskPropertyValue(14, task));
             Assert.Same(task.Duration, MPPFields.GetTaskPropertyValue(29, task));
+            Assert.Equal("Alice", MPPFields.GetResourcePropertyValue(1, alice));
+            Assert.Equal("Design", alice.Group);
         }
     }
 }

@@ -73,7 +73,7 @@ namespace ValdeTra.Mpp {
 					// language; without one (new MPPFile(stream)) they stay unset.
 				}
 				task.ID = task.VisibleID = MPPUtility.getInt(data, 0);
-				task.UniqueID = MPPUtility.getInt(data, 4);
+				task.UniqueID = task.OldUniqueID = MPPUtility.getInt(data, 4);
 				if (data.Length < TASK_FIXED_DATA_SIZE) {
 					// A null task: its IDs only.
 					task.IsNull = true;
@@ -153,8 +153,8 @@ namespace ValdeTra.Mpp {
 		/// <summary>
 		/// The flags of the task's FixedMeta and Fixed2Meta items and its Fixed2Data record
 		/// (Task.SetMetaFields, SetMeta2Fields, SetFixed2Fields): task mode, placeholders, agile,
-		/// milestone, collapsed, flags; for a manual task the start, finish and duration it shows,
-		/// the FixedData dates being then its scheduled ones.
+		/// milestone, subproject, collapsed, flags; for a manual task the start, finish and
+		/// duration it shows, the FixedData dates being then its scheduled ones.
 		/// </summary>
 		private void readTaskMeta(MPPFile file, Task task, byte[] meta, byte[] meta2, byte[] data2) {
 			bool manual = meta2 != null && (meta2[8] & 128) != 0;
@@ -184,6 +184,7 @@ namespace ValdeTra.Mpp {
 			if (meta != null) {
 				task.Critical = new MPPBool(file, (meta[9] & 64) != 0 && !manual);
 				task.Milestone = new MPPBool(file, (meta[10] & 2) != 0);
+				task.IsSubproject = (meta[2] & 4) != 0;
 				task.Rollup = new MPPBool(file, (meta[12] & 4) != 0);
 				task.HideBar = new MPPBool(file, (meta[12] & 128) != 0);
 				task.Collapsed = (meta[Task.TASK_RTF_NOTES] & 2) != 0;

@@ -692,6 +692,8 @@ namespace ValdeTra.Mpp
                             currTask.ParentFile = this;
                             // Subproject levels are shifted by the host task's level so they nest
                             // under it. A level-1 task under a level-2 host task becomes level 3.
+                            if (currTask.OutlineLevel == 1)
+                                currTask.ParentTask = taskAhead;
                             currTask.OutlineLevel += taskAhead.OutlineLevel;
                             currTask.IsFromSubProject = _SPInfo;
                             // c points just past the previous insert, so the sorted subproject
@@ -739,6 +741,7 @@ namespace ValdeTra.Mpp
             for (int i = 0; i < mSPFile.AllResourceAssignments.Count; i++)
             {
                 resAss = (ResourceAssignment)mSPFile.AllResourceAssignments[i];
+                resAss.ParentFile = this;
                 resAss.AssignmentUniqueID += nSP_DelayCurrent;
                 if (resAss.ResourceUniqueID > 0)
                 {
@@ -788,9 +791,9 @@ namespace ValdeTra.Mpp
         public void LoadSubproject(int _TaskUniqueID, int _OldTaskUniqueID, Stream _SPFile, SubprojectInfo _SPInfo, Lang lang,String _Password)
         {
             RaiseLoadProgressChanged(5);
-            // The file is built from the stream here and registered only when the stream is
-            // non-null.
-            MPPFile mSPFile = new MPPFile(_SPFile);
+            // The file is built from the stream here, in the given language and with the given
+            // password, and registered only when the stream is non-null.
+            MPPFile mSPFile = new MPPFile(_SPFile, _Password, lang, false, null);
             mSPFile.OptionsViewDate = (OptionsViewDate);
 
             RaiseLoadProgressChanged(30);
@@ -889,6 +892,8 @@ namespace ValdeTra.Mpp
                             currTask.VisibleID = currTask.ID;
                             currTask.ID = c + delay;
                             currTask.ParentFile = this;
+                            if (currTask.OutlineLevel == 1)
+                                currTask.ParentTask = taskAhead;
                             currTask.OutlineLevel += taskAhead.OutlineLevel;
                             currTask.IsFromSubProject = _SPInfo;
                             m_allTasks.Insert(c, currTask);
@@ -927,6 +932,7 @@ namespace ValdeTra.Mpp
             for (int i = 0; i < mSPFile.AllResourceAssignments.Count; i++)
             {
                 resAss = (ResourceAssignment)mSPFile.AllResourceAssignments[i];
+                resAss.ParentFile = this;
                 resAss.AssignmentUniqueID += nSP_DelayCurrent;
                 if (resAss.ResourceUniqueID > 0)
                 {
@@ -1143,7 +1149,8 @@ namespace ValdeTra.Mpp
                     }
                 }
                 else {
-                    msgConv.Append(@"\u" + (int)c + '?');
+                    // RTF takes \uN as a signed 16-bit value: characters above 32767 go negative.
+                    msgConv.Append(@"\u" + (short)c + '?');
                 }
             }
             return TextToRtf(msgConv.ToString());

@@ -434,6 +434,7 @@ namespace ValdeTra.Tests
             statistics.ScheduleSend();
 
             VelvarioStatisticsModel_PCL.StatisticsModel data = statistics.statisticData;
+            Assert.True(data.PP365.IsValid);
             Assert.Equal(4, data.PP365.NumberOfTasks);
             Assert.Equal(1, data.PP365.NumberOfResources);
             Assert.Equal(1, data.PP365.OutlineLevels);

@@ -236,6 +236,28 @@ namespace ValdeTra.Mpp {
 					case 16:
 						task.CustomWBS = MPPUtility.getUnicodeString(data);
 						continue;
+					// The agile values as MPPFields.GetTaskPropertyValue gives them.
+					case 1421:
+						task.Agile = new MPPBool(file, MPPUtility.getShort(data) != 0);
+						continue;
+					case 1412:
+						task.BoardStatus = file.BoardColumns.GetByUniqueId(MPPUtility.getInt(data));
+						continue;
+					case 1413:
+						task.Sprint = file.Sprints.GetByUniqueId(MPPUtility.getInt(data));
+						continue;
+					case 1414:
+						task.BoardStatusColumnOrderingId = MPPUtility.getDouble(data, 0);
+						continue;
+					case 1415:
+						task.SprintColumnOrderingId = MPPUtility.getDouble(data, 0);
+						continue;
+					case 1416:
+						task.NextAvailableBoardStatusColumnOrderingId = MPPUtility.getDouble(data, 0);
+						continue;
+					case 1417:
+						task.NextAvailableSprintColumnOrderingId = MPPUtility.getDouble(data, 0);
+						continue;
 					case 1285:
 					case 1286:
 					case 1287:

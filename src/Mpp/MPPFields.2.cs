@@ -113,7 +113,7 @@ namespace ValdeTra.Mpp
         /// <summary>
         /// The value of one task field, or null for an id with no field. Besides the field ids it
         /// answers the keys of the task data that the .mpp writer asks for: 15 the notes as RTF,
-        /// 203 the recurrence and 215 the three hyperlink texts.
+        /// 203 the recurrence, 215 the three hyperlink texts and 1412-1417 and 1421 the agile values.
         /// </summary>
         public static object GetTaskPropertyValue(int fieldid, Task task)
         {
@@ -125,6 +125,23 @@ namespace ValdeTra.Mpp
                     return task.RecurringTask;
                 case Task.TASK_HYPERLINK:
                     return new string[] { task.Hyperlink, task.HyperlinkAddress, task.HyperlinkSubAddress };
+                // The agile values, keyed in Task.varFields in the order the task declares them:
+                // the flag, then the board status, its ordering id and next one, then the same
+                // three for the sprint; the board column and the sprint by their UniqueId.
+                case 1421:
+                    return (short)(task.Agile.Bool ? 1 : 0);
+                case 1412:
+                    return task.BoardStatus.UniqueId;
+                case 1414:
+                    return task.BoardStatusColumnOrderingId;
+                case 1416:
+                    return task.NextAvailableBoardStatusColumnOrderingId;
+                case 1413:
+                    return task.Sprint.UniqueId;
+                case 1415:
+                    return task.SprintColumnOrderingId;
+                case 1417:
+                    return task.NextAvailableSprintColumnOrderingId;
             }
             PropertyInfo p = Property(typeof(Task), TaskProperties, fieldid);
             return p == null ? null : p.GetValue(task);

@@ -284,15 +284,18 @@ namespace ValdeTra.Tests
             MPPFile plan = NewPlan("Agile.mpp");
             Task task = AddTask(plan, "Story", "2d");
 
-            task.SetField(1408, "Yes");
+            task.SetField(1408, "No");
             task.SetField(1409, "Sprint 2");
             task.SetField(1407, plan.BoardColumns[2].Title);
 
-            Assert.True(task.Agile.Bool);
+            Assert.False(task.Agile.Bool);
             Assert.Same(plan.Sprints.GetByUniqueId(3), task.Sprint);
             Assert.Same(plan.BoardColumns[2], task.BoardStatus);
             Assert.Null(plan.Sprints.GetByUniqueId(99));
-            Assert.True(Open(Save(plan)).getTaskByUniqueID(task.UniqueID).Agile.Bool);
+            Task reopened = Open(Save(plan)).getTaskByUniqueID(task.UniqueID);
+            Assert.False(reopened.Agile.Bool);
+            Assert.Equal("Sprint 2", reopened.Sprint.Title);
+            Assert.Equal(plan.BoardColumns[2].Title, reopened.BoardStatus.Title);
         }
 
         [Fact]

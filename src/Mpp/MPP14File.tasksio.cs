@@ -244,7 +244,8 @@ namespace ValdeTra.Mpp {
 						task.BoardStatus = file.BoardColumns.GetByUniqueId(MPPUtility.getInt(data));
 						continue;
 					case 1413:
-						task.Sprint = file.Sprints.GetByUniqueId(MPPUtility.getInt(data));
+						// A sprint removed from the list since the task joined it reads as no sprint.
+						task.Sprint = file.Sprints.GetByUniqueId(MPPUtility.getInt(data)) ?? file.Sprints.GetByUniqueId(0);
 						continue;
 					case 1414:
 						task.BoardStatusColumnOrderingId = MPPUtility.getDouble(data, 0);

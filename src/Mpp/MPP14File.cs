@@ -579,7 +579,6 @@ namespace ValdeTra.Mpp {
 					}
 				}
 			}
-			LinkViewFilters(file);
 		}
 
 		private string PrintRows(ArrayList rows) {
@@ -691,7 +690,6 @@ namespace ValdeTra.Mpp {
 					}
 				}
 			}
-			LinkViewGroups(file);
 		}
 		private int ReadType(byte[] data, int type, int offset) {
 			int value = 0;

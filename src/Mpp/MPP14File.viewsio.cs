@@ -595,55 +595,5 @@ namespace ValdeTra.Mpp
                 }
             }
         }
-
-        /// <summary>
-        /// Gives each view of this kind of items the filter it names, or else the first filter of
-        /// its kind with no rows (as ViewData.SetRel does).
-        /// </summary>
-        private void LinkViewFilters(MPPFile file)
-        {
-            foreach (ViewData view in file.Views.Values)
-            {
-                Filter found = null;
-                foreach (Filter filter in file.Filters)
-                {
-                    if (filter.Type == view.ItemsType && (filter.Name == view.FilterName || (found == null && filter.Rows.Count == 0)))
-                    {
-                        found = filter;
-                        if (filter.Name == view.FilterName)
-                        {
-                            break;
-                        }
-                    }
-                }
-                view.Filter = found;
-                view.FilterName = found != null ? found.Name : view.FilterName;
-            }
-        }
-
-        /// <summary>
-        /// Gives each view the group it names ("No Group" when none is set), or else the first
-        /// group of its kind with no rows (as ViewData.SetRel does).
-        /// </summary>
-        private void LinkViewGroups(MPPFile file)
-        {
-            foreach (ViewData view in file.Views.Values)
-            {
-                Group found = null;
-                foreach (Group group in file.Groups)
-                {
-                    if (group.Type == view.ItemsType && (group.Name == view.GroupName || (found == null && group.Rows.Count == 0)))
-                    {
-                        found = group;
-                        if (group.Name == view.GroupName)
-                        {
-                            break;
-                        }
-                    }
-                }
-                view.Group = found;
-                view.GroupName = found != null ? found.Name : view.GroupName;
-            }
-        }
     }
 }

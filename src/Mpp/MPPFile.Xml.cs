@@ -1376,6 +1376,9 @@ namespace ValdeTra.Mpp
                 {
                     assignment = task.addResourceAssignment(resource);
                     resource.addResourceAssignment(assignment);
+                    // The task's resource names are not stored: they are those of its assignments.
+                    string names = task.ResourceNames.ToString();
+                    task.ResourceNames = new MPPTextList(this, names.Length == 0 ? resource.Name : names + (Delimiter != '\0' ? Delimiter : ',') + resource.Name);
                 }
                 else
                 {

@@ -192,6 +192,22 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ResourceNamesComeBackFromTheAssignmentsAndTypingThemKeepsOneAssignmentEach()
+        {
+            Lang lang = TestLang.Load();
+            string contentType;
+            MemoryStream xml = MakePlan(lang).Save("xml", out contentType);
+            MPPFile opened = new MPPFile(lang, true, new MPPFile(lang, true));
+            opened.ImportFromXML(xml);
+            opened.Import();
+            Task b = ByName(opened, "B");
+
+            Assert.Equal("Alice", b.ResourceNames.ToString());
+            b.SetField(49, "Alice[50%],Crane");
+            Assert.Equal(new[] { "Alice", "Crane" }, b.ResourceAssignments.Cast<ResourceAssignment>().Select(r => r.Resource.Name).OrderBy(n => n));
+        }
+
+        [Fact]
         public void TheCalendarExceptionComesBackAndStillMovesTheTasks()
         {
             Lang lang = TestLang.Load();

@@ -603,7 +603,7 @@ namespace ValdeTra.Mpp
             }
 
             TaskComparer comparer = new TaskComparer();
-            Task taskToModify = (Task)TasksUniqueIDs[_TaskUniqueID];
+            Task taskToModify = getTaskByUniqueID(_TaskUniqueID);
             Task taskAhead = null;
 
             int delay = taskToModify.ID;
@@ -815,7 +815,7 @@ namespace ValdeTra.Mpp
             }
 
             TaskComparer comparer = new TaskComparer();
-            Task taskToModify = (Task)TasksUniqueIDs[_TaskUniqueID];
+            Task taskToModify = getTaskByUniqueID(_TaskUniqueID);
             Task taskAhead = null;
 
             int delay = taskToModify.ID;

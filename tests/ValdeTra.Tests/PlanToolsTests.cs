@@ -253,6 +253,25 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ASubprojectMergesIntoATaskMadeInMemory()
+        {
+            MPPFile sub = NewPlan("Sub.mpp");
+            AddTask(sub, "S1", "2d");
+            AddTask(sub, "S2", "3d");
+            sub.CalculateProject();
+            MPPFile master = PlanABC("Master.mpp");
+            Task host = master.getTaskByUniqueID(2);
+
+            master.LoadSubproject(host.UniqueID, -1, new MemoryStream(Save(sub)), new SubprojectInfo(master, @"C:\plans\Sub.mpp", host.UniqueID), lang);
+            master.CalculateProject();
+
+            Assert.Equal(new[] { "Master", "A", "B", "S1", "S2", "C" }, master.AllTasks.Cast<Task>().Select(t => t.Name));
+            Task s2 = master.AllTasks.Cast<Task>().Single(t => t.Name == "S2");
+            Assert.Same(host, s2.ParentTask);
+            Assert.Equal(s2.Finish.Date, host.Finish.Date);
+        }
+
+        [Fact]
         public void ManageSprintsAddsTwoWeekSprintsFromTheProjectStartAndTheySurviveSaveAndOpen()
         {
             MPPFile plan = NewPlan("Agile.mpp");

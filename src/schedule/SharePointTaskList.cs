@@ -95,10 +95,15 @@ namespace ValdeTra.schedule
             _mFile.DefaultSettings.DefaultTaskMode = MPPTaskModeEnum.MANUALLY_SCHEDULED;
 
             int currentTaskIndex = 0;
-            // With a TaskUID column, items are processed in ascending TaskUID order. Parent and
-            // predecessor lookups still index the unsorted taskList at Id - 1, so item Id n must
-            // sit at position n - 1 of the original array.
+            // With a TaskUID column, items are processed in ascending TaskUID order. A parent or
+            // predecessor is the item with that Id, wherever it sits in the list, and the task made
+            // from it is found by its TaskUID, or without one by its place in the list.
             var orderedTasksByUID = HasTaskUid ? new JArray(taskList.OrderBy(task => (int)task["TaskUID"])) : taskList;
+            Func<JToken, Task> taskOfItem = id =>
+            {
+                JToken item = taskList.First(t => (int)t["Id"] == (int)id);
+                return _mFile.getTaskByUniqueID(HasTaskUid ? (int)item["TaskUID"] : taskList.IndexOf(item) + 1);
+            };
             TasksAPIUrls = new Dictionary<string, string>();
             foreach (JObject task in orderedTasksByUID)
             {
@@ -107,12 +112,7 @@ namespace ValdeTra.schedule
                     Task mpxTask;
                     if (task["ParentID"].Type != JTokenType.Null && task["ParentID"]["Id"] != null)
                     {
-                        // For example, a ParentID Id of 3 reads taskList[2] and uses its TaskUID,
-                        // or its ID when there is no TaskUID column.
-                        var parentUID = HasTaskUid
-                            ? (int) taskList[(int) task["ParentID"]["Id"] - 1]["TaskUID"]
-                            : (int) taskList[(int) task["ParentID"]["Id"] - 1]["ID"];
-                        Task parentTask = _mFile.getTaskByUniqueID(parentUID);
+                        Task parentTask = taskOfItem(task["ParentID"]["Id"]);
                         // When the parent is already above the insert point, the child goes
                         // straight after the parent's existing children. For example, a parent
                         // with ID 4 and 2 children gives insert position 6.
@@ -234,11 +234,9 @@ namespace ValdeTra.schedule
                                 res += ",";
                             }
                             // Predecessor ids are list item Ids. Each one is turned into the
-                            // ID of the task made from the item at Id - 1 (found by its TaskUID),
-                            // and the results are joined with commas for MPPRelationList to parse.
-                            var x = HasTaskUid
-                                ? _mFile.getTaskByUniqueID((int) taskList[(int) assignedTo - 1]["TaskUID"]).ID
-                                : taskList[(int) assignedTo - 1]["ID"];
+                            // ID of the task made from that item, and the results are joined with
+                            // commas for MPPRelationList to parse.
+                            var x = taskOfItem(assignedTo).ID;
                             res += x.ToString();
                         }
 
@@ -298,13 +296,8 @@ namespace ValdeTra.schedule
                         };
                         if (task.Predecessors != null)
                         {
-                            // An empty predecessor string splits into a single "" entry, which
-                            // becomes an empty list. Every other part must parse as an int, or the
-                            // outer catch ends the whole serialisation.
-                            var predecessors = task.Predecessors.ToString().Split(',').ToList();
-                            item.PredecessorsId.results = predecessors.Count > 0 && predecessors[0] != "" ?  
-                                    predecessors.Select(s => Convert.ToInt32(s)).ToList() : 
-                                    new List<int>();
+                            // The IDs of the predecessors, whatever the link's type and lag.
+                            item.PredecessorsId.results = task.Predecessors.Select(rel => rel.RelTask.ID).ToList();
                         }
                         // A parent with ID 0 is not sent.
                         if (task.ParentTask != null && task.ParentTask.ID != 0)

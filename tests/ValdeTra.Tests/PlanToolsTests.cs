@@ -409,6 +409,25 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ListItemsFindTheirParentAndPredecessorsByIdWhenTheIdsHaveGaps()
+        {
+            MPPFile plan = NewPlan("List.mpp");
+            plan.ActiveViewData = plan.Views["Gantt Chart"];
+            plan.ActiveViewData.SetRel(plan);
+            SharePointTaskList list = new SharePointTaskList(plan) { SiteUsers = new Dictionary<string, int>() };
+
+            list.GenerateMppFromTaskList(ListItems(@"[
+                {'__metadata':{'uri':'u5','id':'5'},'Id':5,'ID':5,'Title':'Design','StartDate':null,'DueDate':null,'PercentComplete':0,'AssignedTo':null,'PredecessorsId':{'results':[]},'ParentID':null},
+                {'__metadata':{'uri':'u8','id':'8'},'Id':8,'ID':8,'Title':'Draw','StartDate':null,'DueDate':null,'PercentComplete':0,'AssignedTo':null,'PredecessorsId':{'results':[]},'ParentID':{'Id':5}},
+                {'__metadata':{'uri':'u9','id':'9'},'Id':9,'ID':9,'Title':'Build','StartDate':null,'DueDate':null,'PercentComplete':0,'AssignedTo':null,'PredecessorsId':{'results':[8]},'ParentID':null}]"));
+
+            Task draw = plan.AllTasks.Cast<Task>().Single(t => t.Name == "Draw");
+            Assert.Equal("Design", draw.ParentTask.Name);
+            Task build = plan.AllTasks.Cast<Task>().Single(t => t.Name == "Build");
+            Assert.Same(draw, build.Predecessors.Single().RelTask);
+        }
+
+        [Fact]
         public void ATaskWithTwoPredecessorsIsSentWithBoth()
         {
             MPPFile plan = NewPlan("List.mpp");
@@ -423,6 +442,24 @@ namespace ValdeTra.Tests
 
             Assert.Equal(3, json.Count);
             Assert.Equal(new[] { 1, 2 }, JObject.Parse(json[2])["PredecessorsId"]["results"].Select(x => (int)x));
+        }
+
+        [Fact]
+        public void TasksLinkedWithALagOrAnotherTypeAreSentWithTheirPredecessors()
+        {
+            MPPFile plan = NewPlan("List.mpp");
+            Task a = AddTask(plan, "A", "1d");
+            Task b = AddTask(plan, "B", "1d");
+            Task c = AddTask(plan, "C", "1d");
+            plan.AddLink(a, b, RelationEnum.START_START, new MPPDuration(plan, "1d"));
+            plan.AddLink(b, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
+            plan.CalculateProject();
+
+            List<JObject> json = new SharePointTaskList(plan) { SiteUsers = new Dictionary<string, int>() }.GenerateTasksJson().Select(JObject.Parse).ToList();
+
+            Assert.Equal(new[] { "A", "B", "C" }, json.Select(item => (string)item["Title"]));
+            Assert.Equal(new[] { 1 }, json[1]["PredecessorsId"]["results"].Select(x => (int)x));
+            Assert.Equal(new[] { 2 }, json[2]["PredecessorsId"]["results"].Select(x => (int)x));
         }
 
         [Fact]

@@ -1861,13 +1861,13 @@ namespace ValdeTra.Mpp
                     t.OutlineLevel = t.OutlineLevel + levelDiff;
                     t.OutlineLevelOriginal = t.OutlineLevelOriginal + levelDiff;
                 }
-                Task newParentTask = aboveTask.ParentTask ?? mFile.getTaskByUniqueID(0);
+                // Under the row above when the row now sits a level below it, else beside it.
+                Task newParentTask = (aboveTask.OutlineLevel != task.OutlineLevel) ? aboveTask : aboveTask.ParentTask ?? mFile.getTaskByUniqueID(0);
                 if (task.ParentTask != newParentTask)
                 {
-                    Task parentTask = (aboveTask.OutlineLevel != task.OutlineLevel) ? aboveTask : newParentTask;
                     task.ParentTask.ChildTasks.Remove(task);
-                    parentTask.ChildTasks.Add(task);
-                    task.ParentTask = parentTask; 
+                    newParentTask.ChildTasks.Add(task);
+                    task.ParentTask = newParentTask; 
                 }
             }
 

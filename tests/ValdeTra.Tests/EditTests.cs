@@ -95,6 +95,25 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void ATaskMovedRightUnderAnExpandedSummaryBecomesItsChild()
+        {
+            MPPFile file = NewPlan("Groundworks", "Dig", "Pour", "Set", "Handover");
+            ViewData view = file.ActiveViewData;
+            view.IndentTasks(new List<Task> { Row(view, 1), Row(view, 2), Row(view, 3) });
+            Task groundworks = Row(view, 0);
+            Task handover = Row(view, 4);
+            handover.SetField(29, "5d");
+
+            view.MoveTask(4, 0);
+
+            Assert.Equal("1:Groundworks 2:Handover 3:Dig 4:Pour 5:Set", Rows(view));
+            Assert.Equal(2, handover.OutlineLevel);
+            Assert.Same(groundworks, handover.ParentTask);
+            Assert.Contains(handover, groundworks.ChildTasks.Cast<Task>());
+            Assert.Equal(handover.Finish.Date, groundworks.Finish.Date);
+        }
+
+        [Fact]
         public void RowEditsOnTheResourceSheetInsertAndDeleteResources()
         {
             MPPFile file = NewPlan();

@@ -583,9 +583,9 @@ namespace ValdeTra.Mpp
                                 {
                                     Hash_Names[i] = ((string)Hash_Names[i]).Remove(0, 1);
                                 }
-                                if (!mGroupBy.Order)
-                                    Hash_Names.Reverse();
                             }
+                            if (!mGroupBy.Order)
+                                Hash_Names.Reverse();
 
 
                             // Each Value Group Insertion

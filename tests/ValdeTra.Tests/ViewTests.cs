@@ -424,6 +424,20 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void GroupingOnEachValueDescendingListsTheGroupsInDescendingOrder()
+        {
+            MPPFile file = MakePlan();
+            Group group = new Group { Name = "By name", Type = ClassType.TASK };
+            group.Rows.Add(new Group.GroupBy { FieldName = 14, Order = false, Interval = new Group.GroupInterval { GroupOn = Group.GroupOn.GroupOnEachValue } });
+            file.Groups.Add(group);
+            ViewData gantt = file.Views["Gantt Chart"];
+            gantt.GroupName = "By name";
+            gantt.SetRel(file);
+            gantt.Fill();
+            Assert.Equal("Name: D,D,Name: C,C,Name: B,B,Name: A,A", Names(gantt.m_allTasksViewsSortFilter));
+        }
+
+        [Fact]
         public void GroupingOnIntervalsPutsEachTaskInTheBandOfItsValue()
         {
             MPPFile file = MakePlan();

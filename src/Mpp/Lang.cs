@@ -114,7 +114,7 @@ namespace ValdeTra.Mpp {
             { "Usage", "kTable_Usage" },
             { "Variance", "kTable_Variance" },
             { "Work", "kTable_Work" },
-            { "Entry - Material  Resources", "kTable_Entry_Material_Resources" },
+            { "Entry - Material Resources", "kTable_Entry_Material_Resources" },
             { "Entry - Work Resources", "kTable_Entry_Work_Resources" },
         };
 

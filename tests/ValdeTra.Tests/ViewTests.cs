@@ -264,6 +264,14 @@ namespace ValdeTra.Tests
             Assert.Equal("Entry", Lang.GetDefaultTableName(entry));
         }
 
+        [Fact]
+        public void TheMaterialResourcesTableKeepsItsOwnNameBothWays()
+        {
+            Table material = new Table("Entry - Material Resources", true, TestLang.Load());
+            Assert.Equal("Entry - Material Resources", Lang.GetDefaultTableName(material));
+            Assert.Equal("Entry - Material Resources", Lang.GetTableEnglishName("Entry - Material Resources"));
+        }
+
         /// <summary>
         /// Replaces the four documents of one layout storage ("CFilter", "CGrouping") of a saved
         /// plan with one item: a 230-byte record (ID 7, name, type at 108 left 0 for tasks,

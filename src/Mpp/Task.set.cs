@@ -669,6 +669,14 @@ namespace ValdeTra.Mpp
                                 m_ConstraintDate.Date = m_ConstraintDate.Date.Date.AddHours(8.0);
                             }
                         }
+                        else if (m_ConstraintType.Type != ConstraintTypeEnum.AS_SOON_AS_POSSIBLE && m_ConstraintType.Type != ConstraintTypeEnum.AS_LATE_AS_POSSIBLE)
+                        {
+                            // With no date yet, the task's own start (start types) or finish
+                            // (finish types) is the date, so the task stays where it is.
+                            bool finishType = m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_EARLIER_THAN ||
+                                m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_LATER_THAN || m_ConstraintType.Type == ConstraintTypeEnum.MUST_FINISH_ON;
+                            m_ConstraintDate.Date = finishType ? m_Finish.Date : m_Start.Date;
+                        }
                         tocalculate = true;
                         break;
 

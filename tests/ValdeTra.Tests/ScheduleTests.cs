@@ -158,6 +158,24 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
+        public void AConstraintTypeChosenBeforeItsDateTakesTheTasksOwnStartOrFinish()
+        {
+            MPPFile plan = NewPlan();
+            Task a = Add(plan, "A", "2d");
+            Task b = Add(plan, "B", "2d");
+
+            Assert.True(a.SetField(17, "Start No Earlier Than"));
+            Assert.True(b.SetField(17, "Must Finish On"));
+
+            Assert.Equal(ConstraintTypeEnum.START_NO_EARLIER_THAN, a.ConstraintType.Type);
+            Assert.Equal(At(4, 8), (DateTime)a.ConstraintDate);
+            AssertDates(a, At(4, 8), At(5, 17));
+            Assert.Equal(ConstraintTypeEnum.MUST_FINISH_ON, b.ConstraintType.Type);
+            Assert.Equal(At(5, 17), (DateTime)b.ConstraintDate);
+            AssertDates(b, At(4, 8), At(5, 17));
+        }
+
+        [Fact]
         public void MovingTheProjectAWeekShiftsEveryDateAWeek()
         {
             MPPFile plan = NewPlan();

@@ -653,14 +653,15 @@ namespace ValdeTra.Mpp
                     case (int)MPPConst.TASK_CONSTRAINT_TYPE:
                         MPPConstraintType newConstraint = new MPPConstraintType(value);
                         m_ConstraintType.Type = newConstraint.Type;
+                        bool finishType = m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_EARLIER_THAN ||
+                               m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_LATER_THAN ||
+                               m_ConstraintType.Type == ConstraintTypeEnum.MUST_FINISH_ON;
                         // An existing constraint date keeps its day and its time is reset: 17:00
                         // for the finish types and 08:00 for all others. These hours are fixed and
                         // do not come from the calendar.
                         if ((DateTime)m_ConstraintDate != DateTime.MinValue)
                         {
-                            if (m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_EARLIER_THAN ||
-                               m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_LATER_THAN ||
-                               m_ConstraintType.Type == ConstraintTypeEnum.MUST_FINISH_ON)
+                            if (finishType)
                             {
                                 m_ConstraintDate.Date = m_ConstraintDate.Date.Date.AddHours(17.0);
                             }
@@ -673,8 +674,6 @@ namespace ValdeTra.Mpp
                         {
                             // With no date yet, the task's own start (start types) or finish
                             // (finish types) is the date, so the task stays where it is.
-                            bool finishType = m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_EARLIER_THAN ||
-                                m_ConstraintType.Type == ConstraintTypeEnum.FINISH_NO_LATER_THAN || m_ConstraintType.Type == ConstraintTypeEnum.MUST_FINISH_ON;
                             m_ConstraintDate.Date = finishType ? m_Finish.Date : m_Start.Date;
                         }
                         tocalculate = true;

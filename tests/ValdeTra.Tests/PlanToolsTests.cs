@@ -428,23 +428,6 @@ namespace ValdeTra.Tests
         }
 
         [Fact]
-        public void ATaskWithTwoPredecessorsIsSentWithBoth()
-        {
-            MPPFile plan = NewPlan("List.mpp");
-            Task a = AddTask(plan, "A", "1d");
-            Task b = AddTask(plan, "B", "1d");
-            Task c = AddTask(plan, "C", "1d");
-            plan.AddLink(a, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
-            plan.AddLink(b, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
-            plan.CalculateProject();
-
-            List<string> json = new SharePointTaskList(plan) { SiteUsers = new Dictionary<string, int>() }.GenerateTasksJson();
-
-            Assert.Equal(3, json.Count);
-            Assert.Equal(new[] { 1, 2 }, JObject.Parse(json[2])["PredecessorsId"]["results"].Select(x => (int)x));
-        }
-
-        [Fact]
         public void TasksLinkedWithALagOrAnotherTypeAreSentWithTheirPredecessors()
         {
             MPPFile plan = NewPlan("List.mpp");
@@ -452,6 +435,7 @@ namespace ValdeTra.Tests
             Task b = AddTask(plan, "B", "1d");
             Task c = AddTask(plan, "C", "1d");
             plan.AddLink(a, b, RelationEnum.START_START, new MPPDuration(plan, "1d"));
+            plan.AddLink(a, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
             plan.AddLink(b, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
             plan.CalculateProject();
 
@@ -459,7 +443,7 @@ namespace ValdeTra.Tests
 
             Assert.Equal(new[] { "A", "B", "C" }, json.Select(item => (string)item["Title"]));
             Assert.Equal(new[] { 1 }, json[1]["PredecessorsId"]["results"].Select(x => (int)x));
-            Assert.Equal(new[] { 2 }, json[2]["PredecessorsId"]["results"].Select(x => (int)x));
+            Assert.Equal(new[] { 1, 2 }, json[2]["PredecessorsId"]["results"].Select(x => (int)x));
         }
 
         [Fact]

@@ -166,6 +166,7 @@ namespace ValdeTra.Mpp {
                 // The first attribute of each Key element is taken as the key, whatever its name.
                 // A Key element with no attribute, or a key that repeats, throws and fails the
                 // whole load.
+                HPVDictionary = new SortedList();
                 foreach(XElement element in mXMLFile.Descendants("Key")) {
                     string key = element.FirstAttribute.Value;
                     string value = element.Value;

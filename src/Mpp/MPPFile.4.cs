@@ -652,7 +652,7 @@ namespace ValdeTra.Mpp
                                     resource.AccrueAt.AccrueAt = MPPAccrueAtEnum.PRORATED;
                                     // Names are trimmed before the merge lookup, so names that
                                     // differ only by spaces count as the same resource.
-                                    resource.Name = resource.Name.Trim();
+                                    resource.Name = resource.Name?.Trim();
                                     resource.StandardRate.HasUnits = !resource.IsMaterial();
                                     if (resource.Flag1 == null)
                                     {

@@ -746,16 +746,10 @@ namespace ValdeTra.Mpp
 
         public void Save(Stream stream, string format)
         {
-            try
-            {
-                string testHere;
-                using (MemoryStream ms = Save(format, out testHere))
-                    ms.CopyTo(stream);
-                stream.Flush();
-            }
-            catch
-            {
-            }
+            string testHere;
+            using (MemoryStream ms = Save(format, out testHere))
+                ms.CopyTo(stream);
+            stream.Flush();
         }
 
         public MemoryStream Save(string format, out string contentType)

@@ -621,6 +621,7 @@ namespace ValdeTra.Mpp
                 baseCal.ID = 1;
                 baseCal.ParentFile = this;
                 baseCal.UniqueID = this.GetNewCalendarUID();
+                m_lastBaseCalendar = baseCal;
                 this.BaseCalendars.Add(baseCal);
                 this.Calendars.Add(baseCal);
             }

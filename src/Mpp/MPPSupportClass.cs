@@ -341,8 +341,8 @@ namespace ValdeTra.Mpp
                 }
 
                 /// <summary>
-                /// A calendar without format info gets a new entry with Sunday as the first day.
-                /// That entry's date is default(DateTime), not now.
+                /// A calendar without format info gets format info with Sunday as the first day.
+                /// A newly created entry's date is default(DateTime), not now.
                 /// </summary>
                 internal System.DayOfWeek GetFirstDayOfWeek(System.Globalization.Calendar calendar)
                 {
@@ -352,17 +352,18 @@ namespace ValdeTra.Mpp
                     }
                     else
                     {
-                        CalendarProperties objCalendarProperties = new CalendarProperties();
+                        CalendarProperties objCalendarProperties = (this[calendar] != null) ? (CalendarProperties)this[calendar] : new CalendarProperties();
                         objCalendarProperties.dateTimeFormat = new System.Globalization.DateTimeFormatInfo();
                         objCalendarProperties.dateTimeFormat.FirstDayOfWeek = System.DayOfWeek.Sunday;
-                        Add(calendar, objCalendarProperties);
+                        if (this[calendar] == null)
+                            Add(calendar, objCalendarProperties);
                         return GetFirstDayOfWeek(calendar);
                     }
                 }
 
                 /// <summary>
-                /// When no format info exists, a new entry is added first and the call repeats to
-                /// store the value.
+                /// When no format info exists, it is added first (in a new entry if none exists)
+                /// and the call repeats to store the value.
                 /// </summary>
                 internal void SetFirstDayOfWeek(System.Globalization.Calendar calendar, System.DayOfWeek firstDayOfWeek)
                 {
@@ -372,10 +373,11 @@ namespace ValdeTra.Mpp
                     }
                     else
                     {
-                        CalendarProperties objCalendarProperties = new CalendarProperties();
+                        CalendarProperties objCalendarProperties = (this[calendar] != null) ? (CalendarProperties)this[calendar] : new CalendarProperties();
                         objCalendarProperties.dateTimeFormat = new System.Globalization.DateTimeFormatInfo();
 
-                        Add(calendar, objCalendarProperties);
+                        if (this[calendar] == null)
+                            Add(calendar, objCalendarProperties);
 
                         SetFirstDayOfWeek(calendar, firstDayOfWeek);
                     }
@@ -393,16 +395,12 @@ namespace ValdeTra.Mpp
                 }
 
                 /// <summary>
-                /// When an entry exists, the field is ignored and the whole entry is removed. When
-                /// none exists, an entry is created at now and the field is set to 0.
+                /// Sets the one field of an existing entry to 0. A calendar without an entry is
+                /// left without one.
                 /// </summary>
                 internal void Clear(System.Globalization.Calendar calendar, int field)
                 {
                     if (this[calendar] != null)
-                    {
-                        Remove(calendar);
-                    }
-                    else
                     {
                         Set(calendar, field, 0);
                     }

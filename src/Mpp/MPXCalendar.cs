@@ -503,15 +503,15 @@ namespace ValdeTra.Mpp
             // Calculate duration
             if (time < hours.FromTime1.Ticks) result = 0;
             else
-                if (time > hours.FromTime1.Ticks && time < hours.ToTime1.Ticks) result = (int)(Math.Ceiling((time - hours.FromTime1.Ticks) / 600e6));
+                if (time >= hours.FromTime1.Ticks && time < hours.ToTime1.Ticks) result = (int)(Math.Ceiling((time - hours.FromTime1.Ticks) / 600e6));
             else
-                    if (time < hours.FromTime2.Ticks) result = 0;
+                    if (time < hours.FromTime2.Ticks) result = (int)(Math.Ceiling(hours.Interval1 * 60));
             else
                         if (time >= hours.FromTime2.Ticks && time < hours.ToTime2.Ticks) result = (int)(Math.Ceiling((time - hours.FromTime2.Ticks) / 600e6 + hours.Interval1 * 60));
             else
                             if (time < hours.FromTime3.Ticks) result = (int)(Math.Ceiling(hours.Interval1 * 60 + hours.Interval2 * 60));
             else
-                                if (time >= hours.FromTime3.Ticks && time < hours.ToTime3.Ticks) result = (int)(Math.Ceiling((time - hours.FromTime3.Ticks) / 600e6 - hours.Interval1 * 60 + hours.Interval2 * 60));
+                                if (time >= hours.FromTime3.Ticks && time < hours.ToTime3.Ticks) result = (int)(Math.Ceiling((time - hours.FromTime3.Ticks) / 600e6 + hours.Interval1 * 60 + hours.Interval2 * 60));
             else result = (int)(Math.Ceiling(hours.IntervalTotal * 60));
             // Return
             return result;
@@ -540,9 +540,8 @@ namespace ValdeTra.Mpp
                 // Return
                 result = GetIntervalDuration(leftBorder, rightBorder);
             }
-            // GetIntervalDuration returns hours, but the value is labelled DAYS here with no
-            // conversion.
-            return new MPXDuration(result, IncrUnits.DAYS);
+            // GetIntervalDuration returns hours, so the value is converted to days here.
+            return new MPXDuration(result * 60, IncrUnits.MINUTES).convertUnits(IncrUnits.DAYS);
         }
 
         /// <summary>
@@ -684,9 +683,9 @@ namespace ValdeTra.Mpp
                             {
                                 // Get time at the start of the day
                                 time = new DateTime(_start.Ticks - new DateTime(_start.Year, _start.Month, _start.Day).Ticks);
-                                // This expression differs from the interval 1 and 2 branches,
-                                // which measure from FromTime.
-                                interval = (int)(time.Ticks / 600000000L - hours.Interval3 * 60);
+                                // Minutes from the start of interval 3 up to _start, measured
+                                // from FromTime like the interval 1 and 2 branches.
+                                interval = (int)((time.Ticks - hours.FromTime3.Ticks) / 600000000L);
                                 // The rest of the task is inside interval 3 - calculate finish
                                 if (interval >= duration)
                                 {
@@ -733,7 +732,7 @@ namespace ValdeTra.Mpp
                                     interval = (int)(hours.Interval2 * 60);
                                     if (interval >= duration)
                                     {
-                                        result = new DateTime(date.Year, date.Month, date.Day, hours.FromTime1.Hour, hours.FromTime1.Minute, 0);
+                                        result = new DateTime(date.Year, date.Month, date.Day, hours.ToTime2.Hour, hours.ToTime2.Minute, 0);
                                         result = result.AddMinutes(-duration);
                                         duration = 0;
                                     }
@@ -766,6 +765,12 @@ namespace ValdeTra.Mpp
                                             }
                                         }
                                     }
+                                }
+                                else
+                                {
+                                    result = new DateTime(date.Year, date.Month, date.Day, maxDate.Hour, maxDate.Minute, 0);
+                                    result = result.AddMinutes(-duration);
+                                    duration = 0;
                                 }
                             }
                             else
@@ -916,7 +921,7 @@ namespace ValdeTra.Mpp
                             {
                                 // Get time at the start of the day
                                 time = new DateTime(_start.Ticks - new DateTime(_start.Year, _start.Month, _start.Day).Ticks);
-                                interval = (int)(time.Ticks / 600000000L - hours.Interval3 * 60);
+                                interval = (int)((time.Ticks - hours.FromTime3.Ticks) / 600000000L);
                                 // The rest of the task is inside interval 3 - calculate finish
                                 if (interval >= duration)
                                 {

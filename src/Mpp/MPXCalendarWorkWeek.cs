@@ -120,7 +120,7 @@ namespace ValdeTra.Mpp
             set
             {
                 m_ToDate = value.Date;
-                m_FinishTicks = m_ToDate.Ticks;
+                m_FinishTicks = m_ToDate.Ticks + TimeSpan.TicksPerDay - 1;
             }
         }
 
@@ -218,8 +218,8 @@ namespace ValdeTra.Mpp
         public bool contains(DateTime date)
         {
             long ticks = date.Ticks;
-            // Both ends are inclusive, but ToDate is held at midnight. A time later on the last
-            // day is therefore outside: 09:00 on the ToDate day returns false.
+            // Both ends are inclusive, and the finish ticks run to the end of the ToDate day, so
+            // 09:00 on the ToDate day returns true.
             return (ticks >= m_StartTicks && ticks <= m_FinishTicks);
         }
 

@@ -58,6 +58,7 @@ public class KeyList
 			int pos;
 			
 			int step = 4;
+			Keys.Remove(0);
 			int count = Keys.Count + 1;
 			
 			byte[] data2 = new byte[8 + count * step];

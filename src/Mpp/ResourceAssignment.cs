@@ -74,9 +74,9 @@ namespace ValdeTra.Mpp
             m_file = ra.m_file;
             m_ResourceUniqueID = ra.m_ResourceUniqueID;
             AssignmentUniqueID = -1;
-            // Shares the source's TPD collection instance rather than copying it, so changes made
-            // through either assignment affect both.
-            TPDList = ra.TPDList;
+            // Gets its own TPD collection rather than sharing the source's, so changes made
+            // through one assignment do not affect the other.
+            TPDList = new AssignmentTPDCollection(this);
             Start = new MPPDate(m_file, ra.Start);
             Finish = new MPPDate(m_file, ra.Finish);
             if(ra.m_ActualWork != null)

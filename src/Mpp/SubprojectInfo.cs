@@ -407,7 +407,7 @@ namespace ValdeTra.Mpp {
 		
 		public string SubProjectRelativePath {
 			get {return mRelativePath;}
-			set {mSubprojectPath = value;}
+			set {mRelativePath = value;}
 		}
 		
 		public string SubProjectLocalPath {

@@ -394,9 +394,9 @@ namespace ValdeTra.Mpp
             else
             {
                 // Ratio of new to old work scales each work assignment's peak, so work 16h over
-                // old 8h gives 2 and doubles the units. An old work of zero makes this ratio
-                // undefined.
-                var percent = (decimal)(newValue.MppValue / oldValue.MppValue);
+                // old 8h gives 2 and doubles the units. With an old work of zero the units are
+                // left unscaled.
+                var percent = oldValue.MppValue != 0 ? (decimal)(newValue.MppValue / oldValue.MppValue) : 1m;
 
                 foreach (ResourceAssignment ra in m_assignments)
                     if (ra.isWork)

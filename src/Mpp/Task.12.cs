@@ -793,7 +793,10 @@ namespace ValdeTra.Mpp {
             MPPUtility.setDouble(newData, 16, index);
             MPPUtility.setLong(newData, 24, longID);
             MPPUtility.setInt(newData, 32, shortID);
-            MPPUtility.ShortAdd(newData, 27, m_parent.UniqueID);
+            if (m_parent != null)
+            {
+                MPPUtility.ShortAdd(newData, 27, m_parent.UniqueID);
+            }
 
             // A summary gets -1 at offset 46. Offset 42 holds 0 for a manual summary, 64 for an
             // automatic summary and 1 for any non-summary.

@@ -69,7 +69,7 @@ namespace ValdeTra.Mpp {
             internal bool Overlaps(List<Split> splits) {
                 bool res = false;
                 foreach (Split split in splits) {
-                    if (fromStart >= split.fromStart && fromStart <= split.toFinish) {
+                    if (fromStart <= split.toFinish && toFinish >= split.fromStart) {
                         res = true;
                         break;
                     }

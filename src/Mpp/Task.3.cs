@@ -359,7 +359,7 @@ namespace ValdeTra.Mpp
 
             foreach (Task c in ChildTasks)
             {
-                if (includePlaceholders || !c.HasPlaceholder || (c.HasPlaceholder && c.ManualStartText == null && c.ManualStartText == null))
+                if (includePlaceholders || !c.HasPlaceholder || (c.HasPlaceholder && c.ManualStartText == null && c.ManualFinishText == null))
                     subtasksList.Add(c);
 
                 subtasksList.AddRange(c.GetAllSubtasksPDM(includePlaceholders));

@@ -719,7 +719,7 @@ namespace ValdeTra.Mpp
 
                 DateTime DateStart = new DateTime(MetricDateStart.Date.Year, MetricDateStart.Date.Month, MetricDateStart.Date.Day, 0, 0, 0);
 
-                if ((mDate.Day + 1) > 31) return 0;
+                if (mDate.Date == DateTime.MaxValue.Date) return 0;
 
                 // Counts whole days from midnight of the start day through the end of mDate, so
                 // mDate itself counts. Example: start on the 3rd and mDate on the 5th gives 3. The

@@ -407,6 +407,7 @@ namespace ValdeTra.Mpp
 						a.Resource.SetStartFinish();
 					}
 				}
+				ResourceAssignments.Clear();
 				m_Name = null;
 				InitFields();
 				return;

@@ -125,14 +125,17 @@ namespace ValdeTra.Mpp
             // Listeners are notified even while registering is paused; only the snapshot is
             // skipped.
             notifyActionRegistered?.Invoke(null, null);
-            notifyStateChanged?.Invoke();
 
             if (IsRegisteringPaused)
+            {
+                notifyStateChanged?.Invoke();
                 return;
+            }
             // Redo is dropped as soon as a new action is registered, since the stored snapshot is
             // replaced.
             isUndo = true;
             isRedo = false;
+            notifyStateChanged?.Invoke();
             mType = type;
             switch (type)
             {

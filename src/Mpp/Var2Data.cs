@@ -158,6 +158,7 @@ namespace ValdeTra.Mpp
 
                 if (data != null)
                 {
+                    data = (byte[])data.Clone();
                     MPPUtility.Decrypt(data);
                     result = MPPUtility.getUnicodeString(data);
                 }
@@ -444,7 +445,7 @@ namespace ValdeTra.Mpp
                 temp = GetMapOffset(offset);
                 if (temp != null)
                 {
-                    byte[] result2 = (byte[])result.Clone();
+                    byte[] result2 = result == null ? new byte[0] : (byte[])result.Clone();
                     result = new byte[result2.Length + temp.Length];
                     result2.CopyTo(result, 0);
                     temp.CopyTo(result, result2.Length);

@@ -131,10 +131,10 @@ namespace ValdeTra.Mpp
             // Only 12 selects the wide layout; every other item size is read as 8-byte entries.
             int entrySize = (m_itemSize == 12) ? 12 : 8;
             long remaining = mInputStream.Length - mInputStream.Position;
-            // Caps the entry count at what the remaining bytes can hold, rounding up: 20 bytes
-            // left with 8-byte entries gives (20 + 7) / 8 = 3. A negative header count gives an
+            // Caps the entry count at what the remaining bytes can hold, rounding down: 20 bytes
+            // left with 8-byte entries gives 20 / 8 = 2. A negative header count gives an
             // empty table.
-            long readableItems = (remaining > 0) ? (remaining + entrySize - 1) / entrySize : 0;
+            long readableItems = (remaining > 0) ? remaining / entrySize : 0;
             m_offsets = new int[(int)Math.Max(0L, Math.Min((long)m_itemCount, readableItems))];
             for (int loop = 0; loop < m_offsets.Length; loop++)
             {

@@ -287,10 +287,11 @@ internal class SupportClass
                     return ((CalendarProperties)this[calendar]).dateTimeFormat.FirstDayOfWeek;
                 else
                 {
-                    CalendarProperties properties = new CalendarProperties();
+                    CalendarProperties properties = this[calendar] != null ? (CalendarProperties)this[calendar] : new CalendarProperties();
                     properties.dateTimeFormat = new DateTimeFormatInfo();
                     properties.dateTimeFormat.FirstDayOfWeek = DayOfWeek.Sunday;
-                    this.Add(calendar, properties);
+                    if (this[calendar] == null)
+                        this.Add(calendar, properties);
                     return GetFirstDayOfWeek(calendar);
                 }
             }
@@ -305,9 +306,10 @@ internal class SupportClass
                     ((CalendarProperties)this[calendar]).dateTimeFormat.FirstDayOfWeek = firstDayOfWeek;
                 else
                 {
-                    CalendarProperties properties = new CalendarProperties();
+                    CalendarProperties properties = this[calendar] != null ? (CalendarProperties)this[calendar] : new CalendarProperties();
                     properties.dateTimeFormat = new DateTimeFormatInfo();
-                    this.Add(calendar, properties);
+                    if (this[calendar] == null)
+                        this.Add(calendar, properties);
                     SetFirstDayOfWeek(calendar, firstDayOfWeek);
                 }
             }
@@ -325,8 +327,6 @@ internal class SupportClass
             internal void Clear(System.Globalization.Calendar calendar, int field)
             {
                 if (this[calendar] != null)
-                    this.Remove(calendar);
-                else
                     Set(calendar, field, 0);
             }
 

@@ -127,10 +127,10 @@ namespace ValdeTra.src.schedule.PDM
 							{
 								if (!child.IsManual)
 								{
-									// Children here are already known to be automatic, so this
-									// branch never runs and children are ordered before their
-									// parent.
-									if (child.IsManual && child.HasPlaceholder)
+									// Children here are already known to be automatic; a child
+									// with a placeholder is ordered after its parent, any other
+									// child before it.
+									if (child.HasPlaceholder)
 									{
 										graph.AddEdge(t, child);
 									}

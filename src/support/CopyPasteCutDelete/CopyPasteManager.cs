@@ -48,7 +48,7 @@ namespace ValdeTra.support.CopyPasteCutDelete
         {
 
 
-            // The HTML clipboard format needs a text header holding the character offsets of the
+            // The HTML clipboard format needs a text header holding the UTF-8 byte offsets of the
             // HTML and of the fragment; these placeholders are overwritten once the offsets are
             // known.
             const string Header = "Format:HTML Format\r\n"
@@ -87,10 +87,10 @@ namespace ValdeTra.support.CopyPasteCutDelete
 
             var startFragment      = clipboard.Length;
             clipboard.Append(html);
-            var endFragment        = clipboard.Length;
+            var endFragment        = Encoding.UTF8.GetByteCount(clipboard.ToString());
 
             clipboard.Append(HtmlEnd);
-            var endHtml            = clipboard.Length;
+            var endHtml            = Encoding.UTF8.GetByteCount(clipboard.ToString());
 
             // Each placeholder is exactly ten characters and "{0,10}" pads every offset to ten, so
             // replacing them keeps the header length unchanged and the offsets measured earlier
@@ -537,8 +537,8 @@ namespace ValdeTra.support.CopyPasteCutDelete
 
         /// <summary>
         /// Import mode is turned on and one row action is registered with undo, then further
-        /// registration is paused, so the whole paste is undone as one step. If an exception
-        /// escapes, the flags stay set.
+        /// registration is paused, so the whole paste is undone as one step. The flags are
+        /// cleared again even if an exception escapes.
         /// </summary>
         public static void Paste(ClipboardData clipboardData, ViewData viewData, BitMatrix bitMatrix, Dictionary<string, Dictionary<int, object>> sharedObjectsDictionary = null)
         {
@@ -551,21 +551,25 @@ namespace ValdeTra.support.CopyPasteCutDelete
             viewData.mFile.ImportIsRunning = true;
             viewData.mFile.undoManager.RegisterAction(UndoRedo.ActionType.Row, null, ClassType.NONE, 65535);
             viewData.mFile.undoManager.IsRegisteringPaused = true;
-
-            _numHiddenRows = - 1;
-
-            if (Utils.IsScreenTask(viewData))
+            try
             {
-               PasteTasks(clipboardData, viewData, bitMatrix, sharedObjectsDictionary);
-            }
+                _numHiddenRows = - 1;
 
-            if (Utils.IsScreenResource(viewData))
+                if (Utils.IsScreenTask(viewData))
+                {
+                   PasteTasks(clipboardData, viewData, bitMatrix, sharedObjectsDictionary);
+                }
+
+                if (Utils.IsScreenResource(viewData))
+                {
+                   PasteResources(clipboardData, viewData, bitMatrix);
+                }
+            }
+            finally
             {
-               PasteResources(clipboardData, viewData, bitMatrix);
+                viewData.mFile.undoManager.IsRegisteringPaused = false;
+                viewData.mFile.ImportIsRunning                 = false;
             }
-
-            viewData.mFile.undoManager.IsRegisteringPaused = false;
-            viewData.mFile.ImportIsRunning                 = false;
         }
 
         private static void PasteTasks(ClipboardData clipboardData, ViewData viewData, BitMatrix bitMatrix, Dictionary<string, Dictionary<int, object>> sharedObjectsDictionary = null)

@@ -71,6 +71,10 @@ namespace ValdeTra.support.SharedMPPFieldTypes
                 {
                     return new MPPCost(file, (decimal)d);
                 }
+                if (sharedValue is long l)
+                {
+                    return new MPPCost(file, (decimal)l);
+                }
             }
             else if (mppFieldType == MPPFieldType.MPPWork)
             {

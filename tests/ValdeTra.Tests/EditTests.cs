@@ -167,6 +167,12 @@ namespace ValdeTra.Tests
             file.ActiveViewData = file.Views["Task Sheet"];
             Assert.False(file.undoManager.CanUndo);
             Assert.False(file.undoManager.CanRedo);
+
+            // A listener told of the next edit already finds that it can be undone.
+            bool canUndo = false;
+            file.undoManager.notifyStateChanged = () => canUndo = file.undoManager.CanUndo;
+            b.SetField(14, "B");
+            Assert.True(canUndo);
         }
 
         [Fact]

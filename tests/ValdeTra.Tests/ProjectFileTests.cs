@@ -79,6 +79,9 @@ namespace ValdeTra.Tests
             MPXCalendarException read2 = opened.GetProjectCalendar().Exceptions.Single();
             Assert.Equal(holiday.FromDate, read2.FromDate);
             Assert.False(read2.IsWorking);
+
+            // A stream that cannot be written makes the save fail instead of passing in silence.
+            Assert.Throws<NotSupportedException>(() => plan.Save(new MemoryStream(new byte[0], false), "mpp"));
         }
 
         [Fact]

@@ -417,6 +417,15 @@ namespace ValdeTra.Tests
             plan.CalculateProject();
             AssertDates(task, At(7, 8), At(13, 17));
             Assert.Equal(240, plan.GetProjectCalendar().getDurationInMinutes(At(8, 13), At(12, 8)).Duration);
+
+            // Four working hours back from Tuesday 10:00: two that morning, two from Monday's end.
+            MPXCalendar calendar = plan.GetProjectCalendar();
+            Assert.Equal(At(4, 15), calendar.GetDateNegative(At(5, 10), -240));
+            // With Monday a morning only, the walk back ends inside that one interval.
+            calendar.addCalendarHours(2).SetInterval(new DateTime(1, 1, 1, 8, 0, 0), new DateTime(1, 1, 1, 12, 0, 0), IntervalType.Interval_1);
+            var back = System.Threading.Tasks.Task.Run(() => calendar.GetDateNegative(At(5, 10), -240));
+            Assert.True(back.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(At(4, 10), back.Result);
         }
 
         [Theory]

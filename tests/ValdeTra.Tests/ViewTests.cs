@@ -262,6 +262,11 @@ namespace ValdeTra.Tests
             Table entry = new Table("Entry", false, lang);
             Assert.Equal("Entry", lang.GetTableDisplayName(entry));
             Assert.Equal("Entry", Lang.GetDefaultTableName(entry));
+
+            // A language file loaded again into the same instance, as a switch of language does.
+            using (Stream stream = typeof(MPPFile).Assembly.GetManifestResourceStream("ValdeTra.src.xml.English.xml"))
+                lang.LoadLangFile(stream);
+            Assert.Equal("Gantt Chart", lang.ValueForKey("kView_Gantt_Chart"));
         }
 
         [Fact]

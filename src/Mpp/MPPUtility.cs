@@ -425,8 +425,8 @@ namespace ValdeTra.Mpp
         #region Text helpers
 
         /// <summary>
-        /// Decrypts a block of a password-protected file in place. Reading protected files belongs
-        /// to the .mpp reader (a later issue); the key is not known here.
+        /// Decrypts a block of a password-protected file in place. Protected files are not read;
+        /// the key is not known here.
         /// </summary>
         public static void Decrypt(byte[] data)
         {

@@ -7,7 +7,7 @@ using Xunit;
 namespace ValdeTra.Tests
 {
     /// <summary>
-    /// Issue 5: tasks set by text, links, scheduling, calendars and baselines, on a new project
+    /// Tasks set by text, links, scheduling, calendars and baselines, on a new project
     /// made as a caller makes it and started on Monday 2024-03-04 08:00 (Standard calendar).
     /// </summary>
     public class ScheduleTests

@@ -41,7 +41,6 @@ namespace ValdeTra.Mpp
             ArrayList newItems = new ArrayList();
             ArrayList tempList = new ArrayList();
             ArrayList sublist = new ArrayList();
-            ArrayList foo = new ArrayList();
 
             // Clone List
             newItems = (ArrayList)mItems.Clone();
@@ -183,8 +182,8 @@ namespace ValdeTra.Mpp
             // resource's time-phased data from the next real assignment that follows them.
             if (GroupAssignments)
             {
-                ArrayList foo2 = new ArrayList();
-                ArrayList foo3 = new ArrayList();
+                ArrayList rebuiltItems = new ArrayList();
+                ArrayList waitingAssignments = new ArrayList();
                 Resource resource = null;
                 ResourceAssignment resas_parent = null;
                 Hashtable assignments = new Hashtable();
@@ -194,8 +193,8 @@ namespace ValdeTra.Mpp
                     {
 
                         ResourceAssignment resas = new ResourceAssignment(mFile, (Task)obj, resource);
-                        foo3.Add(resas);
-                        foo2.Add(resas);
+                        waitingAssignments.Add(resas);
+                        rebuiltItems.Add(resas);
                         resas_parent = resas;
                         // The parent assignment is looked up by the task's parent item, so the
                         // parent's row must already have been processed earlier in newItems.
@@ -208,17 +207,17 @@ namespace ValdeTra.Mpp
                     if (obj is Resource)
                     {
                         resource = (Resource)obj;
-                        foo3.Clear();
-                        foo2.Add(obj);
+                        waitingAssignments.Clear();
+                        rebuiltItems.Add(obj);
                         assignments.Add(obj, obj);
                     }
 
                     if (obj is ResourceAssignment)
                     {
-                        foo2.Add(obj);
+                        rebuiltItems.Add(obj);
                         ResourceAssignment resas = (ResourceAssignment)obj;
                         resas.ParentItem[ViewName] = resas_parent;
-                        foreach (ResourceAssignment r in foo3)
+                        foreach (ResourceAssignment r in waitingAssignments)
                         {
                             r.TPDList = resas.TPDList;
                             r.TimePhasedAssignments = resas.TimePhasedAssignments;
@@ -240,7 +239,7 @@ namespace ValdeTra.Mpp
                         }
                     }
 
-                    newItems = foo2;
+                    newItems = rebuiltItems;
                 }
 
             }

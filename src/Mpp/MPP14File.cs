@@ -155,9 +155,9 @@ namespace ValdeTra.Mpp {
                             assignment.dataPast = varData.getByteArray(taskId, ASSIGNMENT_DATA_PAST_KEY);
                             assignment.dataRemaining = varData.getByteArray(taskId, ASSIGNMENT_DATA_REMAINING_KEY);
 
-                            byte[] dat_ = varData.getByteArray(taskId, ASSIGNMENT_DATA_CREATED_KEY);
-                            if (dat_ !=null && dat_.Length >= 4) {
-                                assignment.Created = new MPPDate(file, MPPUtility.getTimestamp(dat_, 0));
+                            byte[] createdData = varData.getByteArray(taskId, ASSIGNMENT_DATA_CREATED_KEY);
+                            if (createdData !=null && createdData.Length >= 4) {
+                                assignment.Created = new MPPDate(file, MPPUtility.getTimestamp(createdData, 0));
                             }
 
                             bool bFixed = false;
@@ -630,8 +630,8 @@ namespace ValdeTra.Mpp {
                     gr.FullName = MPPUtility.getUnicodeString(data, 4);
                     gr.Name = MPPUtility.RemoveAmp(MPPUtility.getUnicodeString(data, 4));
                     if (gr.Name != "") {
-                        int ooo = (data[118] & 8) == 8 ? ASSIGNMENT_BASELINE_COST : 136;
-                        gr.EnglishName = MPPUtility.RemoveAmp(MPPUtility.getUnicodeString(data, ooo));
+                        int englishNameOffset = (data[118] & 8) == 8 ? ASSIGNMENT_BASELINE_COST : 136;
+                        gr.EnglishName = MPPUtility.RemoveAmp(MPPUtility.getUnicodeString(data, englishNameOffset));
                         gr.ShowInMenu = (meta[8] & 31) == 31;
                         gr.Type = (ClassType)data[108];
                         if (!grTable.Contains(gr.ID)) {

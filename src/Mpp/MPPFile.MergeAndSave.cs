@@ -746,8 +746,8 @@ namespace ValdeTra.Mpp
 
         public void Save(Stream stream, string format)
         {
-            string testHere;
-            using (MemoryStream ms = Save(format, out testHere))
+            string contentType;
+            using (MemoryStream ms = Save(format, out contentType))
                 ms.CopyTo(stream);
             stream.Flush();
         }

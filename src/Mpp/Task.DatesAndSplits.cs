@@ -679,7 +679,7 @@ namespace ValdeTra.Mpp
         internal void UpdateSplits()
         {
             // remove any splits beyond new duration
-            List<Split> sLy = new List<Split>();
+            List<Split> keptSplits = new List<Split>();
             // Offsets are measured in working time from Start, so the kept range begins as the
             // duration itself.
             TimeSpan exclusionStart = m_Duration.Span();
@@ -694,18 +694,18 @@ namespace ValdeTra.Mpp
                     {
                         if (s.toFinish < exclusionStart)
                         {
-                            sLy.Add(s);
+                            keptSplits.Add(s);
                         }
                     }
                     else
                     {
-                        sLy.Add(s);
+                        keptSplits.Add(s);
                         exclusionStart += s.Span();
                     }
                 }
             }
 
-            m_splits = sLy;
+            m_splits = keptSplits;
         }
         internal void SetSplit()
         {

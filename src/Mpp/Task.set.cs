@@ -458,15 +458,15 @@ namespace ValdeTra.Mpp
                                 // The upward walk stops at the root, which is its own parent.
                                 // Every ancestor, not only the direct parent, gets this task in or
                                 // out of its RollupTasks. Summary tasks never join these lists.
-                                for (Task taks = m_parent; taks != null && taks != taks.ParentTask; taks = taks.ParentTask)
+                                for (Task ancestor = m_parent; ancestor != null && ancestor != ancestor.ParentTask; ancestor = ancestor.ParentTask)
                                 {
                                     if (newrolluppvalue)
                                     {
-                                        taks.RollupTasks.Add(this);
+                                        ancestor.RollupTasks.Add(this);
                                     }
                                     else
                                     {
-                                        taks.RollupTasks.Remove(this);
+                                        ancestor.RollupTasks.Remove(this);
                                     }
                                 }
                             }

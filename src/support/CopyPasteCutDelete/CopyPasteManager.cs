@@ -342,7 +342,7 @@ namespace ValdeTra.support.CopyPasteCutDelete
 
         private static ClipboardFormat CreateHppFormatForResources(ViewData viewData, BitMatrix bitMatrix)
         {
-            var clipboardForamt = new ClipboardFormat();
+            var clipboardFormat = new ClipboardFormat();
 
             if (bitMatrix.GetSelectedRows() != null)
             {
@@ -352,18 +352,18 @@ namespace ValdeTra.support.CopyPasteCutDelete
 
                     var resource = (Resource)viewData.AllResources[indexRow];
 
-                    clipboardForamt.Resources.Add(new ClipboadResource(resource));                     
+                    clipboardFormat.Resources.Add(new ClipboadResource(resource));                     
                 }
             }
 
-            return clipboardForamt;
+            return clipboardFormat;
         }
 
 
 
         private static ClipboardFormat CreateHppFormatForTasks(ViewData viewData, BitMatrix bitMatrix, bool copyChildsForSelectedTasks = false)
         {
-            var clipboardForamt = new ClipboardFormat();
+            var clipboardFormat = new ClipboardFormat();
 
             if (bitMatrix.GetSelectedRows() != null)
             {
@@ -376,23 +376,23 @@ namespace ValdeTra.support.CopyPasteCutDelete
                     // ClipboardTask equality must compare UniqueID for this check to work. It
                     // stops a child that was already added with its collapsed parent from being
                     // added again when it is also selected.
-                    if (!clipboardForamt.Tasks.Contains(new ClipboardTask { UniqueID = selectedTask.UniqueID }))
+                    if (!clipboardFormat.Tasks.Contains(new ClipboardTask { UniqueID = selectedTask.UniqueID }))
                     {
-                        clipboardForamt.Tasks.Add(new ClipboardTask(selectedTask));
+                        clipboardFormat.Tasks.Add(new ClipboardTask(selectedTask));
                         // A collapsed summary brings its hidden children with it, and
                         // copyChildsForSelectedTasks forces this for every selected task. The
                         // non-short-circuit | evaluates both sides, which gives the same result
                         // here.
                         if ((selectedTask.Summary && selectedTask.Collapsed) | copyChildsForSelectedTasks)
                         {
-                            AddAllTaskFrom(clipboardForamt, selectedTask);
+                            AddAllTaskFrom(clipboardFormat, selectedTask);
                         }
 
                     }
                 }
             }
 
-            return clipboardForamt;
+            return clipboardFormat;
         }
 
         private static StringBuilder CreateHtmlFormat(ViewData viewData, BitMatrix bitMatrix, List<int> columns)
@@ -526,12 +526,12 @@ namespace ValdeTra.support.CopyPasteCutDelete
         /// PasteTasksFromHppFormat relies on to rebuild outline levels. These adds are not checked
         /// for duplicates.
         /// </summary>
-        private static void AddAllTaskFrom(ClipboardFormat clipboardForamt, Task task)
+        private static void AddAllTaskFrom(ClipboardFormat clipboardFormat, Task task)
         {
             foreach (Task t in task.ChildTasks)
             {
-                clipboardForamt.Tasks.Add(new ClipboardTask(t));
-                AddAllTaskFrom(clipboardForamt, t);
+                clipboardFormat.Tasks.Add(new ClipboardTask(t));
+                AddAllTaskFrom(clipboardFormat, t);
             }
         }
 

@@ -3919,12 +3919,12 @@ namespace ValdeTra.Mpp
                 data = temp;
             }
             // Auxilary
-            byte[] vector, temp2 = SetVarMetaField(CALENDAR_DATA, data), temp3 = SetVarMetaField(CALENDAR_NAME, data);
+            byte[] vector, dataMeta = SetVarMetaField(CALENDAR_DATA, data), nameMeta = SetVarMetaField(CALENDAR_NAME, data);
             // Prepare vector match (data-info)
-            vector = new byte[temp2.Length + temp3.Length];
+            vector = new byte[dataMeta.Length + nameMeta.Length];
             // Start with CALENDAR_NAME (not CALENDAR_DATA), following switch branch sequence
-            Array.Copy(temp3, vector, temp3.Length);
-            Array.Copy(temp2, 0, vector, temp3.Length, temp2.Length);
+            Array.Copy(nameMeta, vector, nameMeta.Length);
+            Array.Copy(dataMeta, 0, vector, nameMeta.Length, dataMeta.Length);
             // Write file
             ParentFile.SetDocumentEntry(1, dir, file, data, vector);
         }
@@ -3967,12 +3967,10 @@ namespace ValdeTra.Mpp
             switch (fieldId)
             {
                 case CALENDAR_NAME:
-                    byte[] temp1 = ParentFile.getData(m_Name, true);
-                    addKey(ref data, temp1);
+                    addKey(ref data, ParentFile.getData(m_Name, true));
                     break;
                 case CALENDAR_DATA:
-                    byte[] temp2 = CalendarData();
-                    addKey(ref data, temp2);
+                    addKey(ref data, CalendarData());
                     break;
             }
         }
@@ -3992,15 +3990,15 @@ namespace ValdeTra.Mpp
             switch (fieldId)
             {
                 case CALENDAR_NAME:
-                    byte[] temp1 = ParentFile.getData(m_Name, true);
-                    MPPUtility.IntAdd(oldData, 20, temp1.Length + 4);
+                    byte[] name = ParentFile.getData(m_Name, true);
+                    MPPUtility.IntAdd(oldData, 20, name.Length + 4);
                     MPPUtility.setShort(vector, 8, 0x01);
                     break;
                 case CALENDAR_DATA:
-                    byte[] temp2 = CalendarData();
+                    byte[] calendarData = CalendarData();
                     // return empty array if there is nothing to save - handled on the adding level
-                    if (temp2.Length == 0) return new byte[0];
-                    MPPUtility.IntAdd(oldData, 20, temp2.Length + 4);
+                    if (calendarData.Length == 0) return new byte[0];
+                    MPPUtility.IntAdd(oldData, 20, calendarData.Length + 4);
                     MPPUtility.setShort(vector, 8, 0x08);
                     break;
             }

@@ -740,20 +740,18 @@ namespace ValdeTra.Mpp
                         dPercentOfTaskDone = PercentComplete.Percent;
                     }
                     double TaskMetricStart = ProgressLineStart.MetricStart(mView.ProgressLines.ProgressLinesRelationTo.Value);
-                    double NumerOfDaysDoneInAllTask = (ProgressLineStart.MetricFinish(mView.ProgressLines.ProgressLinesRelationTo.Value) - TaskMetricStart) * (double)
-                        (double)dPercentOfTaskDone / 100d;
+                    double NumberOfDaysDoneInAllTask = (ProgressLineStart.MetricFinish(mView.ProgressLines.ProgressLinesRelationTo.Value) - TaskMetricStart) * (double)dPercentOfTaskDone / 100d;
 
                     var taskStart = ProgressLineStart.Start(mView.ProgressLines.ProgressLinesRelationTo.Value).Date;
-                    DateTime DateToWork = taskStart.AddDays(NumerOfDaysDoneInAllTask);
-                    double Xaux = NumerOfDaysDoneInAllTask;
+                    DateTime DateToWork = taskStart.AddDays(NumberOfDaysDoneInAllTask);
                     var workingDate = this.ParentFile.GetProjectCalendar().getNextWorkingDate(DateToWork);
 
 
                     // If the computed point falls in non-working time, it moves to the project
                     // calendar's next working date, and the skipped days are added to the
                     // distance.
-                    NumerOfDaysDoneInAllTask = Xaux + (workingDate.Subtract(DateToWork).TotalDays);
-                    retVal = NumerOfDaysDoneInAllTask;
+                    NumberOfDaysDoneInAllTask += workingDate.Subtract(DateToWork).TotalDays;
+                    retVal = NumberOfDaysDoneInAllTask;
 
                 }
             }

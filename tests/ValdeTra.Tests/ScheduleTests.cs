@@ -423,9 +423,11 @@ namespace ValdeTra.Tests
             Assert.Equal(At(4, 15), calendar.GetDateNegative(At(5, 10), -240));
             // With Monday a morning only, the walk back ends inside that one interval.
             calendar.addCalendarHours(2).SetInterval(new DateTime(1, 1, 1, 8, 0, 0), new DateTime(1, 1, 1, 12, 0, 0), IntervalType.Interval_1);
-            var back = System.Threading.Tasks.Task.Run(() => calendar.GetDateNegative(At(5, 10), -240));
-            Assert.True(back.Wait(TimeSpan.FromSeconds(10)));
-            Assert.Equal(At(4, 10), back.Result);
+            DateTime back = DateTime.MinValue;
+            var walk = new System.Threading.Thread(() => back = calendar.GetDateNegative(At(5, 10), -240)) { IsBackground = true };
+            walk.Start();
+            Assert.True(walk.Join(TimeSpan.FromSeconds(10)));
+            Assert.Equal(At(4, 10), back);
         }
 
         [Theory]

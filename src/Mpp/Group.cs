@@ -223,6 +223,7 @@ namespace ValdeTra.Mpp
                             r.TimePhasedAssignments = resas.TimePhasedAssignments;
                             r.TimePhasedAssignmentsIntervals = resas.TimePhasedAssignmentsIntervals;
                         }
+                        waitingAssignments.Clear();
                     }
 
                 }
@@ -457,7 +458,7 @@ namespace ValdeTra.Mpp
                                     }
                                     else
                                     {
-                                        parentCurrent = allSummaries[x1].ParentItem;
+                                        parentCurrent = allSummaries[x1].ParentItem[ViewName];
                                     }
 
                                     if (allSummaries[x2].ParentItem[ViewName] is Hashtable)
@@ -467,7 +468,7 @@ namespace ValdeTra.Mpp
                                     }
                                     else
                                     {
-                                        parentNext = allSummaries[x2].ParentItem;
+                                        parentNext = allSummaries[x2].ParentItem[ViewName];
                                     }
 
                                     if ((parentCurrent == parentNext) 

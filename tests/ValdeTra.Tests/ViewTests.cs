@@ -476,8 +476,9 @@ namespace ValdeTra.Tests
             gantt.SetRel(file);
             gantt.Fill();
             List<Task> rows = gantt.m_allTasksViewsSortFilter.Cast<Task>().ToList();
-            Assert.Equal("1 Phase,A,B,C,D", Names(rows));
-            Assert.Equal(new[] { 1, 2, 2, 1, 1 }, rows.Select(t => t.OutlineLevel));
+            // Under the same parent, the tasks come before the summaries' group rows.
+            Assert.Equal("C,D,1 Phase,A,B", Names(rows));
+            Assert.Equal(new[] { 1, 1, 1, 2, 2 }, rows.Select(t => t.OutlineLevel));
         }
 
         [Fact]

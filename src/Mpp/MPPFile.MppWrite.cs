@@ -129,16 +129,18 @@ namespace ValdeTra.Mpp
 
                 // This key marks the custom-field name block. It is rebuilt from the custom field
                 // list, so the output size is first recomputed: the old body is dropped, then 12
-                // bytes of sub-header, the trailing data kept after the sub-key, 8 bytes per name
+                // bytes of sub-header, the trailing data kept after the old names, 8 bytes per name
                 // record and the UTF-16 name text are added.
                 if (propKey == 71303169)
                 {
                     outIndex -= propSize;
                     outIndex += 12;
 
-                    var oldSubKeyIndex = resizeIndex + 12;
-                    // This is the part of the record after the old sub-key header. It is copied
-                    // through unchanged after the new names.
+                    // The old names end where the first size of the sub-header, which counts the
+                    // bytes after itself, says.
+                    var oldSubKeyIndex = resizeIndex + 4 + MPPUtility.getInt(bytes, resizeIndex);
+                    // This is the part of the record after the old names. It is copied through
+                    // unchanged after the new names.
                     sizeToChopLater = (resizeIndex + propSize) - oldSubKeyIndex;
                     outIndex += sizeToChopLater;
 
@@ -220,8 +222,12 @@ namespace ValdeTra.Mpp
                     }
 
                     outIndexOrg = metaUnicodeStarIndex;
-                    // the reset of the entry will be data after the custom field definitions
+                    // the rest of the entry will be data after the custom field definitions, so
+                    // the old names are skipped
+                    resizeIndex += propSize - 12 - sizeToChopLater;
                     MPPUtility.SetBytes(outData, outIndexOrg, bytes, resizeIndex, sizeToChopLater);
+                    resizeIndex += sizeToChopLater;
+                    outIndexOrg += sizeToChopLater;
                 }
                 else
                 {
@@ -921,9 +927,8 @@ namespace ValdeTra.Mpp
 
             for (var i = 0; i < value.Length; i++)
             {
-                // ConvertToUtf32 throws on a lone surrogate. Characters beyond 16 bits are cut
-                // down to a short.
-                var ch = char.ConvertToUtf32(value, i);
+                // UTF-16 code units, so a character beyond 16 bits takes its surrogate pair.
+                var ch = value[i];
 
                 MPPUtility.setShort(data, offset + 12 + i * 2, (short)ch);
             }

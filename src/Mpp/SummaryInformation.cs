@@ -143,9 +143,10 @@ namespace ValdeTra.Mpp {
             
             for (int i = 0; i < value.Length; i++)
             {
-            	int a = char.ConvertToUtf32(value,i);
+            	int a = value[i];
 
-                result[i * dataIncrement] = (byte)a;
+                // One byte a character: a character beyond Latin-1 is written as '?'.
+                result[i * dataIncrement] = (byte)(a > 0xFF && !isUnicode ? '?' : a);
             }
             return result;
         }

@@ -53,6 +53,9 @@ namespace ValdeTra.Tests
             holiday.FromDate = holiday.ToDate = monday.AddDays(-7);
             plan.CalculateProject();
             plan.SetProjectName("Plan.mpp");
+            // Characters beyond 16 bits in the author and a hyperlink still save.
+            plan.ProjectHeader.Author = "Zoë 😀";
+            plan.AllResources.Cast<Resource>().Single().Hyperlink = "Docs 😀";
 
             MemoryStream stream = new MemoryStream();
             plan.Save(stream, "mpp");
@@ -75,6 +78,7 @@ namespace ValdeTra.Tests
             Assert.Equal(design.UniqueID, ((MPPRelation)opened.getTaskByUniqueID(build.UniqueID).Predecessors[0]).RelTask.UniqueID);
             Resource alice = opened.AllResources.Cast<Resource>().Single();
             Assert.Equal("Alice", alice.Name);
+            Assert.Equal("Docs 😀", alice.Hyperlink);
             Assert.Equal(build.UniqueID, ((ResourceAssignment)alice.ResourceAssignments[0]).Task.UniqueID);
             MPXCalendarException read2 = opened.GetProjectCalendar().Exceptions.Single();
             Assert.Equal(holiday.FromDate, read2.FromDate);

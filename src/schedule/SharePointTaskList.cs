@@ -83,28 +83,29 @@ namespace ValdeTra.schedule
         /// <summary>
         /// Works in two passes. The first creates every task; the second adds predecessor links,
         /// which can point at tasks later in the list. Each item has its own try, so a malformed
-        /// item is skipped and the rest still import. Undo registration is paused until the end.
+        /// item is skipped and the rest still import. Undo registration is paused while they do.
         /// </summary>
         public void GenerateMppFromTaskList(JArray taskList)
         {
             UndoRedo undoRedo = _mFile.undoManager;
-            undoRedo.IsRegisteringPaused = true;
             string ganttChartString = _mFile.Lang.ValueForKey("kView_Gantt_Chart");
             // Looks the view up by its English name first, then by the localised name.
             ViewData activeView = _mFile.Views.ContainsKey("Gantt Chart") ? _mFile.Views["Gantt Chart"] : _mFile.Views[ganttChartString];
             _mFile.DefaultSettings.DefaultTaskMode = MPPTaskModeEnum.MANUALLY_SCHEDULED;
 
             int currentTaskIndex = 0;
-            // With a TaskUID column, items are processed in ascending TaskUID order. A parent or
-            // predecessor is the item with that Id, wherever it sits in the list, and the task made
-            // from it is found by its TaskUID, or without one by its place in the list.
-            var orderedTasksByUID = HasTaskUid ? new JArray(taskList.OrderBy(task => (int)task["TaskUID"])) : taskList;
+            // With a TaskUID column, items are processed in ascending TaskUID order, those without
+            // one first. A parent or predecessor is the item with that Id, wherever it sits in the
+            // list, and the task made from it is found by its TaskUID, or without one by its place
+            // in the list.
+            var orderedTasksByUID = HasTaskUid ? new JArray(taskList.OrderBy(task => (int?)task["TaskUID"])) : taskList;
             Func<JToken, Task> taskOfItem = id =>
             {
                 JToken item = taskList.First(t => (int)t["Id"] == (int)id);
                 return _mFile.getTaskByUniqueID(HasTaskUid ? (int)item["TaskUID"] : taskList.IndexOf(item) + 1);
             };
             TasksAPIUrls = new Dictionary<string, string>();
+            undoRedo.IsRegisteringPaused = true;
             foreach (JObject task in orderedTasksByUID)
             {
                 try
@@ -310,7 +311,7 @@ namespace ValdeTra.schedule
                         {
                             // Only resources whose name is a key in SiteUsers are sent; any other
                             // resource is left out of the assignees.
-                            if (resource != null && resource.Resource != null &&
+                            if (resource != null && resource.Resource != null && SiteUsers != null &&
                                 SiteUsers.ContainsKey(resource.Resource.Name))
                             {
                                 int? resourceId = SiteUsers[resource.Resource.Name];

@@ -401,11 +401,15 @@ namespace ValdeTra.Tests
 
             list.GenerateMppFromTaskList(ListItems(@"[
                 {'__metadata':{'uri':'u1','id':'1'},'Id':1,'ID':1,'TaskUID':5,'Title':'Design','StartDate':null,'DueDate':null,'PercentComplete':0,'AssignedTo':null,'PredecessorsId':{'results':[]},'ParentID':null},
-                {'__metadata':{'uri':'u2','id':'2'},'Id':2,'ID':2,'TaskUID':9,'Title':'Build','StartDate':null,'DueDate':null,'PercentComplete':0,'AssignedTo':null,'PredecessorsId':{'results':[1]},'ParentID':null}]"));
+                {'__metadata':{'uri':'u2','id':'2'},'Id':2,'ID':2,'TaskUID':9,'Title':'Build','StartDate':null,'DueDate':null,'PercentComplete':0,'AssignedTo':null,'PredecessorsId':{'results':[1]},'ParentID':null},
+                {'__metadata':{'uri':'u3','id':'3'},'Id':3,'ID':3,'TaskUID':null,'Title':'Test','StartDate':null,'DueDate':null,'PercentComplete':0,'AssignedTo':null,'PredecessorsId':{'results':[]},'ParentID':null}]"));
 
             Task build = plan.getTaskByUniqueID(9);
             Assert.Equal("Build", build.Name);
             Assert.Same(plan.getTaskByUniqueID(5), build.Predecessors.Cast<MPPRelation>().Single().RelTask);
+            // An item without a TaskUID is made too, and undo records edits again afterwards.
+            Assert.Contains(plan.AllTasks.Cast<Task>(), t => t.Name == "Test");
+            Assert.False(plan.undoManager.IsRegisteringPaused);
         }
 
         [Fact]
@@ -437,6 +441,7 @@ namespace ValdeTra.Tests
             plan.AddLink(a, b, RelationEnum.START_START, new MPPDuration(plan, "1d"));
             plan.AddLink(a, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
             plan.AddLink(b, c, RelationEnum.FINISH_START, new MPPDuration(plan, "0d"));
+            b.SetField(49, "Alice");
             plan.CalculateProject();
 
             List<JObject> json = new SharePointTaskList(plan) { SiteUsers = new Dictionary<string, int>() }.GenerateTasksJson().Select(JObject.Parse).ToList();
@@ -444,6 +449,8 @@ namespace ValdeTra.Tests
             Assert.Equal(new[] { "A", "B", "C" }, json.Select(item => (string)item["Title"]));
             Assert.Equal(new[] { 1 }, json[1]["PredecessorsId"]["results"].Select(x => (int)x));
             Assert.Equal(new[] { 1, 2 }, json[2]["PredecessorsId"]["results"].Select(x => (int)x));
+            // Without site users every task is still sent, with no assignees.
+            Assert.Equal(3, new SharePointTaskList(plan).GenerateTasksJson().Count);
         }
 
         [Fact]

@@ -500,6 +500,10 @@ namespace ValdeTra.Mpp
             {
                 m_allResourcesViewsSortFilter = new ArrayList();
             }
+            if (m_allResourcesViewsSortAutoFilter == null)
+            {
+                m_allResourcesViewsSortAutoFilter = new ArrayList();
+            }
 
             // A min row height of "0" may come from older saved data, so it is reset to the default.
             if (MinRowHeight == 0)
@@ -1305,7 +1309,7 @@ namespace ValdeTra.Mpp
                 n.IsSubprojectTask = true;
             }
             view.m_allTasksViewsSortFilter = (ArrayList)view.AllTasks.Clone();
-            if (!blank)
+            if (!blank && n != null)
             {
                 n.SetField(14, "<New Task>", true);
             }
@@ -1987,7 +1991,7 @@ namespace ValdeTra.Mpp
         }
 
         /// <summary>
-        /// Collects the task and all its descendants breadth first, with the task first. Children
+        /// Collects the task and all its descendants in file order, with the task first. Children
         /// of null rows are not followed.
         /// </summary>
         internal List<Task> GetSubTasks(Task task, bool includeParent)
@@ -2000,6 +2004,7 @@ namespace ValdeTra.Mpp
             {
                 GetSubTasks(tasks, allTasks);
             }
+            allTasks = allTasks.OrderBy(t => mFile.AllTasks.IndexOf(t)).ToList();
             if (!includeParent)
             {
                 allTasks.RemoveAt(0);
@@ -2200,7 +2205,7 @@ namespace ValdeTra.Mpp
         private int GetResourceIndex(MPPFile file, int viewIndex, List<Resource> viewRes)
         {
             int resIndex = 0;
-            if (viewIndex >= 0)
+            if (viewIndex <= 0)
             {
                 resIndex = 0;
             }
@@ -2210,7 +2215,7 @@ namespace ValdeTra.Mpp
             }
             else
             {
-                viewRes = viewRes.GetRange(0, viewIndex - 1);
+                viewRes = viewRes.GetRange(0, viewIndex);
                 viewRes.Reverse();
 
                 foreach (Resource res in viewRes)
@@ -2930,6 +2935,8 @@ namespace ValdeTra.Mpp
                 // are taken in UniqueID order and fields in ascending number after
                 // SwitchScheduled, so the output order is stable.
                 case TEXT_STYLES_EX:
+                    bool hadTextStyles = newData.Length != 0;
+                    newData = new byte[0];
                     if (this.ItemsType == ClassType.TASK)
                     {
                         foreach (Task t in mFile.AllTasks.Cast<object>()
@@ -2976,15 +2983,17 @@ namespace ValdeTra.Mpp
                             }
                         }
                     }
-                    // The key is added only when there is something to store. replaceData then
-                    // finds that new empty record and fills it.
-                    if (newData.Length != 0)
+                    // The key is added only when there is something to store and the record is
+                    // missing. replaceData then finds that record and fills it.
+                    if (newData.Length != 0 && !hadTextStyles)
                     {
                         this.addKey(ref data, field);
                     }
                     break;
                 
                 case BAR_STYLES_EX:
+                    bool hadBarStyles = newData.Length != 0;
+                    newData = new byte[0];
                     if (ScreenType == ScreenTypes.GANTT_CHART)
                     {
                         // One 71-byte entry per bar style of each task, in UniqueID order, for
@@ -3005,7 +3014,7 @@ namespace ValdeTra.Mpp
                             }
                         }
                     }
-                    if (newData.Length != 0)
+                    if (newData.Length != 0 && !hadBarStyles)
                     {
                         this.addKey(ref data, field);
                     }
@@ -3017,9 +3026,13 @@ namespace ValdeTra.Mpp
                     // The count of progress-line dates is cast to byte, so it is taken modulo 256.
                     byte progressLinesDateListListCount = (this.ProgressLines.ProgressLinesDateList.List != null) ? (byte)this.ProgressLines.ProgressLinesDateList.List.Count : (byte)0;
                     // A fresh record is 144 fixed bytes plus 2 bytes per date, with the dates from
-                    // 0x90. For example, 3 dates give 150 bytes, ending at 0x90 + 4 + 2.
+                    // 0x90, and gets its key. For example, 3 dates give 150 bytes, ending at 0x90 +
+                    // 4 + 2.
                     if (newData.Length == 0)
+                    {
                         newData = new byte[144 + progressLinesDateListListCount * 2];
+                        this.addKey(ref data, field);
+                    }
 
                     // Always display the current progress line in the Gantt Chart
                     MPPUtility.setByte(newData, 0x0, (byte)(this.ProgressLines.ProgressLinesAlwaysDisplayCurrent.Status ? 1 : 0));
@@ -3098,8 +3111,6 @@ namespace ValdeTra.Mpp
                         MPPUtility.setByte(newData, 0x3C, (byte)GetFontID(fontInfo.Name, fontInfo.Size));
                         MPPUtility.setByte(newData, 0x3F, fontStyle);
                     }
-
-                    this.addKey(ref data, field);
                     break;
 
                 case TIMELINE_DATA:
@@ -3563,7 +3574,8 @@ namespace ValdeTra.Mpp
             }
             catch (SelectionException)
             {
-                // Do nothing for this one
+                // Nothing was copied, so nothing is cut.
+                return;
             }
             ArrayList a = ConvertIndexToItems(rows);
             if (ItemsType == ClassType.TASK)

@@ -111,6 +111,15 @@ namespace ValdeTra.Tests
             Assert.Same(groundworks, handover.ParentTask);
             Assert.Contains(handover, groundworks.ChildTasks.Cast<Task>());
             Assert.Equal(handover.Finish.Date, groundworks.Finish.Date);
+
+            // A summary moves with its subtree in outline order, grandchildren included.
+            file = NewPlan("S", "A", "A1", "B", "C");
+            view = file.ActiveViewData;
+            view.IndentTasks(new List<Task> { Row(view, 1), Row(view, 2), Row(view, 3) });
+            view.IndentTasks(new List<Task> { Row(view, 2) });
+            view.MoveTask(0, 4);
+            Assert.Equal("1:C 2:S 3:A 4:A1 5:B", Rows(view));
+            Assert.Equal(new[] { 1, 1, 2, 3, 2 }, view.AllTasks.Cast<Task>().Select(t => t.OutlineLevel));
         }
 
         [Fact]
@@ -130,6 +139,23 @@ namespace ValdeTra.Tests
             view.DeleteResource(1);
             view.DeleteResources(new ArrayList { view.AllResources[1] });
             Assert.Equal("Ann", ((Resource)Assert.Single(file.AllResources)).Name);
+
+            // A disposed view gets its lists back and takes rows again.
+            view.Dispose();
+            view.MakeSureOfReferences();
+            view.InsertResource(1);
+            Assert.Equal(2, view.AllResources.Count);
+
+            // With merged resources, a row inserted between two others lands between them in the file too.
+            MPPFile merged = new MPPFile(English(), true);
+            merged.Import(true);
+            ViewData sheet = merged.Views["Resource Sheet"];
+            sheet.SetRel(merged);
+            merged.ActiveViewData = sheet;
+            sheet.InsertResource(0);
+            sheet.InsertResource(1);
+            sheet.InsertResource(1);
+            Assert.Equal(new[] { 1, 2, 3 }, merged.AllResources.Cast<Resource>().Select(r => r.ID));
         }
 
         [Fact]

@@ -146,7 +146,7 @@ namespace ValdeTra.Mpp {
             	int a = value[i];
 
                 // One byte a character: a character beyond Latin-1 is written as '?'.
-                result[i * dataIncrement] = (byte)(a > 0xFF && !isUnicode ? '?' : a);
+                result[i * dataIncrement] = (byte)(a > 0xFF ? '?' : a);
             }
             return result;
         }

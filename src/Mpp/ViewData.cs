@@ -3026,8 +3026,8 @@ namespace ValdeTra.Mpp
                     // The count of progress-line dates is cast to byte, so it is taken modulo 256.
                     byte progressLinesDateListListCount = (this.ProgressLines.ProgressLinesDateList.List != null) ? (byte)this.ProgressLines.ProgressLinesDateList.List.Count : (byte)0;
                     // A fresh record is 144 fixed bytes plus 2 bytes per date, with the dates from
-                    // 0x90, and gets its key. For example, 3 dates give 150 bytes, ending at 0x90 +
-                    // 4 + 2.
+                    // 0x90, and gets its key. For example, 3 dates give 150 bytes, ending at
+                    // 0x90 + 4 + 2.
                     if (newData.Length == 0)
                     {
                         newData = new byte[144 + progressLinesDateListListCount * 2];

@@ -146,7 +146,8 @@ namespace ValdeTra.Tests
             view.InsertResource(1);
             Assert.Equal(2, view.AllResources.Count);
 
-            // With merged resources, a row inserted between two others lands between them in the file too.
+            // With merged resources, a row inserted between two others lands between them in the
+            // file too.
             MPPFile merged = new MPPFile(English(), true);
             merged.Import(true);
             ViewData sheet = merged.Views["Resource Sheet"];
